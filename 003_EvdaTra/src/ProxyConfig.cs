@@ -1,0 +1,175 @@
+using System;
+using Microsoft.Win32;
+
+
+namespace EvdaTra
+    {
+    /// <summary>
+    ///Clase para definir las propiedade a emplear en el proxy
+    /// </summary>
+    public class ProxyConfig
+        {
+
+        public enum WcfServiceProvider
+            {
+
+                ///<summary>
+                ///Especifica que se utilizaran los servicios de desarrollo, los cuales hacen uso de
+                ///Certificados de prueba del SAT, por lo tanto los CFDI expedidos con estos certificados no poseen 
+                ///validez legal
+                ///</summary>
+                Development,
+
+	          ///<summary>
+                ///Especifica que se utilizaran los servicios de Preproduccion
+                ///llos cuales hacen uso de
+                ///Certificados de produccion del SAT, por lo tanto los CFDI expedidos con estos certificados SI poseen 
+                ///validez legal. ESTOS SERVICIOS SOLO SON PARA FACTURAS DE PRUEBA
+                ///</summary>
+                PreProduction,
+
+	        /// <summary>
+	          ///Especifica que se utilizaran los servicios de Produccion
+                ///llos cuales hacen uso de
+                ///Certificados de produccion del SAT, por lo tanto los CFDI expedidos con estos certificados SI poseen 
+                ///validez legal
+                ///</summary>
+	        Production}
+
+        /// <summary>
+        /// Obtiene la URL del Proveedor del Servicio WCF de acuerdo a la configuracion de la instancia
+        /// </summary>
+        internal string UrlServiceProvider
+            {
+            get {
+                #if DEBUG
+                return _urlprovider =(EvdaTra.AlmeliaProxy.IsDevelopmentEnviroment)?_urlprovider=ProxyConfig.UrlDesarrollo:ProxyConfig.UrlProduccion;
+                #else
+                return _urlprovider=UrlProduccion;
+                #endif
+                }
+
+            }
+        /// <summary>
+        /// Obtiene el idioma del mensaje si es una BizTalkMessage
+        /// </summary>
+        internal string LanguageResponse
+            {
+            get { return _language; }
+
+            }
+
+        private string _urlprovider;
+
+        /// <summary>
+        /// Obtiene la contraseña para el servicio WCF del RolUsuario al instanciar la clase proxy CFDI
+        /// </summary>
+        internal string PasswordServiceProvider
+            {
+            get { return _password; }
+
+
+            }
+        /// <summary>
+        /// Obtiene el nombre del RolUsuario para el servicio WCF al instanciar la clase proxy CFDI
+        /// </summary>
+        internal string UserNameServiceProvider
+            {
+            get { return _username; }
+
+            }
+
+
+        #region Urls
+        /// <summary>
+        /// Gets the Test URL Almelia 3.1
+		/// </summary>
+        internal const string UrlDesarrollo= "https://cfdidemo.timbrado.example:8080/TimbradoPreProdCFDIv33.svc?singleWsdl";
+		 
+
+
+        /// <summary>
+        /// Gets the Production URL Almelia 3.1
+		/// </summary>
+        internal const string UrlProduccion= "https://cfdipac.timbrado.example:8080/TimbradoCFDIv33.svc?singleWsdl";
+        #endregion
+
+        #region Credenciales
+
+        private static string _username = "YOUR_USERNAME";
+        private static string _password = "YOUR_PASSWORD";
+        private string _language = "ESLP";
+        #endregion
+        private static WcfServiceProvider _Isdevelop ;
+
+        #region Constructores
+
+
+
+        public ProxyConfig()
+            {/*Constructor default*/
+            }
+
+        /// <summary>
+        /// Obtiene el tipo de proveedor WCF, seleccionado por la instancia 
+        /// </summary>
+        public static WcfServiceProvider GetProviderType()
+            {
+            return _Isdevelop;
+            }
+       
+
+
+
+
+        static ProxyConfig()
+            {
+            try
+                {
+
+                GetCredentialsFromRegistry();
+
+                }
+            catch(Exception ex)
+                {
+                    throw new Exception(ex.Message);
+                }
+
+
+
+            }
+
+        public static void GetCredentialsFromRegistry()
+            {
+
+            GetKeyValue();
+
+            RegistryKey value =
+                Registry.LocalMachine.OpenSubKey(@"SYSTEM\InstanceAlmeliaProxy");
+            if (value == null)
+            {
+                value = Registry.LocalMachine.CreateSubKey(@"SYSTEM\InstanceAlmeliaProxy");
+
+                value.SetValue("UserName",_username);
+                value.SetValue("Password", _password);
+                value.SetValue("WCFProvider", (int)GetProviderType());
+            }
+
+            }
+
+        public static void GetKeyValue()
+            {
+            RegistryKey value =
+            Registry.LocalMachine.OpenSubKey(@"SYSTEM\InstanceAlmeliaProxy");
+
+            if(value != null)
+                {
+                _username = (string)value.GetValue("UserName");
+                _password = (string)value.GetValue("Password");
+                _Isdevelop =  (WcfServiceProvider)value.GetValue("WCFProvider");
+                }
+
+            }
+        #endregion
+        }
+    }

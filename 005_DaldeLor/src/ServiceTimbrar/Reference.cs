@@ -1,0 +1,132 @@
+namespace DaldeLor.ServiceTimbrar {
+    using System.Runtime.Serialization;
+    using System;
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaManifiesto", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaManifiesto : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string manifiestoField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if ((this.codigoField.Equals(value) != true)) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string manifiesto {
+            get {
+                return this.manifiestoField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.manifiestoField, value) != true)) {
+                    this.manifiestoField = value;
+                    this.RaisePropertyChanged("manifiesto");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+}
+
+namespace DaldeLor.ServiceTimbrar {
+    using System.Runtime.Serialization;
+    using System;
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public class ServiceFacturacionClient : System.ServiceModel.ClientBase<DaldeLor.ServiceTimbrar.IServiceFacturacion>, DaldeLor.ServiceTimbrar.IServiceFacturacion {
+        
+        public ServiceFacturacionClient() {
+        }
+        
+        public ServiceFacturacionClient(string endpointConfigurationName) : 
+                base(endpointConfigurationName) {
+        }
+        
+        public ServiceFacturacionClient(string endpointConfigurationName, string remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        public ServiceFacturacionClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(endpointConfigurationName, remoteAddress) {
+        }
+        
+        public ServiceFacturacionClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaTimbrarCFDI TimbrarCFDI(string user, string password, string xml, bool onlyTFD) {
+            return base.Channel.TimbrarCFDI(user, password, xml, onlyTFD);
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaTimbrarRetenciones TimbrarRetenciones(string user, string password, string xml) {
+            return base.Channel.TimbrarRetenciones(user, password, xml);
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaCancelarCFDI CancelarCFDI(string user, string password, string RFC, string uuid, string certificado, string llave, string password_llave) {
+            return base.Channel.CancelarCFDI(user, password, RFC, uuid, certificado, llave, password_llave);
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaAcuseCancelacion AcuseCancelacion(string user, string password, string uuid) {
+            return base.Channel.AcuseCancelacion(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaAcusesCancelacion AcusesCancelacion(string user, string password, string uuid) {
+            return base.Channel.AcusesCancelacion(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaAcuseComprobante AcuseComprobante(string user, string password, string uuid) {
+            return base.Channel.AcuseComprobante(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaConsultaTimbres ConsultaTimbres(string user, string password) {
+            return base.Channel.ConsultaTimbres(user, password);
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaRecuperaXML RecuperaXML(string user, string password, string uuid) {
+            return base.Channel.RecuperaXML(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrar.RespuestaManifiesto FirmaManifiesto(string user, string password, string rfc, string nombre, string llave) {
+            return base.Channel.FirmaManifiesto(user, password, rfc, nombre, llave);
+        }
+    }
+}
