@@ -7,7 +7,6 @@ using System.Drawing.Printing;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Xml.Xsl;
-using ZKTecoLibrary;
 using ConsoleUtilityLibrary;
 using EvdaTra;
 using System.Net;

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using ZKTecoLibrary;
 using System.Xml;
 using System.IO;
 using ConsoleUtilityLibrary;
-using ConsoleUtilityLibrary.ComprobanteService;
 using System.Net;
 using System.ServiceModel;
 
