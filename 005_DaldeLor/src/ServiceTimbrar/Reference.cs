@@ -63,6 +63,435 @@ namespace DaldeLor.ServiceTimbrar {
             }
         }
     }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaTimbrarCFDI", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaTimbrarCFDI : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string uuidField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private bool validateField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string xmlField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if (((this.codigoField.Equals(value) != true))) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string uuid {
+            get {
+                return this.uuidField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.uuidField, value) != true)) {
+                    this.uuidField = value;
+                    this.RaisePropertyChanged("uuid");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool validate {
+            get {
+                return this.validateField;
+            }
+            set {
+                if (((this.validateField.Equals(value) != true))) {
+                    this.validateField = value;
+                    this.RaisePropertyChanged("validate");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string xml {
+            get {
+                return this.xmlField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.xmlField, value) != true)) {
+                    this.xmlField = value;
+                    this.RaisePropertyChanged("xml");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaTimbrarRetenciones", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaTimbrarRetenciones : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string uuidField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private bool validateField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string xmlField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if (((this.codigoField.Equals(value) != true))) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string uuid {
+            get {
+                return this.uuidField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.uuidField, value) != true)) {
+                    this.uuidField = value;
+                    this.RaisePropertyChanged("uuid");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool validate {
+            get {
+                return this.validateField;
+            }
+            set {
+                if (((this.validateField.Equals(value) != true))) {
+                    this.validateField = value;
+                    this.RaisePropertyChanged("validate");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string xml {
+            get {
+                return this.xmlField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.xmlField, value) != true)) {
+                    this.xmlField = value;
+                    this.RaisePropertyChanged("xml");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaCancelarCFDI", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaCancelarCFDI : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if (((this.codigoField.Equals(value) != true))) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaConsultaTimbres", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaConsultaTimbres : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int timbresField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if (((this.codigoField.Equals(value) != true))) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int timbres {
+            get {
+                return this.timbresField;
+            }
+            set {
+                if (((this.timbresField.Equals(value) != true))) {
+                    this.timbresField = value;
+                    this.RaisePropertyChanged("timbres");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaRecuperaXML", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaRecuperaXML : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string xmlField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if (((this.codigoField.Equals(value) != true))) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string xml {
+            get {
+                return this.xmlField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.xmlField, value) != true)) {
+                    this.xmlField = value;
+                    this.RaisePropertyChanged("xml");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaAcuseCancelacion", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaAcuseCancelacion : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaAcusesCancelacion", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaAcusesCancelacion : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaAcuseComprobante", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaAcuseComprobante : object {
+    }
 }
 
 namespace DaldeLor.ServiceTimbrar {

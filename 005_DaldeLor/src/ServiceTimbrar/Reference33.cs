@@ -1,0 +1,302 @@
+namespace DaldeLor.ServiceTimbrar33 {
+    using System.Runtime.Serialization;
+    using System;
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaTFD33", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    [System.SerializableAttribute()]
+    public class RespuestaTFD33 : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string uuidField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private bool validateField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string xmlField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.codigoField, value) != true)) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string uuid {
+            get {
+                return this.uuidField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.uuidField, value) != true)) {
+                    this.uuidField = value;
+                    this.RaisePropertyChanged("uuid");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool validate {
+            get {
+                return this.validateField;
+            }
+            set {
+                if (((this.validateField.Equals(value) != true))) {
+                    this.validateField = value;
+                    this.RaisePropertyChanged("validate");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string xml {
+            get {
+                return this.xmlField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.xmlField, value) != true)) {
+                    this.xmlField = value;
+                    this.RaisePropertyChanged("xml");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaCancelacion", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    [System.SerializableAttribute()]
+    public class RespuestaCancelacion : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.codigoField, value) != true)) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaTFD", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaTFD : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaAcuse", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaAcuse : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaRecuperarXML", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaRecuperarXML : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaConsultarTimbres", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaConsultarTimbres : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaRegistrarAdquiriente", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaRegistrarAdquiriente : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaFirmaManifiesto", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaFirmaManifiesto : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaServicio", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaServicio : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaSolicitarToken", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaSolicitarToken : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="DatosReferencia", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class DatosReferencia : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaEnviarToken", Namespace="http://schemas.datacontract.org/2004/07/WSTimbradoSOAP")]
+    public class RespuestaEnviarToken : object {
+    }
+}
+
+namespace DaldeLor.ServiceTimbrar33 {
+    using System.Runtime.Serialization;
+    using System;
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public class WSTimbradoSOAPClient : System.ServiceModel.ClientBase<DaldeLor.ServiceTimbrar33.IWSTimbradoSOAP>, DaldeLor.ServiceTimbrar33.IWSTimbradoSOAP {
+        
+        public WSTimbradoSOAPClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaTFD33 TimbrarCFDI33(string user, string password, string xml) {
+            return base.Channel.TimbrarCFDI33(user, password, xml);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaTFD TimbrarCFDI(string user, string password, string xml) {
+            return base.Channel.TimbrarCFDI(user, password, xml);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaTFD TimbrarRetenciones(string user, string password, string xml) {
+            return base.Channel.TimbrarRetenciones(user, password, xml);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaCancelacion CancelarCFDI(string user, string password, string rfc, string uuid, string certificado, string llave, string password_llave) {
+            return base.Channel.CancelarCFDI(user, password, rfc, uuid, certificado, llave, password_llave);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaAcuse AcuseCancelacion(string user, string password, string uuid) {
+            return base.Channel.AcuseCancelacion(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaRecuperarXML RecuperarXML(string user, string password, string uuid) {
+            return base.Channel.RecuperarXML(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaConsultarTimbres ConsultarTimbres(string user, string password) {
+            return base.Channel.ConsultarTimbres(user, password);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaRegistrarAdquiriente RegistrarAdquiriente(string user, string password, string rfc, string certificado, string llave, string password_llave) {
+            return base.Channel.RegistrarAdquiriente(user, password, rfc, certificado, llave, password_llave);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaTFD TimbrarSectorPrimario(string user, string password, string xml) {
+            return base.Channel.TimbrarSectorPrimario(user, password, xml);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaCancelacion CancelarCFDIPFX(string user, string password, string rfc, string uuid, string pfx, string password_llave) {
+            return base.Channel.CancelarCFDIPFX(user, password, rfc, uuid, pfx, password_llave);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaAcuse AcuseComprobante(string user, string password, string uuid) {
+            return base.Channel.AcuseComprobante(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaFirmaManifiesto FirmaManifiesto(string user, string password, string rfc, string nombre, string llave, string password_llave) {
+            return base.Channel.FirmaManifiesto(user, password, rfc, nombre, llave, password_llave);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaCancelacion CancelacionRetenciones(string user, string password, string rfc, string uuid, string password_pfx) {
+            return base.Channel.CancelacionRetenciones(user, password, rfc, uuid, password_pfx);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaServicio SubirPFX(string user, string password, string rfc, string pfx) {
+            return base.Channel.SubirPFX(user, password, rfc, pfx);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaCancelacion CancelarSectorprimario(string user, string password, string rfc, string uuid) {
+            return base.Channel.CancelarSectorprimario(user, password, rfc, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaSolicitarToken SolicitarTokenConfirmacion(string user, string password, DaldeLor.ServiceTimbrar33.DatosReferencia[] Referencia) {
+            return base.Channel.SolicitarTokenConfirmacion(user, password, Referencia);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaEnviarToken EnviarTokenConfirmacion(string user, string password, string Token, string ResultadoCaptcha) {
+            return base.Channel.EnviarTokenConfirmacion(user, password, Token, ResultadoCaptcha);
+        }
+        
+        public DaldeLor.ServiceTimbrar33.RespuestaCancelacion CancelarCFDISoap(string user, string password, string mensaje) {
+            return base.Channel.CancelarCFDISoap(user, password, mensaje);
+        }
+    }
+}

@@ -1,0 +1,508 @@
+namespace DaldeLor.ServiceTimbrarTest {
+    using System.Runtime.Serialization;
+    using System;
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaTimbrarCFDI", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaTimbrarCFDI : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string uuidField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private bool validateField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string xmlField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if (((this.codigoField.Equals(value) != true))) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string uuid {
+            get {
+                return this.uuidField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.uuidField, value) != true)) {
+                    this.uuidField = value;
+                    this.RaisePropertyChanged("uuid");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool validate {
+            get {
+                return this.validateField;
+            }
+            set {
+                if (((this.validateField.Equals(value) != true))) {
+                    this.validateField = value;
+                    this.RaisePropertyChanged("validate");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string xml {
+            get {
+                return this.xmlField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.xmlField, value) != true)) {
+                    this.xmlField = value;
+                    this.RaisePropertyChanged("xml");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaTimbrarCFDI2", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaTimbrarCFDI2 : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string uuidField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private bool validateField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string xmlField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.codigoField, value) != true)) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string uuid {
+            get {
+                return this.uuidField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.uuidField, value) != true)) {
+                    this.uuidField = value;
+                    this.RaisePropertyChanged("uuid");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool validate {
+            get {
+                return this.validateField;
+            }
+            set {
+                if (((this.validateField.Equals(value) != true))) {
+                    this.validateField = value;
+                    this.RaisePropertyChanged("validate");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string xml {
+            get {
+                return this.xmlField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.xmlField, value) != true)) {
+                    this.xmlField = value;
+                    this.RaisePropertyChanged("xml");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaTimbrarRetenciones", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaTimbrarRetenciones : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string uuidField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private bool validateField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string xmlField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if (((this.codigoField.Equals(value) != true))) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string uuid {
+            get {
+                return this.uuidField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.uuidField, value) != true)) {
+                    this.uuidField = value;
+                    this.RaisePropertyChanged("uuid");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public bool validate {
+            get {
+                return this.validateField;
+            }
+            set {
+                if (((this.validateField.Equals(value) != true))) {
+                    this.validateField = value;
+                    this.RaisePropertyChanged("validate");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string xml {
+            get {
+                return this.xmlField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.xmlField, value) != true)) {
+                    this.xmlField = value;
+                    this.RaisePropertyChanged("xml");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaCancelarCFDI", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    [System.SerializableAttribute()]
+    public class RespuestaCancelarCFDI : object, System.Runtime.Serialization.IExtensibleDataObject, System.ComponentModel.INotifyPropertyChanged {
+        
+        [System.NonSerializedAttribute()]
+        private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private int codigoField;
+        
+        [System.Runtime.Serialization.OptionalFieldAttribute()]
+        private string mensajeField;
+        
+        [global::System.ComponentModel.BrowsableAttribute(false)]
+        public System.Runtime.Serialization.ExtensionDataObject ExtensionData {
+            get {
+                return this.extensionDataField;
+            }
+            set {
+                this.extensionDataField = value;
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public int codigo {
+            get {
+                return this.codigoField;
+            }
+            set {
+                if (((this.codigoField.Equals(value) != true))) {
+                    this.codigoField = value;
+                    this.RaisePropertyChanged("codigo");
+                }
+            }
+        }
+        
+        [System.Runtime.Serialization.DataMemberAttribute()]
+        public string mensaje {
+            get {
+                return this.mensajeField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.mensajeField, value) != true)) {
+                    this.mensajeField = value;
+                    this.RaisePropertyChanged("mensaje");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaTimbrarSectorPrimario", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaTimbrarSectorPrimario : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaRegistrarAdquiriente", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaRegistrarAdquiriente : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaAcuseCancelacion", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaAcuseCancelacion : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaAcusesCancelacion", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaAcusesCancelacion : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaAcuseComprobante", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaAcuseComprobante : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaConsultaTimbres", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaConsultaTimbres : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaRecuperaXML", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaRecuperaXML : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaManifiesto", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaManifiesto : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaCancelacionRetencion", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaCancelacionRetencion : object {
+    }
+    
+    [System.Runtime.Serialization.DataContractAttribute(Name="RespuestaSubirPFXRetenciones", Namespace="http://schemas.datacontract.org/2004/07/CFDi")]
+    public class RespuestaSubirPFXRetenciones : object {
+    }
+}
+
+namespace DaldeLor.ServiceTimbrarTest {
+    using System.Runtime.Serialization;
+    using System;
+    
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    public class ServiceFacturacionClient : System.ServiceModel.ClientBase<DaldeLor.ServiceTimbrarTest.IServiceFacturacion>, DaldeLor.ServiceTimbrarTest.IServiceFacturacion {
+        
+        public ServiceFacturacionClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaTimbrarCFDI TimbrarCFDI(string user, string password, string xml, bool onlyTFD) {
+            return base.Channel.TimbrarCFDI(user, password, xml, onlyTFD);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaTimbrarCFDI2 TimbrarCFDI2(string user, string password, string xml, bool onlyTFD) {
+            return base.Channel.TimbrarCFDI2(user, password, xml, onlyTFD);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaTimbrarSectorPrimario TimbrarSectorPrimario(string user, string password, string xml, bool onlyTFD) {
+            return base.Channel.TimbrarSectorPrimario(user, password, xml, onlyTFD);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaTimbrarRetenciones TimbrarRetenciones(string user, string password, string xml) {
+            return base.Channel.TimbrarRetenciones(user, password, xml);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaRegistrarAdquiriente RegistrarAdquiriente(string user, string password, string rfc, string certificado, string llave, string password_llave) {
+            return base.Channel.RegistrarAdquiriente(user, password, rfc, certificado, llave, password_llave);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaCancelarCFDI CancelarCFDI(string user, string password, string RFC, string uuid, string certificado, string llave, string password_llave) {
+            return base.Channel.CancelarCFDI(user, password, RFC, uuid, certificado, llave, password_llave);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaCancelarCFDI CancelarCFDIPFX(string user, string password, string RFC, string uuid, string pfx, string password_llave) {
+            return base.Channel.CancelarCFDIPFX(user, password, RFC, uuid, pfx, password_llave);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaAcuseCancelacion AcuseCancelacion(string user, string password, string uuid) {
+            return base.Channel.AcuseCancelacion(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaAcusesCancelacion AcusesCancelacion(string user, string password, string uuid) {
+            return base.Channel.AcusesCancelacion(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaAcuseComprobante AcuseComprobante(string user, string password, string uuid) {
+            return base.Channel.AcuseComprobante(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaConsultaTimbres ConsultaTimbres(string user, string password) {
+            return base.Channel.ConsultaTimbres(user, password);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaRecuperaXML RecuperaXML(string user, string password, string uuid) {
+            return base.Channel.RecuperaXML(user, password, uuid);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaManifiesto FirmaManifiesto(string user, string password, string rfc, string nombre, string llave) {
+            return base.Channel.FirmaManifiesto(user, password, rfc, nombre, llave);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaCancelacionRetencion CancelacionRetenciones(string user, string password, string uuid, string rfc, string password_pfx) {
+            return base.Channel.CancelacionRetenciones(user, password, uuid, rfc, password_pfx);
+        }
+        
+        public DaldeLor.ServiceTimbrarTest.RespuestaSubirPFXRetenciones SubirPFXRetenciones(string user, string password, string pfx, string rfc) {
+            return base.Channel.SubirPFXRetenciones(user, password, pfx, rfc);
+        }
+    }
+}
