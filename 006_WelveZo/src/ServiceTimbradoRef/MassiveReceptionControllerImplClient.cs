@@ -319,4 +319,237 @@ namespace WelveZo.ServiceTimbradoRef {
             this.acuseResponse = acuseResponse;
         }
     }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetXMLStamped", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class GetXMLStampedRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[] documentSource;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string user;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string password;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetXMLStampedResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class GetXMLStampedResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[] xmlStamped;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="StampCFDQRCodeBytes", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class StampCFDQRCodeBytesRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[] documentSource;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string user;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string password;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="StampCFDQRCodeBytesResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class StampCFDQRCodeBytesResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[] stampedDocument;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="StampCFD", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class StampCFDRequest {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[] documentSource;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string user;
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
+        public string password;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="StampCFDResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class StampCFDResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[] stampedDocument;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetCFDIStatusSAT", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class GetCFDIStatusSATRequest {
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetCFDIStatusSATResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class GetCFDIStatusSATResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[] @return;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetDetailCountBilling", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class GetDetailCountBillingRequest {
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="GetDetailCountBillingResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
+    public class GetDetailCountBillingResponse {
+        
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
+        public byte[] @return;
+    }
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
+    public class MassiveReceptionControllerImplClient : System.ServiceModel.ClientBase<WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl>, WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl {
+        
+        public MassiveReceptionControllerImplClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
+                base(binding, remoteAddress) {
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.StampCFDBytesResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.StampCFDBytes(WelveZo.ServiceTimbradoRef.StampCFDBytesRequest request) {
+            return base.Channel.StampCFDBytes(request);
+        }
+        
+        public byte[] StampCFDBytes(byte[] documentSource, string user, string password) {
+            WelveZo.ServiceTimbradoRef.StampCFDBytesRequest inValue = new WelveZo.ServiceTimbradoRef.StampCFDBytesRequest();
+            inValue.documentSource = documentSource;
+            inValue.user = user;
+            inValue.password = password;
+            WelveZo.ServiceTimbradoRef.StampCFDBytesResponse retVal = ((WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl)(this)).StampCFDBytes(inValue);
+            return retVal.stampedDocument;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.CancelCFDiResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.CancelCFDi(WelveZo.ServiceTimbradoRef.CancelCFDiRequest request) {
+            return base.Channel.CancelCFDi(request);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.MassCancelCFDiResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.MassCancelCFDi(WelveZo.ServiceTimbradoRef.MassCancelCFDiRequest request) {
+            return base.Channel.MassCancelCFDi(request);
+        }
+        
+        public byte[] MassCancelCFDi(string[] uuids, string fiscalCode, byte[] certificate, string certPass, string user, string password) {
+            WelveZo.ServiceTimbradoRef.MassCancelCFDiRequest inValue = new WelveZo.ServiceTimbradoRef.MassCancelCFDiRequest();
+            inValue.uuids = uuids;
+            inValue.fiscalCode = fiscalCode;
+            inValue.certificate = certificate;
+            inValue.certPass = certPass;
+            inValue.user = user;
+            inValue.password = password;
+            WelveZo.ServiceTimbradoRef.MassCancelCFDiResponse retVal = ((WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl)(this)).MassCancelCFDi(inValue);
+            return retVal.massCancelResponse;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.ChangePasswordResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.ChangePassword(WelveZo.ServiceTimbradoRef.ChangePasswordRequest request) {
+            return base.Channel.ChangePassword(request);
+        }
+        
+        public byte[] ChangePassword(string user, string password, string newPassword) {
+            WelveZo.ServiceTimbradoRef.ChangePasswordRequest inValue = new WelveZo.ServiceTimbradoRef.ChangePasswordRequest();
+            inValue.user = user;
+            inValue.password = password;
+            inValue.newPassword = newPassword;
+            WelveZo.ServiceTimbradoRef.ChangePasswordResponse retVal = ((WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl)(this)).ChangePassword(inValue);
+            return retVal.changePasswordResponse1;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.GetAcuseResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.GetAcuse(WelveZo.ServiceTimbradoRef.GetAcuseRequest request) {
+            return base.Channel.GetAcuse(request);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.GetXMLStampedResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.GetXMLStamped(WelveZo.ServiceTimbradoRef.GetXMLStampedRequest request) {
+            return base.Channel.GetXMLStamped(request);
+        }
+        
+        public byte[] GetXMLStamped(byte[] documentSource, string user, string password) {
+            WelveZo.ServiceTimbradoRef.GetXMLStampedRequest inValue = new WelveZo.ServiceTimbradoRef.GetXMLStampedRequest();
+            inValue.documentSource = documentSource;
+            inValue.user = user;
+            inValue.password = password;
+            WelveZo.ServiceTimbradoRef.GetXMLStampedResponse retVal = ((WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl)(this)).GetXMLStamped(inValue);
+            return retVal.xmlStamped;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.StampCFDQRCodeBytesResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.StampCFDQRCodeBytes(WelveZo.ServiceTimbradoRef.StampCFDQRCodeBytesRequest request) {
+            return base.Channel.StampCFDQRCodeBytes(request);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.StampCFDResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.StampCFD(WelveZo.ServiceTimbradoRef.StampCFDRequest request) {
+            return base.Channel.StampCFD(request);
+        }
+        
+        public byte[] StampCFD(byte[] documentSource, string user, string password) {
+            WelveZo.ServiceTimbradoRef.StampCFDRequest inValue = new WelveZo.ServiceTimbradoRef.StampCFDRequest();
+            inValue.documentSource = documentSource;
+            inValue.user = user;
+            inValue.password = password;
+            WelveZo.ServiceTimbradoRef.StampCFDResponse retVal = ((WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl)(this)).StampCFD(inValue);
+            return retVal.stampedDocument;
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.GetCFDIStatusSATResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.GetCFDIStatusSAT(WelveZo.ServiceTimbradoRef.GetCFDIStatusSATRequest request) {
+            return base.Channel.GetCFDIStatusSAT(request);
+        }
+        
+        [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]
+        WelveZo.ServiceTimbradoRef.GetDetailCountBillingResponse WelveZo.ServiceTimbradoRef.MassiveReceptionControllerImpl.GetDetailCountBilling(WelveZo.ServiceTimbradoRef.GetDetailCountBillingRequest request) {
+            return base.Channel.GetDetailCountBilling(request);
+        }
+    }
 }

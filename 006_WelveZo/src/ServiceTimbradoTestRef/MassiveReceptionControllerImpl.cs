@@ -4,9 +4,63 @@ namespace WelveZo.ServiceTimbradoTestRef {
     
     
     [System.Diagnostics.DebuggerStepThroughAttribute()]
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.0.0")]
+    [System.SerializableAttribute()]
+    [System.Xml.Serialization.XmlSchemaProviderAttribute("ExportSchema")]
+    [System.Xml.Serialization.XmlRootAttribute("PACException", Namespace="http://exception.fe.minovio.com/", IsNullable=false)]
+    public class PACException : object, System.Xml.Serialization.IXmlSerializable, System.ComponentModel.INotifyPropertyChanged {
+        
+        private System.Xml.XmlNode[] nodesField;
+        
+        private static System.Xml.XmlQualifiedName typeName = new System.Xml.XmlQualifiedName("PACException", "http://impl.controllers.massive.fe.minovio.com/");
+        
+        public PACException() {
+        }
+        
+        public System.Xml.XmlNode[] Nodes {
+            get {
+                return this.nodesField;
+            }
+            set {
+                if ((object.ReferenceEquals(this.nodesField, value) != true)) {
+                    this.nodesField = value;
+                    this.RaisePropertyChanged("Nodes");
+                }
+            }
+        }
+        
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        
+        public void ReadXml(System.Xml.XmlReader reader) {
+            this.nodesField = System.Runtime.Serialization.XmlSerializableServices.ReadNodes(reader);
+        }
+        
+        public void WriteXml(System.Xml.XmlWriter writer) {
+            System.Runtime.Serialization.XmlSerializableServices.WriteNodes(writer, this.Nodes);
+        }
+        
+        public System.Xml.Schema.XmlSchema GetSchema() {
+            return null;
+        }
+        
+        public static System.Xml.XmlQualifiedName ExportSchema(System.Xml.Schema.XmlSchemaSet schemas) {
+            System.Runtime.Serialization.XmlSerializableServices.AddDefaultSchema(schemas, typeName);
+            return typeName;
+        }
+        
+        protected void RaisePropertyChanged(string propertyName) {
+            System.ComponentModel.PropertyChangedEventHandler propertyChanged = this.PropertyChanged;
+            if ((propertyChanged != null)) {
+                propertyChanged(this, new System.ComponentModel.PropertyChangedEventArgs(propertyName));
+            }
+        }
+    }
+    
+    [System.Diagnostics.DebuggerStepThroughAttribute()]
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="StampCFDBytesRequest", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="StampCFDBytes", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class StampCFDBytesRequest : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -27,6 +81,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] documentSource {
             get {
                 return this.documentSourceField;
@@ -37,6 +93,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string password {
             get {
                 return this.passwordField;
@@ -47,6 +105,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string user {
             get {
                 return this.userField;
@@ -61,6 +121,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="StampCFDBytesResponse", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="StampCFDBytesResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class StampCFDBytesResponse : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -77,6 +138,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] stampedDocument {
             get {
                 return this.stampedDocumentField;
@@ -91,6 +154,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="CancelCFDiRequest", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="CancelCFDi", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class CancelCFDiRequest : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -117,6 +181,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] certificate {
             get {
                 return this.certificateField;
@@ -127,6 +193,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string certPass {
             get {
                 return this.certPassField;
@@ -137,6 +205,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string fiscalCode {
             get {
                 return this.fiscalCodeField;
@@ -147,6 +217,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=5)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string password {
             get {
                 return this.passwordField;
@@ -157,6 +229,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string user {
             get {
                 return this.userField;
@@ -167,6 +241,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string uuid {
             get {
                 return this.uuidField;
@@ -181,6 +257,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="CancelCFDiResponse", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="CancelCFDiResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class CancelCFDiResponse : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -197,6 +274,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] cancelResponse {
             get {
                 return this.cancelResponseField;
@@ -211,6 +290,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="MassCancelCFDiRequest", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="MassCancelCFDi", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class MassCancelCFDiRequest : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -237,6 +317,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] certificate {
             get {
                 return this.certificateField;
@@ -247,6 +329,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=3)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string certPass {
             get {
                 return this.certPassField;
@@ -257,6 +341,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string fiscalCode {
             get {
                 return this.fiscalCodeField;
@@ -267,6 +353,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=5)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string password {
             get {
                 return this.passwordField;
@@ -277,6 +365,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=4)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string user {
             get {
                 return this.userField;
@@ -287,6 +377,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute("uuids", Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string[] uuids {
             get {
                 return this.uuidsField;
@@ -301,6 +393,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="MassCancelCFDiResponse", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="MassCancelCFDiResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class MassCancelCFDiResponse : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -317,6 +410,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] massCancelResponse {
             get {
                 return this.massCancelResponseField;
@@ -331,6 +426,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="ChangePasswordRequest", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ChangePassword", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class ChangePasswordRequest : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -351,6 +447,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string newPassword {
             get {
                 return this.newPasswordField;
@@ -361,6 +459,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string password {
             get {
                 return this.passwordField;
@@ -371,6 +471,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string user {
             get {
                 return this.userField;
@@ -385,6 +487,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="ChangePasswordResponse", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="ChangePasswordResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class ChangePasswordResponse : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -401,6 +504,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(Name="changePasswordResponse", EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Name="changePasswordResponse", Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] changePasswordResponse1 {
             get {
                 return this.changePasswordResponse1Field;
@@ -415,6 +520,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="StampCFDRequest", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="StampCFD", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class StampCFDRequest : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -435,6 +541,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] documentSource {
             get {
                 return this.documentSourceField;
@@ -445,6 +553,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=2)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string password {
             get {
                 return this.passwordField;
@@ -455,6 +565,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=1)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified)]
         public string user {
             get {
                 return this.userField;
@@ -469,6 +581,7 @@ namespace WelveZo.ServiceTimbradoTestRef {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.Runtime.Serialization", "4.0.3.0")]
     [System.Runtime.Serialization.DataContractAttribute(Name="StampCFDResponse", Namespace="http://mx.gob.buzon.cfd.massivereceptioncontroller/")]
     [System.SerializableAttribute()]
+    [System.ServiceModel.MessageContractAttribute(WrapperName="StampCFDResponse", WrapperNamespace="http://impl.controllers.massive.fe.minovio.com/", IsWrapped=true)]
     public class StampCFDResponse : object, System.Runtime.Serialization.IExtensibleDataObject {
         [NonSerialized()]
         private System.Runtime.Serialization.ExtensionDataObject extensionDataField;
@@ -485,6 +598,8 @@ namespace WelveZo.ServiceTimbradoTestRef {
         }
 
         [System.Runtime.Serialization.DataMemberAttribute(EmitDefaultValue=false, IsRequired=true)]
+        [System.ServiceModel.MessageBodyMemberAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", Order=0)]
+        [System.Xml.Serialization.XmlElementAttribute(Form=System.Xml.Schema.XmlSchemaForm.Unqualified, DataType="base64Binary", IsNullable=true)]
         public byte[] stampedDocument {
             get {
                 return this.stampedDocumentField;
@@ -496,33 +611,53 @@ namespace WelveZo.ServiceTimbradoTestRef {
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="ServiceTimbradoTestRef.MassiveReceptionControllerImpl")]
+    [System.ServiceModel.ServiceContractAttribute(Namespace="http://impl.controllers.massive.fe.minovio.com/", ConfigurationName="ServiceTimbradoTestRef.MassiveReceptionControllerImpl")]
     public interface MassiveReceptionControllerImpl {
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/s" +
-            "tampCFDBytesRequest", ReplyAction="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/s" +
-            "tampCFDBytesResponse")]
-        WelveZo.ServiceTimbradoTestRef.StampCFDBytesResponse StampCFDBytes(WelveZo.ServiceTimbradoTestRef.StampCFDBytesRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/StampCFDBytes" +
+            "Request", ReplyAction="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/StampCFDBytes" +
+            "Response")]
+        [System.ServiceModel.FaultContractAttribute(typeof(WelveZo.ServiceTimbradoTestRef.PACException), Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/StampCFDBytes" +
+            "/Fault/PACException", Name="PACException", Namespace="http://exception.fe.minovio.com/")]
+        [System.ServiceModel.XmlSerializerFormatAttribute()]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="stampedDocument")]
+        StampCFDBytesResponse StampCFDBytes(StampCFDBytesRequest request);
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/c" +
-            "ancelCFDiRequest", ReplyAction="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/c" +
-            "ancelCFDiResponse")]
-        WelveZo.ServiceTimbradoTestRef.CancelCFDiResponse CancelCFDi(WelveZo.ServiceTimbradoTestRef.CancelCFDiRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/CancelCFD" +
+            "iRequest", ReplyAction="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/CancelCFD" +
+            "iResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(WelveZo.ServiceTimbradoTestRef.PACException), Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/CancelCFD" +
+            "i/Fault/PACException", Name="PACException", Namespace="http://exception.fe.minovio.com/")]
+        [System.ServiceModel.XmlSerializerFormatAttribute()]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="cancelResponse")]
+        CancelCFDiResponse CancelCFDi(CancelCFDiRequest request);
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/m" +
-            "assCancelCFDiRequest", ReplyAction="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/m" +
-            "assCancelCFDiResponse")]
-        WelveZo.ServiceTimbradoTestRef.MassCancelCFDiResponse MassCancelCFDi(WelveZo.ServiceTimbradoTestRef.MassCancelCFDiRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/MassCanc" +
+            "elCFDiRequest", ReplyAction="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/MassCanc" +
+            "elCFDiResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(WelveZo.ServiceTimbradoTestRef.PACException), Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/MassCanc" +
+            "elCFDi/Fault/PACException", Name="PACException", Namespace="http://exception.fe.minovio.com/")]
+        [System.ServiceModel.XmlSerializerFormatAttribute()]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="massCancelResponse")]
+        MassCancelCFDiResponse MassCancelCFDi(MassCancelCFDiRequest request);
+
+        [System.ServiceModel.OperationContractAttribute(Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/ChangePas" +
+            "swordRequest", ReplyAction="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/ChangePas" +
+            "swordResponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(WelveZo.ServiceTimbradoTestRef.PACException), Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/ChangePas" +
+            "sword/Fault/PACException", Name="PACException", Namespace="http://exception.fe.minovio.com/")]
+        [System.ServiceModel.XmlSerializerFormatAttribute()]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="changePasswordResponse")]
+        ChangePasswordResponse ChangePassword(ChangePasswordRequest request);
         
-        [System.ServiceModel.OperationContractAttribute(Action="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/c" +
-            "hangePasswordRequest", ReplyAction="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/c" +
-            "hangePasswordResponse")]
-        WelveZo.ServiceTimbradoTestRef.ChangePasswordResponse ChangePassword(WelveZo.ServiceTimbradoTestRef.ChangePasswordRequest request);
-        
-        [System.ServiceModel.OperationContractAttribute(Action="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/s" +
-            "tampCFDRequest", ReplyAction="http://mx.gob.buzon.cfd.massivereceptioncontroller/MassiveReceptionControllerImpl/s" +
-            "tampCFDResponse")]
-        WelveZo.ServiceTimbradoTestRef.StampCFDResponse StampCFD(WelveZo.ServiceTimbradoTestRef.StampCFDRequest request);
+        [System.ServiceModel.OperationContractAttribute(Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/StampCFDR" +
+            "equest", ReplyAction="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/StampCFDR" +
+            "esponse")]
+        [System.ServiceModel.FaultContractAttribute(typeof(WelveZo.ServiceTimbradoTestRef.PACException), Action="http://impl.controllers.massive.fe.minovio.com/MassiveReceptionControllerImpl/StampCFD/F" +
+            "ault/PACException", Name="PACException", Namespace="http://exception.fe.minovio.com/")]
+        [System.ServiceModel.XmlSerializerFormatAttribute()]
+        [return: System.ServiceModel.MessageParameterAttribute(Name="stampedDocument")]
+        StampCFDResponse StampCFD(StampCFDRequest request);
     }
     
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
