@@ -172,4 +172,12 @@ namespace EvdaTra
             }
         #endregion
         }
+
+    /// <summary>
+    /// Indica si la instancia usa los servicios de desarrollo
+    /// </summary>
+    internal static class AlmeliaProxy
+        {
+        internal static bool IsDevelopmentEnviroment { get; set; }
+        }
     }
