@@ -66,7 +66,7 @@ namespace AlrizoPlugIns
 
             foreach (FileInfo file in fInfo)
             {
-                strBuilder = new StringBuilder(file.ToString().Split('_')[0]);
+                strBuilder = new StringBuilder(file.Name.Split('_')[0]);
                 if (!lstBoxRegistrosExistentes.Items.Contains(strBuilder.ToString()))
                     lstBoxRegistrosExistentes.Items.Add(strBuilder.ToString());
                 strBuilder = null;
