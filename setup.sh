@@ -3,7 +3,7 @@
 set -e
 export DEBIAN_FRONTEND=noninteractive
 apt-get update
-apt-get install -y mono-complete xvfb libgdiplus locales openssl
+apt-get install -y mono-complete xvfb libgdiplus locales openssl ca-certificates-mono
 # Mono toma la codificación y la cultura de LANG=es_MX.UTF-8 solo si el locale existe
 sed -i 's/^# *es_MX.UTF-8/es_MX.UTF-8/' /etc/locale.gen
 locale-gen

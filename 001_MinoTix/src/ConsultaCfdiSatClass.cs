@@ -58,7 +58,7 @@ namespace MinoTix
             basicHttpB.MaxReceivedMessageSize = System.Int32.MaxValue;
             basicHttpB.MaxBufferSize = System.Int32.MaxValue;            
 
-            _clientSat = new ConsultaCFDIServiceClient(basicHttpB, new System.ServiceModel.EndpointAddress("https://consultaqr.facturaelectronica.sat.gob.mx/ConsultaCFDIService.svc"));
+            _clientSat = new ConsultaCFDIServiceClient(basicHttpB, new System.ServiceModel.EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlConsultaCfdiSat"] ?? "https://consultaqr.facturaelectronica.sat.gob.mx/ConsultaCFDIService.svc"));
         }
 
         /// <summary>

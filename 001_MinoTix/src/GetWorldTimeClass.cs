@@ -118,6 +118,10 @@ namespace MinoTix
                                         "nist1-chi.ustiming.org", 
                                         "nist.expertsmi.com",
                                         "nist.netservicesgroup.com"};
+            // appSettings "ServidoresHora" (separados por ',' o ';') reemplaza la lista anterior.
+            string servidores = System.Configuration.ConfigurationManager.AppSettings["ServidoresHora"];
+            if (!string.IsNullOrEmpty(servidores))
+                NIST_servers = servidores.Split(new char[] { ',', ';' }, StringSplitOptions.RemoveEmptyEntries).Select(x => x.Trim()).ToArray();
 
             Random rnd = new Random();
 

@@ -89,7 +89,7 @@ namespace MinoTix
                     {
                         zip.AddFile(fileComp, string.Empty);
                     }
-                    zip.Save(string.Format("{0}", _path.ToUpper().Replace(".TXT", ".ZIP")));
+                    zip.Save(string.Format("{0}", System.IO.Path.Combine(System.IO.Path.GetDirectoryName(_path), System.IO.Path.GetFileName(_path).ToUpper().Replace(".TXT", ".ZIP"))));
                     res = true;
                 }
                 #endregion

@@ -174,7 +174,7 @@ namespace EvdaTra
             _binding.ReaderQuotas.MaxNameTableCharCount = Int32.MaxValue;
             _binding.Security.Mode = BasicHttpSecurityMode.Transport;
             _timbradoService = new WSRetencionClient(_binding,
-                new EndpointAddress("https://ws.pac.example/WSRetencion.svc"));
+                new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlWSRetencion"] ?? "https://ws.pac.example/WSRetencion.svc"));
         }
 
         /// <summary>

@@ -117,10 +117,10 @@ namespace EvdaTra
                 binding.CloseTimeout = (fechaMax - fechaMin);
             }
 
-            _timbradoService = new TimbradoCFDIRef.WSTFDClient(binding,new EndpointAddress("https://timbrado.facturarenlinea.com/WSTFD.svc"));
-            _timbradoPreProdService = new TimbradoPreProdRef.WSTFDClient(binding, new EndpointAddress("https://www.almelia.mx/WSTimbradoPREPROD/WSTFD.svc"));
-            _timbradoPreProdCFDIv33 = new TimbradoPreProdCFDIv33Ref.WSCFDI33Client(binding, new EndpointAddress("https://www.almelia.mx/WSTimbrado33Test/WSCFDI33.svc"));
-            _timbradoCFDIv33 = new TimbradoCFDIv33Ref.WSCFDI33Client(binding, new EndpointAddress("https://www.almelia.mx/WSTimbrado33/WSCFDI33.svc"));
+            _timbradoService = new TimbradoCFDIRef.WSTFDClient(binding,new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlWSTFD"] ?? "https://timbrado.facturarenlinea.com/WSTFD.svc"));
+            _timbradoPreProdService = new TimbradoPreProdRef.WSTFDClient(binding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlWSTFDPreProd"] ?? "https://www.almelia.mx/WSTimbradoPREPROD/WSTFD.svc"));
+            _timbradoPreProdCFDIv33 = new TimbradoPreProdCFDIv33Ref.WSCFDI33Client(binding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlWSCFDI33Pruebas"] ?? "https://www.almelia.mx/WSTimbrado33Test/WSCFDI33.svc"));
+            _timbradoCFDIv33 = new TimbradoCFDIv33Ref.WSCFDI33Client(binding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlWSCFDI33"] ?? "https://www.almelia.mx/WSTimbrado33/WSCFDI33.svc"));
         }
       
         /// <summary>

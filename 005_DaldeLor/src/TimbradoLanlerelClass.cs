@@ -79,10 +79,10 @@ namespace DaldeLor
             }
 
         /*LINK DE PRODUCCION*/
-        _timbradoService = new ServiceTimbrar.ServiceFacturacionClient(b, new EndpointAddress("http://cfdi.lanlerel.com/ServiceFacturacion.svc"));
-            _timbradoServiceTest = new ServiceTimbrarTest.ServiceFacturacionClient(b, new EndpointAddress("http://testcfdi.lanlerel.com/ServiceFacturacion.svc"));
-            _timbradoService33Test = new ServiceTimbrar33Test.WSTimbradoSOAPClient(b, new EndpointAddress("http://timbradosoap33.testlanlerel.com/WSTimbradoSOAP.svc"));
-            _timbradoService33 = new ServiceTimbrar33.WSTimbradoSOAPClient(b, new EndpointAddress("http://timbradosoap.solucioneslanlerel.com/WSTimbradoSOAP.svc"));
+        _timbradoService = new ServiceTimbrar.ServiceFacturacionClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel"] ?? "http://cfdi.lanlerel.com/ServiceFacturacion.svc"));
+            _timbradoServiceTest = new ServiceTimbrarTest.ServiceFacturacionClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerelPruebas"] ?? "http://testcfdi.lanlerel.com/ServiceFacturacion.svc"));
+            _timbradoService33Test = new ServiceTimbrar33Test.WSTimbradoSOAPClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33Pruebas"] ?? "http://timbradosoap33.testlanlerel.com/WSTimbradoSOAP.svc"));
+            _timbradoService33 = new ServiceTimbrar33.WSTimbradoSOAPClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33"] ?? "http://timbradosoap.solucioneslanlerel.com/WSTimbradoSOAP.svc"));
             
         }
 

@@ -57,8 +57,8 @@ namespace WelveZo
             // MaxReceivedMessageSize, so both must change together.
             binding.MaxReceivedMessageSize = Int32.MaxValue;
             binding.MaxBufferSize = Int32.MaxValue;
-            // The endpoint is fixed here, and Transport mode requires an https address.
-            _timbradoService = new MassiveReceptionControllerImplClient(binding, new EndpointAddress(@"https://pac.stofactura.com/pac-massive-ws/CfdMassStamper"));
+            // The urlMinovio setting can replace this endpoint; Transport mode requires an https address.
+            _timbradoService = new MassiveReceptionControllerImplClient(binding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlMinovio"] ?? @"https://pac.stofactura.com/pac-massive-ws/CfdMassStamper"));
             
         }
         

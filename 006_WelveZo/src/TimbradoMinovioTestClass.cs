@@ -43,7 +43,7 @@ namespace WelveZo
             // so both are raised together.
             serviceEndpointBinding.MaxReceivedMessageSize = Int32.MaxValue;
             serviceEndpointBinding.MaxBufferSize = Int32.MaxValue;
-            _timbradoService = new MassiveReceptionControllerImplClient(serviceEndpointBinding, new EndpointAddress("https://pac-test.stamping.example/pac-massive-ws/CfdMassStamper"));
+            _timbradoService = new MassiveReceptionControllerImplClient(serviceEndpointBinding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlMinovioPruebas"] ?? "https://pac-test.stamping.example/pac-massive-ws/CfdMassStamper"));
         }
 
         /// <summary>

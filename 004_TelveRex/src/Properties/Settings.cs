@@ -17,7 +17,8 @@ namespace TelveRex.Properties {
         
         /// <summary>
         /// Marked as a web service URL setting. It is application scoped, so it is read-only at
-        /// runtime and can only be changed through the config file.
+        /// runtime and can only be changed through the config file: an appSettings key of the same
+        /// name wins over the applicationSettings value.
         /// </summary>
         [global::System.Configuration.SpecialSettingAttribute(global::System.Configuration.SpecialSetting.WebServiceUrl)]
         [global::System.Configuration.DefaultSettingValueAttribute("https://timbrado.example/WS-TFD/WS-TFD.asmx")]
@@ -25,7 +26,7 @@ namespace TelveRex.Properties {
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         public string TelveRex_TimbradoCFDIRef_WS_TFD {
             get {
-                return ((string)(this["TelveRex_TimbradoCFDIRef_WS_TFD"]));
+                return (global::System.Configuration.ConfigurationManager.AppSettings["TelveRex_TimbradoCFDIRef_WS_TFD"] ?? (string)(this["TelveRex_TimbradoCFDIRef_WS_TFD"]));
             }
         }
     }

@@ -1,0 +1,7 @@
+<?xml version="1.0" encoding="UTF-8"?>
+<!-- Cadena original del complemento Nómina 1.2: los atributos de cada nodo en el orden del documento. -->
+<xsl:stylesheet version="1.0" xmlns:xsl="http://www.w3.org/1999/XSL/Transform" xmlns:nomina12="http://www.sat.gob.mx/nomina12">
+  <xsl:import href="utilerias.xslt"/>
+  <xsl:output method="text" version="1.0" encoding="UTF-8" indent="no"/>
+  <xsl:template match="nomina12:Nomina"><xsl:apply-templates select="." mode="nodo"/></xsl:template>
+</xsl:stylesheet>

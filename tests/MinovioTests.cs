@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using Xunit;
+using static MinoTix.Tests.AlmeliaTests;
+
+namespace MinoTix.Tests {
+    // The Minovio jobs run through Program.Main against the local stand-in of the stamping services
+    // (stubs/ServidorTimbrado); urlMinovio and urlMinovioPruebas in servidores.config point the clients at it.
+    // They use the company folder and test CSD set up by AlmeliaTests.
+    public class MinovioTests {
+        /// <summary>
+        /// Timbra la muestra CFDI 3.3 (pruebas "1" = cliente de pruebas); regresa la ruta de salida (sin .ini).
+        /// </summary>
+        static string Timbrar(string pruebas, string password = Password) {
+            string folio = Folio();
+            // The sealed copy goes next to the input, named as the output: the input path is split at its last '\'.
+            string entrada = Path.Combine(App, Empresa) + "\\e" + folio + ".xml";
+            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "datos", "cfdi33.xml"), entrada);
+            string salida = Empresa + "\\SALIDA\\" + folio + ".xml";
+            Program.Main(new[] { "OperacionCompletaTimbrarSellarMinovio", Usuario, password, entrada, salida, salida + ".png",
+                Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", "_", "false" });
+            return Path.Combine(App, Empresa, "SALIDA", folio + ".xml");
+        }
+
+        [Theory]
+        [InlineData("0")]
+        [InlineData("1")]
+        public void Timbrar_AgregaElTimbreDelServicio(string pruebas) {
+            string salida = Timbrar(pruebas);
+            string[] ini = File.ReadAllLines(salida + ".ini");
+            Assert.Equal("0", Valor(ini, "Error"));
+            Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", File.ReadAllText(salida));
+            Assert.True(File.Exists(salida + ".png"));
+        }
+
+        [Theory]
+        [InlineData("0", "Error=0,--\r\n{0}|0|Cancelado")]
+        [InlineData("1", "Error=0")]
+        public void CancelarMinovio_CancelaElUuidTimbrado(string pruebas, string esperado) {
+            string uuid = Valor(File.ReadAllLines(Timbrar(pruebas) + ".ini"), "UUID");
+            string lista = Lista("minovio" + pruebas + ".txt", uuid);
+            string ini = Correr("minovio" + pruebas + ".txt.ini", "CancelarMinovio", Usuario, Password, lista, Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "");
+            Assert.Contains(string.Format(esperado, uuid), ini);
+            // The acuse is kept under DOCUMENTOS_ELECTRONICOS\CANCELADOS, named by the second
+            string[] acuses = Directory.GetFiles(Path.Combine(App, Empresa, "DOCUMENTOS_ELECTRONICOS", "CANCELADOS"));
+            Assert.Contains(acuses, a => File.ReadAllText(a).Contains("<CFDi UUID=\"" + uuid + "\" code=\"201\""));
+        }
+
+        [Fact]
+        public void Timbrar_PasswordIncorrecto() {
+            Assert.Equal("300,Cuenta--Usuario o contraseña inválidos", Valor(File.ReadAllLines(Timbrar("0", "otra") + ".ini"), "Error"));
+        }
+
+        [Fact]
+        public void Timbrar_SelloQueNoVerifica() {
+            // The sample carries the test CSD's certificate but a seal that is not its signature.
+            string xml = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "datos", "cfdi33.xml"))
+                .Replace(" Sello=\"\"", " Sello=\"" + Convert.ToBase64String(new byte[256]) + "\"")
+                .Replace(" Certificado=\"\"", " Certificado=\"" + Convert.ToBase64String(File.ReadAllBytes(Path.Combine(App, Empresa, Cer + ".cer"))) + "\"");
+            string[] r = new WelveZo.TimbradoMinovioClass(Path.Combine(App, Empresa, "sello.xml"), Usuario, Password, null).Timbrar(Encoding.UTF8.GetBytes(xml), false);
+            Assert.Equal(new[] { "302", "Sello" }, r.Take(2));
+            Assert.StartsWith("El sello", r[2]);
+        }
+    }
+}
