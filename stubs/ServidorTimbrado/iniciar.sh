@@ -16,7 +16,7 @@ pkcs12() { openssl pkcs12 -export -passout "pass:$pass" -keypbe PBE-SHA1-3DES -c
 
 if [ ! -f certs/localhost.pfx ]; then
     clave certs/ca.key
-    openssl req -x509 -key certs/ca.key -sha256 -days 3650 -out certs/ca.pem -subj "/CN=Servidor de timbrado local CA" \
+    openssl req -x509 -key certs/ca.key -sha256 -days 3650 -out certs/ca.pem -subj "/CN=Servidor de timbrado local CA $(date +%Y%m%d%H%M%S)" \
         -addext "basicConstraints=critical,CA:TRUE" -addext "keyUsage=critical,keyCertSign,cRLSign"
     clave certs/localhost.key
     openssl req -new -key certs/localhost.key -out certs/localhost.csr -subj "/CN=localhost"
@@ -25,7 +25,8 @@ if [ ! -f certs/localhost.pfx ]; then
         -CAcreateserial -extfile certs/localhost.ext -out certs/localhost.pem 2>/dev/null
     pkcs12 -in certs/localhost.pem -inkey certs/localhost.key -certfile certs/ca.pem -out certs/localhost.pfx
 fi
-# cert-sync deja el almacén igual al paquete que recibe: el del sistema más la CA local
+# cert-sync agrega al almacén lo que falte del paquete (el del sistema más la CA local) y no quita las CA
+# de corridas anteriores: por eso cada CA lleva en su nombre la fecha en que se hizo.
 cat /etc/ssl/certs/ca-certificates.crt certs/ca.pem > "$run/ca-confianza.crt" 2>/dev/null || cp certs/ca.pem "$run/ca-confianza.crt"
 cert-sync --quiet "$run/ca-confianza.crt"
 
