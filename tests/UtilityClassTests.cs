@@ -105,5 +105,15 @@ namespace MinoTix.Tests {
             Assert.False(util.ValidaPath(""));
             Assert.False(util.ValidaPath(null));
         }
+
+        [Fact]
+        public void GuardarLog_RutaInaccesibleNoRevienta() {
+            string ruta = Path.Combine(Path.GetDirectoryName(NuevaRuta()), "no", "existe", "salida");
+            new UtilityClass(ruta).GuardarLog("mensaje", "Prueba: ");
+            Assert.False(File.Exists(ruta + ".log"));
+            string ok = NuevaRuta();
+            new UtilityClass(ok).GuardarLog("mensaje", "Prueba: ");
+            Assert.Contains("Prueba: , mensaje", File.ReadAllText(ok + ".log"));
+        }
     }
 }

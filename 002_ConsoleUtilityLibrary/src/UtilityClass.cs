@@ -103,13 +103,9 @@ namespace ConsoleUtilityLibrary {
             }
             catch (FormatException fex) {
                 Console.WriteLine(fex.Message);
-                // When writing fails, the method calls itself again with code -4 and the same
-                // target.
-                GuardarLog(fex.Message + ", " + fex.StackTrace, ERRORES.GENERANDO_ARCHIVO.ToString(), -4, true, isFullPath);
             }
             catch (Exception ex) {
                 Console.WriteLine(ex.Message);
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO.ToString(), -4, true, isFullPath);
             }
         }
 
@@ -148,11 +144,9 @@ namespace ConsoleUtilityLibrary {
             }
             catch (FormatException fex) {
                 Console.WriteLine(fex.Message);
-                GuardarLog(fex.Message + ", " + fex.StackTrace, ERRORES.GENERANDO_ARCHIVO.ToString(), -4, true, isFullPath);
             }
             catch (Exception ex) {
                 Console.WriteLine(ex.Message);
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO.ToString(), -4, true, isFullPath);
             }
         }
 
