@@ -2,10 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using System.Windows.Forms;
 using ConsoleUtilityLibrary;
 using Xunit;
+using static MinoTix.Tests.MinoTixExe;
 
 namespace MinoTix.Tests {
     /// <summary>Arranca los stand-ins de correo, hora y báscula (stubs/iniciar.sh; no repite los que ya corren).</summary>
@@ -40,6 +39,10 @@ namespace MinoTix.Tests {
 
         static string Ultimo(string ruta) { return File.ReadAllLines(ruta).Last(); }
 
+        static string Peso(string ruta) {
+            try { return File.Exists(ruta) ? File.ReadAllText(ruta).Replace("\r", "") : string.Empty; } catch (IOException) { return string.Empty; }
+        }
+
         string Envio(string asunto, string adjunto) {
             return Archivo("envio.txt", "localhost:2525", "ventas@ejemplo.com", "cliente@ejemplo.com", asunto, "Estimado cliente:|Se adjunta la factura.",
                 "", "", "ventas@ejemplo.com", adjunto, "ventas@ejemplo.com", "Ventas123", "0");
@@ -49,16 +52,16 @@ namespace MinoTix.Tests {
         public void SendEmailYReciveEmail_EntregaSoloElAsuntoFiltrado() {
             string folio = Guid.NewGuid().ToString("N").Substring(0, 8);
             string adjunto = Archivo("factura.xml", "<cfdi/>");
-            Program.Main(new[] { "SendEmail", Envio("Factura " + folio, adjunto) });
+            Correr("SendEmail", Envio("Factura " + folio, adjunto));
             Assert.Equal("0", Ultimo(Path.Combine(_dir, "envio.txt")));
-            Program.Main(new[] { "SendEmail", Envio("Aviso " + folio, adjunto) });
+            Correr("SendEmail", Envio("Aviso " + folio, adjunto));
 
             // La carpeta de salida es relativa a la del ejecutable.
             string salida = "correo_" + folio;
             string recibe = Archivo("recibe.txt", "localhost", "1110", "cliente@ejemplo.com", "Cliente123", "0", "factura " + folio);
-            Program.Main(new[] { "ReciveEmail", recibe, salida });
+            Correr("ReciveEmail", recibe, salida);
             Assert.Equal("0", Ultimo(recibe));
-            string carpeta = Path.Combine(Application.StartupPath, salida);
+            string carpeta = Path.Combine(App, salida);
             string texto = File.ReadAllText(Assert.Single(Directory.GetFiles(carpeta, "cliente@ejemplo.com *.txt")));
             Directory.Delete(carpeta, true);
             Assert.Equal("REMITENTE:ventas@ejemplo.com\r\nASUNTO:Factura " + folio + "\r\nCUERPO:Estimado cliente:\r\nSe adjunta la factura.", texto.TrimEnd());
@@ -67,13 +70,13 @@ namespace MinoTix.Tests {
         [Fact]
         public void SendEmailYReciveEmail_RenglonFaltanteYClaveIncorrecta() {
             string envio = Archivo("envio.txt", File.ReadAllLines(Envio("Factura", "")).Take(11).ToArray());
-            Program.Main(new[] { "SendEmail", envio });
+            Correr("SendEmail", envio);
             Assert.Equal(((int)UtilityClass.ERRORES.error_numero_de_renglones).ToString(), Ultimo(envio));
 
             string recibe = Archivo("recibe.txt", "localhost", "1110", "cliente@ejemplo.com", "mala", "0", "_");
             string salida = "correo_" + Guid.NewGuid().ToString("N");
-            Program.Main(new[] { "ReciveEmail", recibe, salida });
-            Directory.Delete(Path.Combine(Application.StartupPath, salida), true);
+            Correr("ReciveEmail", recibe, salida);
+            Directory.Delete(Path.Combine(App, salida), true);
             Assert.Equal(((int)UtilityClass.ERRORES.ERR_MAIL_LOGIN).ToString(), Ultimo(recibe));
         }
 
@@ -82,7 +85,7 @@ namespace MinoTix.Tests {
             TimeZoneInfo zona = TimeZoneInfo.FindSystemTimeZoneById("America/Mexico_City");
             DateTime antes = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, zona);
             string salida = Path.Combine(_dir, "hora");
-            Program.Main(new[] { "GetWorldTime", "America/Mexico_City", salida });
+            Correr("GetWorldTime", "America/Mexico_City", salida);
             DateTime despues = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, zona);
             string ini = File.ReadAllText(salida + ".ini");
             Assert.Contains("Fecha=" + despues.ToShortDateString(), ini);
@@ -95,20 +98,12 @@ namespace MinoTix.Tests {
             File.WriteAllText("/BASCULA/TTY0.peso", "37.25");
             string puerto = Archivo("bascula.txt", "/bascula/tty0", "9600", "8", "SIN", "1", "NINGUNO", "50");
             string peso = Path.Combine(_dir, "peso.ini");
-            // Con "1" sigue pesando hasta que lo terminan, como lo deja el ERP: corre como proceso aparte.
+            // Con "1" sigue pesando hasta que lo terminan, como lo deja el ERP: se termina al leer el peso.
             // Si la respuesta no llega en los 200 ms que InitPort espera (máquina ocupada), termina sin pesar.
             // Dos respuestas leídas juntas dan otro peso: se espera a una lectura de una sola.
             string esperado = "[SENSAR]\nPeso=37.25", texto = string.Empty;
-            for (int intento = 0; intento < 3 && texto != esperado; intento++) {
-                using (Process p = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" PortsIO \"{1}\" \"{2}\" 1",
-                    Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MinoTix.exe"), puerto, peso)) { UseShellExecute = false })) {
-                    for (int i = 0; i < 100 && texto != esperado && !p.HasExited; i++) {
-                        Thread.Sleep(100);
-                        try { texto = File.Exists(peso) ? File.ReadAllText(peso).Replace("\r", "") : string.Empty; } catch (IOException) { }
-                    }
-                    if (!p.HasExited) p.Kill();
-                }
-            }
+            for (int intento = 0; intento < 3 && texto != esperado; intento++)
+                Correr(10, () => (texto = Peso(peso)) == esperado, "PortsIO", puerto, peso, "1");
             Assert.Equal(esperado, texto);
         }
     }

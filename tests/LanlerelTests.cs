@@ -1,50 +1,15 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using ConsoleUtilityLibrary;
 using Xunit;
+using static MinoTix.Tests.MinoTixExe;
 
 namespace MinoTix.Tests {
-    // The Lanlerel jobs run as MinoTix.exe (copied next to these tests, with its Datos files and the
-    // servidores.config that points the clients at the local stand-in of the stamping services,
-    // stubs/ServidorTimbrado, started by its iniciar.sh).
+    // The Lanlerel jobs run as MinoTix.exe against the local stand-in of the stamping services
+    // (stubs/ServidorTimbrado, started by its iniciar.sh); servidores.config points the clients at it.
+    // The cancellation is written in the program's folder.
     public class LanlerelTests {
-        const string Usuario = "DEMO700101XXX", Password = "Pruebas.2025", Rfc = "AAA010101AAA";
-        const string Cer = "30001000000500000001", Key = "CSD_PRUEBA", PassCsd = "12345678a";
-        static readonly string App = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
-        // Company folder {app}\{empresa} with the test CSD and a SALIDA folder
-        static readonly string Empresa = PrepararEmpresa();
-
-        static string PrepararEmpresa() {
-            string empresa = "lan_" + Guid.NewGuid().ToString("N").Substring(0, 8);
-            Directory.CreateDirectory(Path.Combine(App, empresa, "SALIDA"));
-            foreach (string f in new[] { Cer + ".cer", Key + ".key", Cer + ".p12" })
-                File.Copy(Path.Combine(App, "csd", f), Path.Combine(App, empresa, f));
-            return empresa;
-        }
-
-        // Corre MinoTix.exe en la carpeta de la aplicación (ahí escribe la cancelación)
-        static void Correr(params string[] args) {
-            bool mono = Type.GetType("Mono.Runtime") != null;
-            string exe = Path.Combine(App, "MinoTix.exe");
-            string linea = string.Join(" ", args.Select(a => "\"" + a + "\""));
-            ProcessStartInfo psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\" " + linea : linea);
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            psi.WorkingDirectory = App;
-            using (Process p = Process.Start(psi)) { p.StandardOutput.ReadToEnd(); p.WaitForExit(); }
-        }
-
-        static string[] Ini(string ruta) {
-            return File.ReadAllLines(Path.Combine(App, ruta.Replace('\\', Path.DirectorySeparatorChar)));
-        }
-
-        static string Valor(string[] ini, string clave) {
-            string linea = ini.FirstOrDefault(l => l.StartsWith(clave + "="));
-            return linea == null ? null : linea.Substring(clave.Length + 1);
-        }
-
         /// <summary>
         /// Copia la muestra a la carpeta de la empresa y corre el trabajo de timbrado en modo de pruebas;
         /// regresa el nombre de salida (relativo a la aplicación).
@@ -66,8 +31,8 @@ namespace MinoTix.Tests {
             string salida = Timbrar("OperacionCompletaTimbrarSellarLanlerel", muestra);
             string[] ini = Ini(salida + ".ini");
             Assert.Equal("Error=0", ini.Last());
-            Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", File.ReadAllText(Path.Combine(App, salida.Replace('\\', Path.DirectorySeparatorChar))));
-            Assert.True(File.Exists(Path.Combine(App, (salida + ".png").Replace('\\', Path.DirectorySeparatorChar))));
+            Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", Leer(salida));
+            Assert.True(File.Exists(Ruta(salida + ".png")));
             return ini;
         }
 
@@ -125,13 +90,13 @@ namespace MinoTix.Tests {
         public void ConsultaFolioFiscalLanlerel() {
             string uuid = Valor(TimbrarCfdi("cfdi32.xml"), "UUID");
             string nombre = Empresa + "\\" + Guid.NewGuid().ToString("N");
-            File.Copy(Path.Combine(App, "datos", "cfdi32.xml"), Path.Combine(App, (nombre + ".xml").Replace('\\', Path.DirectorySeparatorChar)));
+            File.Copy(Path.Combine(App, "datos", "cfdi32.xml"), Ruta(nombre + ".xml"));
             Correr("ConsultaFolioFiscalLanlerel", Usuario, Password, uuid, nombre + ".xml", nombre + "_t.xml", nombre + ".png",
                 Cer, Key, PassCsd, Empresa, "1", "cfdi");
             string[] ini = Ini(nombre + "_t.xml.ini");
             Assert.Equal("Error=0", ini.Last());
             Assert.Equal(uuid, Valor(ini, "UUID"));
-            Assert.True(File.Exists(Path.Combine(App, (nombre + ".png").Replace('\\', Path.DirectorySeparatorChar))));
+            Assert.True(File.Exists(Ruta(nombre + ".png")));
         }
     }
 }

@@ -6,9 +6,10 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using Xunit;
+using static MinoTix.Tests.MinoTixExe;
 
 namespace MinoTix.Tests {
-    // Each job runs through Program.Main as the calling ERP starts it: args[0] names the operation.
+    // Each job runs as MinoTix.exe, as the calling ERP starts it: args[0] names the operation.
     public class MinoTixTests {
         static string Carpeta() {
             string dir = Path.Combine(Path.GetTempPath(), "mtx_" + Guid.NewGuid().ToString("N"));
@@ -20,7 +21,7 @@ namespace MinoTix.Tests {
         public void Cer_EscribeVigenciaYSujetoDelCertificado() {
             // The certificate is read from {StartupPath}\{empresa}\{nombre}.cer and the reply goes to {StartupPath}\{salida}.
             string empresa = "emp_" + Guid.NewGuid().ToString("N");
-            string dir = Path.Combine(Application.StartupPath, empresa);
+            string dir = Path.Combine(App, empresa);
             Directory.CreateDirectory(dir);
             try {
                 ProcessStartInfo psi = new ProcessStartInfo("openssl", "req -x509 -newkey rsa:2048 -nodes -days 30 -outform DER -subj \"/O=EMPRESA PRUEBA SA/CN=EMPRESA PRUEBA\" -keyout llave.pem -out CSD01.cer");
@@ -29,7 +30,7 @@ namespace MinoTix.Tests {
                 psi.RedirectStandardError = true;
                 using (Process p = Process.Start(psi)) { p.StandardError.ReadToEnd(); p.WaitForExit(); }
 
-                Program.Main(new[] { "Cer", empresa, "CSD01", empresa + "\\cer.ini" });
+                Correr("Cer", empresa, "CSD01", empresa + "\\cer.ini");
                 string[] ini = File.ReadAllLines(Path.Combine(dir, "cer.ini"));
                 Assert.Equal("[" + (empresa + "\\cer.ini").ToUpper() + "]", ini[0]);
                 Assert.StartsWith("validoDesde=" + DateTime.Today.ToString("d"), ini[2]);
@@ -51,7 +52,7 @@ namespace MinoTix.Tests {
             string lista = Path.Combine(dir, "lista.txt");
             File.WriteAllLines(lista, new[] { Path.Combine(dir, "a.txt"), "", Path.Combine(dir, "b.xml") });
 
-            Program.Main(new[] { "Zip", lista, "1" });
+            Correr("Zip", lista, "1");
             Assert.EndsWith("Error=0", File.ReadAllText(lista + ".ini").Trim());
             // The zip takes the list's name in capitals, with .ZIP for .TXT.
             string zip = Path.Combine(dir, "LISTA.ZIP");
@@ -60,7 +61,7 @@ namespace MinoTix.Tests {
             // Extraction goes to a folder named after a ".zip" file.
             string recibido = Path.Combine(dir, "recibido.zip");
             File.Move(zip, recibido);
-            Program.Main(new[] { "Zip", recibido, "0" });
+            Correr("Zip", recibido, "0");
             Assert.EndsWith("Error=0", File.ReadAllText(recibido + ".ini").Trim());
             Assert.Equal("uno", File.ReadAllText(Path.Combine(dir, "recibido", "a.txt")));
             Assert.Equal("<b/>", File.ReadAllText(Path.Combine(dir, "recibido", "b.xml")));
@@ -73,7 +74,7 @@ namespace MinoTix.Tests {
             File.WriteAllText(cfdi, "<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/3\"><cfdi:Complemento>" +
                 "<nomina:Nomina Version=\"1.1\" NumEmpleado=\"007\" NumDiasPagados=\"15\"/></cfdi:Complemento></cfdi:Comprobante>");
 
-            Program.Main(new[] { "DatosCfdiNomina", cfdi, nomina });
+            Correr("DatosCfdiNomina", cfdi, nomina);
             string xml = File.ReadAllText(nomina);
             Assert.Contains("nomina/nomina11.xsd", xml);
             Assert.Contains("NumEmpleado=\"007\"", xml);
@@ -111,12 +112,7 @@ namespace MinoTix.Tests {
 
         [Fact]
         public void OperacionDesconocida_EscribeUnaLinea() {
-            TextWriter salida = Console.Out;
-            StringWriter sw = new StringWriter();
-            Console.SetOut(sw);
-            try { Program.Main(new[] { "Facturar" }); }
-            finally { Console.SetOut(salida); }
-            Assert.Equal("Operacion desconocida: Facturar" + Environment.NewLine, sw.ToString());
+            Assert.Equal("Operacion desconocida: Facturar" + Environment.NewLine, Correr("Facturar"));
         }
     }
 }

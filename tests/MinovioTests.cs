@@ -3,12 +3,11 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using Xunit;
-using static MinoTix.Tests.AlmeliaTests;
+using static MinoTix.Tests.MinoTixExe;
 
 namespace MinoTix.Tests {
-    // The Minovio jobs run through Program.Main against the local stand-in of the stamping services
+    // The Minovio jobs run as MinoTix.exe against the local stand-in of the stamping services
     // (stubs/ServidorTimbrado); urlMinovio and urlMinovioPruebas in servidores.config point the clients at it.
-    // They use the company folder and test CSD set up by AlmeliaTests.
     public class MinovioTests {
         /// <summary>
         /// Timbra la muestra CFDI 3.3 (pruebas "1" = cliente de pruebas); regresa la ruta de salida (sin .ini).
@@ -17,10 +16,10 @@ namespace MinoTix.Tests {
             string folio = Folio();
             // The sealed copy goes next to the input, named as the output: the input path is split at its last '\'.
             string entrada = Path.Combine(App, Empresa) + "\\e" + folio + ".xml";
-            File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "datos", "cfdi33.xml"), entrada);
+            File.Copy(Path.Combine(App, "datos", "cfdi33.xml"), entrada);
             string salida = Empresa + "\\SALIDA\\" + folio + ".xml";
-            Program.Main(new[] { "OperacionCompletaTimbrarSellarMinovio", Usuario, password, entrada, salida, salida + ".png",
-                Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", "_", "false" });
+            Correr("OperacionCompletaTimbrarSellarMinovio", Usuario, password, entrada, salida, salida + ".png",
+                Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", "_", "false");
             return Path.Combine(App, Empresa, "SALIDA", folio + ".xml");
         }
 
@@ -41,7 +40,7 @@ namespace MinoTix.Tests {
         public void CancelarMinovio_CancelaElUuidTimbrado(string pruebas, string esperado) {
             string uuid = Valor(File.ReadAllLines(Timbrar(pruebas) + ".ini"), "UUID");
             string lista = Lista("minovio" + pruebas + ".txt", uuid);
-            string ini = Correr("minovio" + pruebas + ".txt.ini", "CancelarMinovio", Usuario, Password, lista, Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "");
+            string ini = Resultado("minovio" + pruebas + ".txt.ini", "CancelarMinovio", Usuario, Password, lista, Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "");
             Assert.Contains(string.Format(esperado, uuid), ini);
             // The acuse is kept under DOCUMENTOS_ELECTRONICOS\CANCELADOS, named by the second
             string[] acuses = Directory.GetFiles(Path.Combine(App, Empresa, "DOCUMENTOS_ELECTRONICOS", "CANCELADOS"));
@@ -56,7 +55,7 @@ namespace MinoTix.Tests {
         [Fact]
         public void Timbrar_SelloQueNoVerifica() {
             // The sample carries the test CSD's certificate but a seal that is not its signature.
-            string xml = File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "datos", "cfdi33.xml"))
+            string xml = File.ReadAllText(Path.Combine(App, "datos", "cfdi33.xml"))
                 .Replace(" Sello=\"\"", " Sello=\"" + Convert.ToBase64String(new byte[256]) + "\"")
                 .Replace(" Certificado=\"\"", " Certificado=\"" + Convert.ToBase64String(File.ReadAllBytes(Path.Combine(App, Empresa, Cer + ".cer"))) + "\"");
             string[] r = new WelveZo.TimbradoMinovioClass(Path.Combine(App, Empresa, "sello.xml"), Usuario, Password, null).Timbrar(Encoding.UTF8.GetBytes(xml), false);

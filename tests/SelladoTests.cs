@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
@@ -7,33 +6,29 @@ using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using ConsoleUtilityLibrary;
 using Xunit;
+using static MinoTix.Tests.MinoTixExe;
 
 namespace MinoTix.Tests {
     // Sealing reads the XSLT/XSD files and the company folder from the program's folder. MinoTix.exe and
     // its Datos files are copied next to these tests, so that folder is the tests' own.
     public class SelladoTests : IDisposable {
-        static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
         // The folder as the program joins it: Application.StartupPath + "\\".
-        static readonly string App = Dir + "\\";
-        const string Cer = "30001000000500000001", Key = "CSD_PRUEBA", Pass = "12345678a";
+        static readonly string Inicio = App + "\\";
 
-        string empresa = "emp_" + Guid.NewGuid().ToString("N");
+        string empresa;
 
         public void Dispose() {
-            Directory.Delete(Path.Combine(Dir, empresa), true);
+            Directory.Delete(Path.Combine(App, empresa), true);
         }
 
         // The test's company folder with the test CSD; with the .p12 when the openssl batch has already run.
         string Empresa(bool conP12) {
-            Directory.CreateDirectory(Path.Combine(Dir, empresa));
-            foreach (string f in conP12 ? new[] { Cer + ".cer", Key + ".key", Cer + ".p12" } : new[] { Cer + ".cer", Key + ".key" })
-                File.Copy(Path.Combine(Dir, "csd", f), Path.Combine(Dir, empresa, f));
-            return empresa;
+            return empresa = NuevaEmpresa("sel_", conP12);
         }
 
         static string Muestra(string muestra, string empresa, string de = "", string a = "") {
-            string xml = Path.Combine(Dir, empresa, Guid.NewGuid().ToString("N") + ".xml");
-            string texto = File.ReadAllText(Path.Combine(Dir, "datos", muestra));
+            string xml = Path.Combine(App, empresa, Guid.NewGuid().ToString("N") + ".xml");
+            string texto = File.ReadAllText(Path.Combine(App, "datos", muestra));
             File.WriteAllText(xml, de == "" ? texto : texto.Replace(de, a));
             return xml;
         }
@@ -43,7 +38,7 @@ namespace MinoTix.Tests {
         }
 
         static bool Verifica(string cadena, string sello, string hash) {
-            RSA rsa = (RSA)new X509Certificate2(Path.Combine(Dir, "csd", Cer + ".cer")).PublicKey.Key;
+            RSA rsa = (RSA)new X509Certificate2(Path.Combine(App, "csd", Cer + ".cer")).PublicKey.Key;
             return rsa.VerifyData(Encoding.UTF8.GetBytes(cadena), Convert.FromBase64String(sello),
                 new HashAlgorithmName(hash), RSASignaturePadding.Pkcs1);
         }
@@ -54,17 +49,11 @@ namespace MinoTix.Tests {
             string salida = empresa + "\\A101.xml";
             // args[8] = false: seal only. Argument meanings are listed in the README.
             string[] args = { "OperacionCompletaTimbrarSellar", "_", "_", Muestra("cfdi33.xml", empresa), salida,
-                empresa + "\\A101.png", empresa + "\\A101_comprobante.xml", "AAA010101AAA", "false", Cer, Key, Pass,
+                empresa + "\\A101.png", empresa + "\\A101_comprobante.xml", "AAA010101AAA", "false", Cer, Key, PassCsd,
                 empresa, "false", "false", "0", "0", "_", "_", "_", "false" };
-            bool mono = Type.GetType("Mono.Runtime") != null;
-            string exe = Path.Combine(Dir, "MinoTix.exe");
-            string linea = string.Join(" ", args.Select(s => "\"" + s + "\""));
-            ProcessStartInfo psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\" " + linea : linea);
-            psi.UseShellExecute = false;
-            psi.RedirectStandardOutput = true;
-            using (Process p = Process.Start(psi)) { p.StandardOutput.ReadToEnd(); p.WaitForExit(); }
+            Correr(args);
 
-            string[] ini = File.ReadAllLines(Path.Combine(Dir, salida + ".ini").Replace('\\', Path.DirectorySeparatorChar));
+            string[] ini = Ini(salida + ".ini");
             Assert.Equal("[CFD]", ini[0]);
             Assert.Equal("Error=0", ini.Last());
             Assert.Contains("noCertificado=" + Cer, ini);
@@ -75,14 +64,14 @@ namespace MinoTix.Tests {
                 "84111506|1|E48|Servicio|Servicio de facturacion & soporte|100.00|100.00|100.00|002|Tasa|0.160000|16.00|" +
                 "002|Tasa|0.160000|16.00|16.00|1.0|0.00|2.00|ISH|2.00|2.00||", cadena);
             Assert.True(Verifica(cadena, sello, "SHA256"));
-            Assert.Contains("Sello=\"" + sello + "\"", File.ReadAllText(Path.Combine(Dir, salida).Replace('\\', Path.DirectorySeparatorChar)));
+            Assert.Contains("Sello=\"" + sello + "\"", Leer(salida));
         }
 
         [Fact]
         public void HacerCFDs_Cfdi32SellaConSha1() {
             string empresa = Empresa(true);
             string xml = Muestra("cfdi32.xml", empresa);
-            OperacionesCfdsClass cfds = new OperacionesCfdsClass(xml, Cer, Key, Pass, empresa, App);
+            OperacionesCfdsClass cfds = new OperacionesCfdsClass(xml, Cer, Key, PassCsd, empresa, Inicio);
             Assert.True(cfds.HacerCFDs(Texto(xml), xml, false));
             Assert.Equal("||3.2|2026-12-15T10:00:00|ingreso|Pago en una sola exhibición|200.00|MXN|232.00|01|Monterrey, Nuevo León|" +
                 "AAA010101AAA|EMPRESA DE PRUEBA|Av. Juárez|100|Centro|Monterrey|Nuevo León|México|64000|" +
@@ -95,13 +84,13 @@ namespace MinoTix.Tests {
         [Fact]
         public void HacerCFDs_TimbreDaSoloSuCadena() {
             string empresa = Empresa(false);
-            string xml = Path.Combine(Dir, empresa, "timbre.xml");
+            string xml = Path.Combine(App, empresa, "timbre.xml");
             File.WriteAllText(xml, "<tfd:TimbreFiscalDigital xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\" " +
                 "xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\" xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital " +
                 "http://www.sat.gob.mx/sitio_internet/cfd/timbrefiscaldigital/TimbreFiscalDigitalv11.xsd\" Version=\"1.1\" " +
                 "UUID=\"FAD21AC2-73D5-432F-9C52-D6DC76D80EB1\" FechaTimbrado=\"2026-12-15T10:01:00\" RfcProvCertif=\"AAA010101AAA\" " +
                 "SelloCFD=\"c2VsbG8=\" NoCertificadoSAT=\"30001000000500000002\" SelloSAT=\"c2F0\"/>");
-            OperacionesCfdsClass cfds = new OperacionesCfdsClass(xml, Cer, Key, Pass, empresa, App);
+            OperacionesCfdsClass cfds = new OperacionesCfdsClass(xml, Cer, Key, PassCsd, empresa, Inicio);
             Assert.True(cfds.HacerCFDs(Texto(xml), xml, false));
             Assert.Equal("||1.1|FAD21AC2-73D5-432F-9C52-D6DC76D80EB1|2026-12-15T10:01:00|AAA010101AAA|c2VsbG8=|30001000000500000002||",
                 cfds.ResultadosCfd[2]);
@@ -112,7 +101,7 @@ namespace MinoTix.Tests {
         public void HacerCFDs_VersionSinXsltDaErrorDeConfiguracion() {
             string empresa = Empresa(true);
             string xml = Muestra("cfdi33.xml", empresa, "cfdv33.xsd", "cfdv40.xsd");
-            OperacionesCfdsClass cfds = new OperacionesCfdsClass(xml, Cer, Key, Pass, empresa, App);
+            OperacionesCfdsClass cfds = new OperacionesCfdsClass(xml, Cer, Key, PassCsd, empresa, Inicio);
             Assert.False(cfds.HacerCFDs(Texto(xml), xml, false));
             Assert.Equal((int)UtilityClass.ERRORES.ERRCNFPGLB, cfds.Error);
         }
@@ -121,18 +110,18 @@ namespace MinoTix.Tests {
         public void HacerCFDs_SinP12EscribeElBatDeOpenssl() {
             string empresa = Empresa(false);
             string xml = Muestra("cfdi33.xml", empresa);
-            OperacionesCfdsClass cfds = new OperacionesCfdsClass(xml, Cer, Key, Pass, empresa, App);
+            OperacionesCfdsClass cfds = new OperacionesCfdsClass(xml, Cer, Key, PassCsd, empresa, Inicio);
             // The batch cannot make the .p12 here, so nothing is sealed.
             Assert.False(cfds.HacerCFDs(Texto(xml), xml, false));
             Assert.Equal((int)UtilityClass.ERRORES.WRNSELDOC, cfds.Error);
 
-            string[] bat = File.ReadAllLines(Path.Combine(Dir, Cer + ".bat"));
-            string ssl = "\"" + App + "openssl\" ", emp = App + empresa + "\\";
+            string[] bat = File.ReadAllLines(Path.Combine(App, Cer + ".bat"));
+            string ssl = "\"" + Inicio + "openssl\" ", emp = Inicio + empresa + "\\";
             Assert.Equal(8, bat.Length);
-            Assert.Equal(ssl + "pkcs8 -inform DER -in \"" + emp + Key + ".key\" -passin \"pass:" + Pass + "\" -out \"" + emp + Key + ".key.pem\"", bat[0]);
+            Assert.Equal(ssl + "pkcs8 -inform DER -in \"" + emp + Key + ".key\" -passin \"pass:" + PassCsd + "\" -out \"" + emp + Key + ".key.pem\"", bat[0]);
             Assert.Equal(ssl + "x509 -inform DER -in \"" + emp + Cer + ".cer\" -out \"" + emp + Cer + ".cer.pem\"", bat[2]);
             Assert.Equal(ssl + "pkcs12 -export -inkey \"" + emp + Key + ".key.pem\" -in \"" + emp + Cer + ".cer.pem\" -out \"" +
-                emp + Cer + ".p12\" -passout \"pass:" + Pass + "\"", bat[4]);
+                emp + Cer + ".p12\" -passout \"pass:" + PassCsd + "\"", bat[4]);
         }
 
         [Fact]
@@ -140,9 +129,9 @@ namespace MinoTix.Tests {
             string empresa = Empresa(false);
             string bueno = Muestra("cfdi33.xml", empresa);
             string malo = Muestra("cfdi33.xml", empresa, "TotaldeTraslados=\"2.00\"", "TotaldeTraslados=\"dos\"");
-            string salida = Path.Combine(Dir, empresa, "validacion");
-            Assert.True(new ValidarXmlClass(salida, Dir).HacerValidacionXml(Texto(bueno), bueno));
-            Assert.False(new ValidarXmlClass(salida, Dir).HacerValidacionXml(Texto(malo), malo));
+            string salida = Path.Combine(App, empresa, "validacion");
+            Assert.True(new ValidarXmlClass(salida, App).HacerValidacionXml(Texto(bueno), bueno));
+            Assert.False(new ValidarXmlClass(salida, App).HacerValidacionXml(Texto(malo), malo));
             Assert.Contains("TotaldeTraslados", File.ReadAllText(salida + ".ini"));
         }
 
@@ -150,7 +139,7 @@ namespace MinoTix.Tests {
         public void HacerDerip_Retenciones10SellaConSha1() {
             string empresa = Empresa(true);
             string xml = Muestra("retenciones10.xml", empresa);
-            OperacionesDeripClass derip = new OperacionesDeripClass(Dir, xml, Cer, Key, Pass, empresa);
+            OperacionesDeripClass derip = new OperacionesDeripClass(App, xml, Cer, Key, PassCsd, empresa);
             Assert.True(derip.ValidarSchema(xml, Texto(xml), false));
             Assert.True(derip.HacerDerip(Texto(xml), xml, false));
             Assert.Equal("||1.0|R-7|30001000000500000001|2026-12-15T10:00:00-06:00|16|Intereses|AAA010101AAA|EMPRESA DE PRUEBA|" +

@@ -4,7 +4,7 @@
 # de "localhost" firmado por ella (la CA entra al almacén de confianza de Mono de la máquina con
 # cert-sync, así el cliente lo acepta sin errores), y el certificado/llave con que se firma el SelloSAT
 # (número de certificado de 20 dígitos en el número de serie, como los del SAT). Compila, arranca el
-# servidor en segundo plano con mono y espera a que los puertos respondan; si ya responden no hace nada.
+# servidor en segundo plano con mono (deteniendo antes el que ya corra) y espera a que los puertos respondan.
 # Correr como root. Bitácora y pid en la carpeta temporal del sistema (minotix-stubs).
 set -euo pipefail
 cd "$(dirname "$0")"
@@ -25,8 +25,9 @@ if [ ! -f certs/localhost.pfx ]; then
         -CAcreateserial -extfile certs/localhost.ext -out certs/localhost.pem 2>/dev/null
     pkcs12 -in certs/localhost.pem -inkey certs/localhost.key -certfile certs/ca.pem -out certs/localhost.pfx
 fi
-# cert-sync agrega al almacén lo que falte del paquete (el del sistema más la CA local) y no quita las CA
-# de corridas anteriores: por eso cada CA lleva en su nombre la fecha en que se hizo.
+# cert-sync agrega al almacén lo que falte del paquete (el del sistema más la CA local) y, si no falta nada,
+# quita lo que no venga en él. Cada CA lleva en su nombre la fecha en que se hizo (una CA anterior con el
+# mismo nombre rompería la cadena), y un servidor que ya corra se reinicia con los certificados de aquí.
 cat /etc/ssl/certs/ca-certificates.crt certs/ca.pem > "$run/ca-confianza.crt" 2>/dev/null || cp certs/ca.pem "$run/ca-confianza.crt"
 cert-sync --quiet "$run/ca-confianza.crt"
 
@@ -40,9 +41,8 @@ if [ ! -f certs/sat.pfx ]; then
 fi
 
 responde() { (exec 3<>"/dev/tcp/127.0.0.1/$1") 2>/dev/null; }
-if responde 8443 && responde 8080; then
-    echo "El servidor de timbrado ya está corriendo"
-    exit 0
+if [ -f "$run/servidor-timbrado.pid" ] && kill "$(cat "$run/servidor-timbrado.pid")" 2>/dev/null; then
+    for _ in $(seq 20); do { responde 8443 || responde 8080; } || break; sleep 0.5; done
 fi
 
 dotnet build ServidorTimbrado.csproj -nologo -v q
