@@ -58,11 +58,7 @@ namespace ServidorTimbrado
         /// </summary>
         public Cuenta Autenticar(string usuario, string password)
         {
-            Cuenta cuenta;
-            lock (_candado)
-                if (usuario != null && _cuentas.TryGetValue(usuario, out cuenta) && cuenta.Password == password)
-                    return cuenta;
-            return null;
+            return Autenticar(usuario, password, p => p);
         }
 
         /// <summary>

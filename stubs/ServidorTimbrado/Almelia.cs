@@ -4,8 +4,6 @@
 // operations answer from what the store keeps.
 using System;
 using System.Collections.Generic;
-using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Xml;
 
 namespace ServidorTimbrado
@@ -196,18 +194,9 @@ namespace ServidorTimbrado
             string codigoComun = null;
             if (Cuenta(p) == null)
                 codigoComun = "300";
-            else
-            {
-                try
-                {
-                    string pfx = p.Valor("clavePrivada_Base64") ?? p.Valor("certificadoPKCS12_Base64");
-                    string pass = p.Valor("passwordClavePrivada") ?? p.Valor("passwordPKCS12");
-                    if (!new X509Certificate2(Convert.FromBase64String(pfx ?? string.Empty), pass).HasPrivateKey)
-                        codigoComun = "301";
-                }
-                catch (CryptographicException) { codigoComun = "301"; }
-                catch (FormatException) { codigoComun = "301"; }
-            }
+            else if (!Sellos.AbrePkcs12(p.Valor("clavePrivada_Base64") ?? p.Valor("certificadoPKCS12_Base64"),
+                                        p.Valor("passwordClavePrivada") ?? p.Valor("passwordPKCS12")))
+                codigoComun = "301";
 
             string rfc = p.Valor("rFCEmisor");
             List<string[]> resultados = new List<string[]>();

@@ -6,7 +6,6 @@ using System;
 using System.IO;
 using System.Security;
 using System.Security.Cryptography;
-using System.Security.Cryptography.X509Certificates;
 using System.Text;
 using System.Xml;
 
@@ -124,16 +123,8 @@ namespace ServidorTimbrado
             string error = null;
             if (Cuenta(p) == null)
                 error = CuentaInvalida;
-            else
-            {
-                try
-                {
-                    if (!new X509Certificate2(Convert.FromBase64String(p.Valor("certificate") ?? string.Empty), p.Valor("certPass")).HasPrivateKey)
-                        error = CertificadoInvalido;
-                }
-                catch (CryptographicException) { error = CertificadoInvalido; }
-                catch (FormatException) { error = CertificadoInvalido; }
-            }
+            else if (!Sellos.AbrePkcs12(p.Valor("certificate"), p.Valor("certPass")))
+                error = CertificadoInvalido;
             if (error != null)
             {
                 raiz.SetAttribute("code", error);

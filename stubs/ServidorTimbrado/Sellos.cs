@@ -103,15 +103,26 @@ namespace ServidorTimbrado
                 if (!rsa.VerifyData(cadena, Convert.FromBase64String(sello), algoritmo, RSASignaturePadding.Pkcs1))
                     return "El sello del comprobante no corresponde a su cadena original y certificado";
             }
-            catch (CryptographicException ex)
-            {
-                return "El certificado o el sello del comprobante no son válidos: " + ex.Message;
-            }
-            catch (FormatException ex)
+            catch (Exception ex) when (ex is CryptographicException || ex is FormatException)
             {
                 return "El certificado o el sello del comprobante no son válidos: " + ex.Message;
             }
             return null;
+        }
+
+        /// <summary>
+        /// true si el PKCS#12 (Base64) abre con su contraseña y trae la llave privada, como lo pide cancelar.
+        /// </summary>
+        public static bool AbrePkcs12(string pkcs12Base64, string password)
+        {
+            try
+            {
+                return new X509Certificate2(Convert.FromBase64String(pkcs12Base64 ?? string.Empty), password).HasPrivateKey;
+            }
+            catch (Exception ex) when (ex is CryptographicException || ex is FormatException)
+            {
+                return false;
+            }
         }
 
         /// <summary>
