@@ -9,6 +9,9 @@ using Xunit;
 
 namespace MinoTix.Tests {
     // The reader stand-in takes its capture from the file named by DPFP_MUESTRA when its control is clicked.
+    // Mono's WinForms hangs when two threads run forms at once: the classes that open forms (MinoTixTests
+    // has Licencing) share the "WinForms" collection, so they run one at a time.
+    [Collection("WinForms")]
     public class AlrizoPlugInsTests {
         const BindingFlags Privado = BindingFlags.NonPublic | BindingFlags.Instance;
         readonly string _dir = Path.Combine(Path.GetTempPath(), "alz_" + Guid.NewGuid().ToString("N"));

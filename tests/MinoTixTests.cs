@@ -10,6 +10,7 @@ using static MinoTix.Tests.MinoTixExe;
 
 namespace MinoTix.Tests {
     // Each job runs as MinoTix.exe, as the calling ERP starts it: args[0] names the operation.
+    [Collection("WinForms")]
     public class MinoTixTests {
         static string Carpeta() {
             string dir = Path.Combine(Path.GetTempPath(), "mtx_" + Guid.NewGuid().ToString("N"));
