@@ -45,6 +45,7 @@ namespace MinoTix.Tests {
             Assert.Equal("0", Valor(ini, "Error"));
             Assert.Matches("^[0-9A-F-]{36}$", Valor(ini, "UUID"));
             Assert.Equal(versionTimbre, Valor(ini, "versionCertificacion"));
+            Assert.True(SelloSatVerifica(ini));
             Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", File.ReadAllText(Path.Combine(App, Empresa, "SALIDA", folio + ".xml")));
         }
 

@@ -33,6 +33,7 @@ namespace MinoTix.Tests {
             Assert.Equal("Error=0", ini.Last());
             Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", Leer(salida));
             Assert.True(File.Exists(Ruta(salida + ".png")));
+            Assert.True(SelloSatVerifica(ini));
             return ini;
         }
 
@@ -87,15 +88,32 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
-        public void ConsultaFolioFiscalLanlerel() {
-            string uuid = Valor(TimbrarCfdi("cfdi32.xml"), "UUID");
+        public void ConsultaCreditosLanlerel_ServicioInalcanzable() {
+            // A copy of MinoTix.exe whose appSettings point urlLanlerel at a closed port
+            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixSinServicio.exe"), true);
+            File.WriteAllText(Path.Combine(App, "MinoTixSinServicio.exe.config"),
+                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "sinservicio.config"));
+            File.WriteAllText(Path.Combine(App, "sinservicio.config"),
+                "<appSettings><add key=\"urlLanlerel\" value=\"http://localhost:1/ServiceFacturacion.svc\" /></appSettings>");
+            string salida = Empresa + "\\sinservicio.ini";
+            Correr("MinoTixSinServicio.exe", 120, () => false, "ConsultaCreditosLanlerel", Usuario, Password, salida);
+            Assert.Equal("Error=" + (int)UtilityClass.ERRORES.TIMBRADO, Ini(salida).Last());
+        }
+
+        [Theory]
+        [InlineData("cfdi33.xml")]
+        [InlineData("cfdi32.xml")]
+        public void ConsultaFolioFiscalLanlerel(string muestra) {
+            // The query gives the same stamp data as the stamping did
+            string[] timbre = TimbrarCfdi(muestra);
             string nombre = Empresa + "\\" + Guid.NewGuid().ToString("N");
-            File.Copy(Path.Combine(App, "datos", "cfdi32.xml"), Ruta(nombre + ".xml"));
-            Correr("ConsultaFolioFiscalLanlerel", Usuario, Password, uuid, nombre + ".xml", nombre + "_t.xml", nombre + ".png",
+            File.Copy(Path.Combine(App, "datos", muestra), Ruta(nombre + ".xml"));
+            Correr("ConsultaFolioFiscalLanlerel", Usuario, Password, Valor(timbre, "UUID"), nombre + ".xml", nombre + "_t.xml", nombre + ".png",
                 Cer, Key, PassCsd, Empresa, "1", "cfdi");
             string[] ini = Ini(nombre + "_t.xml.ini");
             Assert.Equal("Error=0", ini.Last());
-            Assert.Equal(uuid, Valor(ini, "UUID"));
+            foreach (string clave in new[] { "UUID", "versionCertificacion", "selloSat", "certNumber", "cadenaTimbre" })
+                Assert.Equal(Valor(timbre, clave), Valor(ini, clave));
             Assert.True(File.Exists(Ruta(nombre + ".png")));
         }
     }

@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using System.Threading.Tasks;
 
 namespace MinoTix.Tests {
@@ -30,8 +33,13 @@ namespace MinoTix.Tests {
 
         /// <summary>Corre MinoTix.exe hasta que termina, se cumple <paramref name="listo"/> o pasan los segundos dados (entonces lo termina).</summary>
         internal static string Correr(int segundos, Func<bool> listo, params string[] args) {
+            return Correr("MinoTix.exe", segundos, listo, args);
+        }
+
+        /// <summary>Lo mismo con otro ejecutable de la carpeta (una copia de MinoTix.exe con su propio .config).</summary>
+        internal static string Correr(string programa, int segundos, Func<bool> listo, params string[] args) {
             bool mono = Type.GetType("Mono.Runtime") != null;
-            string exe = Path.Combine(App, "MinoTix.exe"), linea = string.Join(" ", args.Select(a => "\"" + a + "\""));
+            string exe = Path.Combine(App, programa), linea = string.Join(" ", args.Select(a => "\"" + a + "\""));
             ProcessStartInfo psi = new ProcessStartInfo(mono ? "mono" : exe, mono ? "\"" + exe + "\" " + linea : linea) {
                 UseShellExecute = false, RedirectStandardOutput = true, WorkingDirectory = App };
             using (Process p = Process.Start(psi)) {
@@ -66,6 +74,18 @@ namespace MinoTix.Tests {
         internal static string Lista(string nombre, string contenido) {
             File.WriteAllText(Path.Combine(App, Empresa, nombre), contenido);
             return Path.Combine(App, Empresa, nombre);
+        }
+
+        /// <summary>
+        /// Verifica el selloSat del .ini sobre su cadenaTimbre con el certificado con que firma el servidor
+        /// local (stubs/ServidorTimbrado/certs/sat.pem, que hace su iniciar.sh): SHA-256 en el timbre 1.1, SHA-1 en el 1.0.
+        /// </summary>
+        internal static bool SelloSatVerifica(string[] ini) {
+            string[] pem = File.ReadAllLines(Path.Combine(App, "..", "..", "..", "..", "stubs", "ServidorTimbrado", "certs", "sat.pem"));
+            X509Certificate2 sat = new X509Certificate2(Convert.FromBase64String(string.Concat(pem.Where(l => !l.StartsWith("-----")))));
+            return sat.GetRSAPublicKey().VerifyData(Encoding.UTF8.GetBytes(Valor(ini, "cadenaTimbre")),
+                Convert.FromBase64String(Valor(ini, "selloSat")),
+                Valor(ini, "versionCertificacion") == "1.1" ? HashAlgorithmName.SHA256 : HashAlgorithmName.SHA1, RSASignaturePadding.Pkcs1);
         }
 
         internal static string Valor(string[] ini, string clave) {

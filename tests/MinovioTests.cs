@@ -12,14 +12,14 @@ namespace MinoTix.Tests {
         /// <summary>
         /// Timbra la muestra CFDI 3.3 (pruebas "1" = cliente de pruebas); regresa la ruta de salida (sin .ini).
         /// </summary>
-        static string Timbrar(string pruebas, string password = Password) {
+        static string Timbrar(string pruebas, string password = Password, string complementos = "_") {
             string folio = Folio();
             // The sealed copy goes next to the input, named as the output: the input path is split at its last '\'.
             string entrada = Path.Combine(App, Empresa) + "\\e" + folio + ".xml";
             File.Copy(Path.Combine(App, "datos", "cfdi33.xml"), entrada);
             string salida = Empresa + "\\SALIDA\\" + folio + ".xml";
             Correr("OperacionCompletaTimbrarSellarMinovio", Usuario, password, entrada, salida, salida + ".png",
-                Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", "_", "false");
+                Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", complementos, "false");
             return Path.Combine(App, Empresa, "SALIDA", folio + ".xml");
         }
 
@@ -32,6 +32,7 @@ namespace MinoTix.Tests {
             Assert.Equal("0", Valor(ini, "Error"));
             Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", File.ReadAllText(salida));
             Assert.True(File.Exists(salida + ".png"));
+            Assert.True(SelloSatVerifica(ini));
         }
 
         [Theory]
@@ -45,6 +46,15 @@ namespace MinoTix.Tests {
             // The acuse is kept under DOCUMENTOS_ELECTRONICOS\CANCELADOS, named by the second
             string[] acuses = Directory.GetFiles(Path.Combine(App, Empresa, "DOCUMENTOS_ELECTRONICOS", "CANCELADOS"));
             Assert.Contains(acuses, a => File.ReadAllText(a).Contains("<CFDi UUID=\"" + uuid + "\" code=\"201\""));
+        }
+
+        [Fact]
+        public void Timbrar_ComplementosQueElCfdiNoTrae() {
+            // The document has neither nómina nor local taxes: it is stamped and saved, and the .ini gives the check's -1000.
+            string salida = Timbrar("0", complementos: "NOMINA-LOCALES");
+            string[] ini = File.ReadAllLines(salida + ".ini");
+            Assert.Equal("-1000", Valor(ini, "Error"));
+            Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", File.ReadAllText(salida));
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace MinoTix
                     sb.AppendFormat("creditosRestantes={0}\r\n", respuesta[3]);
                 else
                     utility.GuardarLog(respuesta[1] + "--" + respuesta[2],
-                        UtilityClass.ERRORES.ERROR_WEBSERVICE.ToString(), Convert.ToInt32(respuesta[0]), true, false);
+                        UtilityClass.ERRORES.ERROR_WEBSERVICE.ToString(), respuesta[0], true, false);
             }
             else
             {

@@ -312,18 +312,29 @@ namespace MinoTix
             // If the tag is not present, IndexOf returns -1 and Remove throws.
             sbXmlTimbrado.Remove(0, posInicio);
             int iIniVersion = sbXmlTimbrado.ToString().IndexOf("version=");
+            // Version 1.0 uses lower-case attribute names and 1.1 capitalised ones.
+            if (iIniVersion < 0)
+                iIniVersion = sbXmlTimbrado.ToString().IndexOf("Version=");
             int iUltVersion = sbXmlTimbrado.ToString().IndexOf("\"", iIniVersion + 9);
             int iIniUUID = sbXmlTimbrado.ToString().IndexOf("UUID=");
             int iUltUUID = sbXmlTimbrado.ToString().IndexOf("\"", iIniUUID + 6);
             int iIniFecTim = sbXmlTimbrado.ToString().IndexOf("FechaTimbrado=");
             int iUltFecTim = sbXmlTimbrado.ToString().IndexOf("\"", iIniFecTim + 15);
+            int iIniRfcProv = sbXmlTimbrado.ToString().IndexOf("RfcProvCertif=");
+            int iUltRfcProv = sbXmlTimbrado.ToString().IndexOf("\"", iIniRfcProv + 15);
             int iIniSelCFD = sbXmlTimbrado.ToString().IndexOf("selloCFD=");
+            if (iIniSelCFD < 0)
+                iIniSelCFD = sbXmlTimbrado.ToString().IndexOf("SelloCFD=");
             int iUltSelCFD = sbXmlTimbrado.ToString().IndexOf("\"", iIniSelCFD + 10);
             // The variable names for the two seals are swapped relative to the attributes they
             // hold, but each Substring uses its own matching offsets.
             int iIniCerSat = sbXmlTimbrado.ToString().IndexOf("selloSAT=");
+            if (iIniCerSat < 0)
+                iIniCerSat = sbXmlTimbrado.ToString().IndexOf("SelloSAT=");
             int iUltCerSat = sbXmlTimbrado.ToString().IndexOf("\"", iIniCerSat + 10);
             int iIniSelSat = sbXmlTimbrado.ToString().IndexOf("noCertificadoSAT=");
+            if (iIniSelSat < 0)
+                iIniSelSat = sbXmlTimbrado.ToString().IndexOf("NoCertificadoSAT=");
             int iUltSelSat = sbXmlTimbrado.ToString().IndexOf("\"", iIniSelSat + 18);
 
             string version = sbXmlTimbrado.ToString().Substring(iIniVersion + 9, iUltVersion - (iIniVersion + 9));
@@ -335,6 +346,25 @@ namespace MinoTix
             //Guarddar temporalmente el timbre fiscal
             string pathTMP = _pathSalida.Insert(_pathSalida.Length - 4, "_TMP");
             StringBuilder sbnode = new StringBuilder();
+            // "1.1" gets capitalised names and the v11 schema; any other version the 1.0 layout.
+            if (version.Equals("1.1"))
+            {
+                sbnode.AppendLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
+                sbnode.AppendLine("<tfd:TimbreFiscalDigital");
+                sbnode.AppendLine("xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\"");
+                sbnode.AppendLine("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"");
+                sbnode.AppendLine("xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/cfd/timbrefiscaldigital/TimbreFiscalDigitalv11.xsd\"");
+                sbnode.AppendLine("Version=\"" + version + "\"");
+                sbnode.AppendLine("UUID=\"" + uuid + "\"");
+                sbnode.AppendLine("FechaTimbrado=\"" + fechatimbrado + "\"");
+                sbnode.AppendLine("RfcProvCertif=\"" + sbXmlTimbrado.ToString().Substring(iIniRfcProv + 15, iUltRfcProv - (iIniRfcProv + 15)) + "\"");
+                sbnode.AppendLine("SelloCFD=\"" + sellocfd + "\"");
+                sbnode.AppendLine("NoCertificadoSAT=\"" + nocertificadosat + "\"");
+                sbnode.AppendLine("SelloSAT=\"" + sellosat + "\"");
+                sbnode.AppendLine("/>");
+            }
+            else
+            {
             sbnode.AppendLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
             sbnode.AppendLine("<tfd:TimbreFiscalDigital");
             sbnode.AppendLine("xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\"");
@@ -347,6 +377,7 @@ namespace MinoTix
             sbnode.AppendLine("noCertificadoSAT=\"" + nocertificadosat + "\"");
             sbnode.AppendLine("selloSAT=\"" + sellosat + "\"");
             sbnode.AppendLine("/>");
+            }
             // The rebuilt node is written to a temporary file, because the original chain is
             // produced from a file path.
             File.WriteAllText(pathTMP, sbnode.ToString());

@@ -106,6 +106,9 @@ namespace MinoTix {
                     int indexFechaTimbrado = _sbFacTimbrada.ToString().IndexOf("FechaTimbrado=");
                     int indexFechaTimbradoComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexFechaTimbrado + 15);
 
+                    int indexRfcProvCertif = _sbFacTimbrada.ToString().IndexOf("RfcProvCertif=");
+                    int indexRfcProvCertifComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexRfcProvCertif + 15);
+
                     // Offsets past each attribute name are name length plus one for the opening
                     // quote: "UUID=" is 5 characters, so the value starts at +6; "selloCFD=" is 9,
                     // so +10; "noCertificadoSAT=" is 17, so +18. Renaming a searched attribute
@@ -145,6 +148,7 @@ namespace MinoTix {
                         _sbTimbre.AppendLine("Version=\"" + valorVersion + "\"");
                         _sbTimbre.AppendLine("UUID=\"" + _sbFacTimbrada.ToString().Substring(indexUuid + 6, indexUuidComillasSimple - (indexUuid + 6)) + "\"");
                         _sbTimbre.AppendLine("FechaTimbrado=\"" + _sbFacTimbrada.ToString().Substring(indexFechaTimbrado + 15, indexFechaTimbradoComillasSimple - (indexFechaTimbrado + 15)) + "\"");
+                        _sbTimbre.AppendLine("RfcProvCertif=\"" + _sbFacTimbrada.ToString().Substring(indexRfcProvCertif + 15, indexRfcProvCertifComillasSimple - (indexRfcProvCertif + 15)) + "\"");
                         _sbTimbre.AppendLine("SelloCFD=\"" + _sbFacTimbrada.ToString().Substring(indexSelloCfd + 10, indexSelloCfdComillasSimple - (indexSelloCfd + 10)) + "\"");
                         _sbTimbre.AppendLine("NoCertificadoSAT=\"" + _sbFacTimbrada.ToString().Substring(indexNoCertificado + 18, indexNoCertificadoComillasSimple - (indexNoCertificado + 18)) + "\"");
                         _sbTimbre.AppendLine("SelloSAT=\"" + _sbFacTimbrada.ToString().Substring(indexSelloSat + 10, indexSelloSatComillasSimple - (indexSelloSat + 10)) + "\"");

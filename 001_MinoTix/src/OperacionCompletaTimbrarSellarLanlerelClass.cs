@@ -259,6 +259,8 @@ namespace MinoTix
             int finUUID = sbFacTimbrada.ToString().IndexOf("\"", inicioUUID + 6);
             int inicioFechaTimbrado = sbFacTimbrada.ToString().IndexOf("FechaTimbrado=");
             int finFechaTimbrado = sbFacTimbrada.ToString().IndexOf("\"", inicioFechaTimbrado + 15);
+            int inicioRfcProvCertif = sbFacTimbrada.ToString().IndexOf("RfcProvCertif=");
+            int finRfcProvCertif = sbFacTimbrada.ToString().IndexOf("\"", inicioRfcProvCertif + 15);
             int inicioSellocfd = sbFacTimbrada.ToString().IndexOf("selloCFD=");
             if (inicioSellocfd < 0)
                 inicioSellocfd = sbFacTimbrada.ToString().IndexOf("SelloCFD=");
@@ -294,6 +296,7 @@ namespace MinoTix
                 _sb.AppendLine("Version=\"" + versionTd + "\"");
                 _sb.AppendLine("UUID=\"" + uuid + "\"");
                 _sb.AppendLine("FechaTimbrado=\"" + fecha + "\"");
+                _sb.AppendLine("RfcProvCertif=\"" + sbFacTimbrada.ToString().Substring(inicioRfcProvCertif + 15, finRfcProvCertif - (inicioRfcProvCertif + 15)) + "\"");
                 _sb.AppendLine("SelloCFD=\"" + selloCfd + "\"");
                 _sb.AppendLine("NoCertificadoSAT=\"" + noCertSAT + "\"");
                 _sb.AppendLine("SelloSAT=\"" + SelSat + "\"");

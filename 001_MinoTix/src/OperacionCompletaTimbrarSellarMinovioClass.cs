@@ -162,7 +162,8 @@ namespace MinoTix
                         lResultadosTimbrado = cfds.ResultadosCfd;
                         dCfdiTimbrado.EliminarXmlTmpDatosTimbre();
                         Console.WriteLine("Generandó datos sin timbrar.");
-                        _respuesta = new string[15];
+                        // Slot 12 keeps the complement check's result
+                        Array.Resize(ref _respuesta, 15);
                         _respuesta[0] = string.Empty;
                         _respuesta[1] = string.Empty;
                         _respuesta[2] = string.Empty;
@@ -225,6 +226,8 @@ namespace MinoTix
                             if (string.IsNullOrEmpty(_respuesta[0]) & string.IsNullOrEmpty(_respuesta[1]) & string.IsNullOrEmpty(_respuesta[2]))
                             {
                                 Console.WriteLine("Verificando complementos.");
+                                // The service answers 10 slots; the complement result goes in slot 12
+                                Array.Resize(ref _respuesta, 15);
                                 if (_lstComplementos != null)
                                 {
                                     switch (VerificarComplementos())

@@ -1243,6 +1243,8 @@ namespace EvdaTra
                 cert = string.Format(" {0}=\"", cert);
 
                 contenidoXML = contenidoXML.Replace(cert, cert + aux);
+                // A TimbreFiscalDigital 1.0 names it selloCFD
+                contenidoXML = contenidoXML.Replace(" selloCFD=\"", " selloCFD=\"" + aux);
             }
 
             return contenidoXML;
