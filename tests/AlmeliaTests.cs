@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using ConsoleUtilityLibrary;
 using Xunit;
 using static MinoTix.Tests.MinoTixExe;
 
@@ -12,26 +13,28 @@ namespace MinoTix.Tests {
     public class AlmeliaTests {
         /// <summary>
         /// Copia la muestra con un folio nuevo y corre el trabajo de timbrado (la salida queda en
-        /// {empresa}\SALIDA\{folio}.xml); regresa las líneas de su .ini.
+        /// {empresa}\SALIDA\{folio}.xml); regresa las líneas de su .ini. La muestra puede ser otro archivo de
+        /// la empresa (la retención ya timbrada con completa = "0") y llevar un reemplazo (de → a).
         /// </summary>
-        internal static string[] Timbrar(string operacion, string muestra, string folio, string password = Password) {
+        internal static string[] Timbrar(string operacion, string muestra, string folio, string password = Password,
+            string cancelacion = "false", string pruebas = "0", string completa = "1", string de = "", string a = "") {
             string xml = File.ReadAllText(Path.Combine(App, "datos", muestra));
             xml = Regex.Replace(xml, "( [Ff]olio(Int)?=\")[^\"]*\"", "${1}" + folio + "\"");
             string entrada = Path.Combine(App, Empresa, folio + ".xml");
-            File.WriteAllText(entrada, xml);
+            File.WriteAllText(entrada, de == "" ? xml : xml.Replace(de, a));
             string salida = Empresa + "\\SALIDA\\" + folio + ".xml";
             if (operacion == "OperacionCompletaTimbrarSellarRetencionAlmelia2015")
-                Correr(operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, Cer, Key, PassCsd, Empresa, "0", "0", "", "", "", "1", "1");
+                Correr(operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", "1", completa);
             else
                 Correr(operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, "true", Cer, Key, PassCsd, Empresa,
-                    "true", "false", "0", "0", "", "", "", "true", "", "0");
+                    "true", cancelacion, pruebas, "0", "", "", "", "true", "", "0");
             return Ini(salida + ".ini");
         }
 
         // One stamped CFDI 3.3 shared by the queries: UUID and reference
         static readonly Lazy<string[]> Timbrado = new Lazy<string[]>(() => {
             string[] ini = Timbrar("OperacionCompletaTimbrarSellarAlmelia2015", "cfdi33.xml", Folio());
-            return new[] { Valor(ini, "UUID"), Valor(ini, "referencia") };
+            return new[] { Valor(ini, "UUID"), Valor(ini, "referencia"), Valor(ini, "fechaTimbrado"), Valor(ini, "sello") };
         });
 
         [Theory]
@@ -51,10 +54,47 @@ namespace MinoTix.Tests {
 
         [Fact]
         public void TimbrarRetencion_AgregaElTimbreDelServicio() {
-            string[] ini = Timbrar("OperacionCompletaTimbrarSellarRetencionAlmelia2015", "retenciones10.xml", Folio());
+            string folio = Folio();
+            string[] ini = Timbrar("OperacionCompletaTimbrarSellarRetencionAlmelia2015", "retenciones10.xml", folio);
             Assert.Equal("[DERIP]", ini[0]);
             Assert.Equal("0", Valor(ini, "Error"));
             Assert.Matches("^[0-9A-F-]{36}$", Valor(ini, "UUID"));
+            // Without the service (args[18] = "0") the stamp is read from the stamped retention itself
+            File.Copy(Path.Combine(App, Empresa, "SALIDA", folio + ".xml"), Path.Combine(App, "datos", folio + "_timbrada.xml"));
+            string otro = Folio();
+            string[] leido = Timbrar("OperacionCompletaTimbrarSellarRetencionAlmelia2015", folio + "_timbrada.xml", otro, completa: "0");
+            Assert.Equal("0", Valor(leido, "Error"));
+            Assert.Equal(Valor(ini, "UUID"), Valor(leido, "UUID"));
+            Assert.Equal(Valor(ini, "selloSat"), Valor(leido, "selloSat"));
+            Assert.True(File.Exists(Path.Combine(App, Empresa, "SALIDA", otro + ".xml.png")));
+        }
+
+        [Fact]
+        public void TimbrarRetencion_ReceptorExtranjero() {
+            // The QR takes the foreign receptor's NumRegIdTrib
+            string folio = Folio();
+            string[] ini = Timbrar("OperacionCompletaTimbrarSellarRetencionAlmelia2015", "retenciones10.xml", folio,
+                de: "<retenciones:Nacional RFCRecep=\"XAXX010101000\"", a: "<retenciones:Extranjero NumRegIdTrib=\"123456789\"");
+            Assert.Equal("0", Valor(ini, "Error"));
+            Assert.True(File.Exists(Path.Combine(App, Empresa, "SALIDA", folio + ".xml.png")));
+            // That receptor has no RFC: an empty RFC is none the service has stamped for
+            string archivo = Lista("rfcvacio.txt", "\r\n");
+            Assert.Contains("Error=" + (int)UtilityClass.ERRORES.RFC_NO_VALIDO + ",", Resultado("rfcvacio.txt.ini", "ValidarRFC", Usuario, Password, archivo));
+        }
+
+        [Fact]
+        public void TimbrarTelveRex_DosCfdi33DeLaMismaEmpresa() {
+            // The reference takes the capitalised Serie and Folio of a 3.3
+            string[] primero = Timbrar("OperacionCompletaTimbrarSellar", "cfdi33.xml", Folio());
+            string[] segundo = Timbrar("OperacionCompletaTimbrarSellar", "cfdi33.xml", Folio());
+            Assert.Equal("0", Valor(segundo, "Error"));
+            Assert.NotEqual(Valor(primero, "UUID"), Valor(segundo, "UUID"));
+        }
+
+        [Fact]
+        public void TimbrarTelveRex_BanderaDeCancelacion() {
+            string[] ini = Timbrar("OperacionCompletaTimbrarSellar", "cfdi33.xml", Folio(), cancelacion: "true", pruebas: "1");
+            Assert.Contains(((int)UtilityClass.ERRORES.MSG_CANCELAR_INVALIDO).ToString(), Valor(ini, "Error"));
         }
 
         [Theory]
@@ -97,7 +137,26 @@ namespace MinoTix.Tests {
             string[] args = Enumerable.Repeat("0", 22).ToArray();
             args[0] = "ConsultaPorReferencia"; args[1] = Usuario; args[2] = Password; args[3] = Rfc; args[4] = Timbrado.Value[1];
             args[5] = Empresa + "\\referencia.txt"; args[21] = "1";
-            Assert.Contains("UUID=" + Timbrado.Value[0] + "\r\n", Resultado("referencia.txt", args));
+            string ini = Resultado("referencia.txt", args);
+            Assert.Contains("UUID=" + Timbrado.Value[0] + "\r\n", ini);
+            Assert.Contains("versionCertificacion=1.1\r\n", ini);
+            Assert.Contains("fechaTimbrado=" + Timbrado.Value[2] + "\r\n", ini);
+            Assert.Contains("sello=" + Timbrado.Value[3] + "\r\n", ini);
+        }
+
+        [Fact]
+        public void ConsultaPorReferencia_ServicioAnteriorGuardaElXmlConUnSello() {
+            string referencia = Valor(Timbrar("OperacionCompletaTimbrarSellar", "cfdi33.xml", Folio()), "referencia");
+            string salida = Empresa + "\\SALIDA\\ref" + Folio() + ".xml";
+            // args[6] = "1": save the XML and QR, then seal it (args[8] = "0": seal only)
+            Correr("ConsultaPorReferencia", Usuario, Password, Rfc, referencia, salida, "1", "0", "0", Cer, Key, PassCsd, Empresa,
+                "0", "0", "0", "0", "", "", "", "true", "0");
+            string xml = Leer(salida);
+            string[] ini = Ini(salida + ".ini");
+            Assert.Equal("Error=0", ini.Last());
+            Assert.Contains(" Sello=\"" + Valor(ini, "sello") + "\"", xml);
+            Assert.Contains(" Certificado=\"" + Valor(ini, "certificado") + "\"", xml);
+            Assert.True(SelladoTests.Verifica(Valor(ini, "cadena"), Valor(ini, "sello"), "SHA256"));
         }
 
         [Fact]

@@ -37,7 +37,7 @@ namespace MinoTix.Tests {
             return new StringBuilder(File.ReadAllText(xml, Encoding.UTF8));
         }
 
-        static bool Verifica(string cadena, string sello, string hash) {
+        internal static bool Verifica(string cadena, string sello, string hash) {
             RSA rsa = (RSA)new X509Certificate2(Path.Combine(App, "csd", Cer + ".cer")).PublicKey.Key;
             return rsa.VerifyData(Encoding.UTF8.GetBytes(cadena), Convert.FromBase64String(sello),
                 new HashAlgorithmName(hash), RSASignaturePadding.Pkcs1);

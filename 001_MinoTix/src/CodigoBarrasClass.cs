@@ -69,7 +69,8 @@ namespace MinoTix
 
         _eEmisor = _xmlCompleto.GetElementsByTagName("retenciones:Nacional");
         _eForData = (XmlElement)_eEmisor[0];
-        _rfcRecep = _eForData.GetAttribute("RFCRecep");
+        if (_eForData != null)
+          _rfcRecep = _eForData.GetAttribute("RFCRecep");
 
         if (string.IsNullOrEmpty(_rfcRecep))
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Windows.Forms;
+using System.Xml;
 using ConsoleUtilityLibrary;
 using TelveRex;
 namespace MinoTix
@@ -119,11 +120,17 @@ namespace MinoTix
                         if (_isAlmelia2015) 
                         {
                            _respuesta[0]=string.Empty;
+                            // Version and stamp date come from the document's TimbreFiscalDigital (the reply has placeholders there)
+                            XmlDocument documento = new XmlDocument();
+                            documento.LoadXml(_respuesta[3]);
+                            XmlElement timbre = (XmlElement)documento.GetElementsByTagName("tfd:TimbreFiscalDigital")[0];
+                            _respuesta[5] = timbre.HasAttribute("Version") ? timbre.GetAttribute("Version") : timbre.GetAttribute("version");
+                            _respuesta[7] = timbre.GetAttribute("FechaTimbrado");
                             sb.AppendFormat("versionCertificacion={0}\r\n", _respuesta[5]);
                             sb.AppendFormat("UUID={0}\r\n", _respuesta[6]);
                             sb.AppendFormat("fechaTimbrado={0}\r\n", _respuesta[7]);
-                            // For the 2015 reply, sello and selloSat both come from slot 10.
-                            sb.AppendFormat("sello={0}\r\n", _respuesta[10]);
+                            // For the 2015 reply, sello is the document's seal (slot 8) and selloSat is in slot 10.
+                            sb.AppendFormat("sello={0}\r\n", _respuesta[8]);
                             sb.AppendFormat("noCertificado={0}\r\n", _respuesta[9]);
                             sb.AppendFormat("selloSat={0}\r\n", _respuesta[10]);
                             if (_guardarArchivo)

@@ -158,7 +158,6 @@ namespace MinoTix
             }
             else
             {
-                Cancelar();
                 UtilityClass utility = new UtilityClass(_pathSalida);
                 utility.GuardarLog("Se envio el parametro CANCELAR el cual no existe", UtilityClass.ERRORES.MSG_CANCELAR_INVALIDO.ToString(), (int)UtilityClass.ERRORES.MSG_CANCELAR_INVALIDO, true, true);
                 //datos successOrNot
@@ -655,6 +654,9 @@ namespace MinoTix
                 // below). A result greater than 0 is required, so a missing serie adds nothing and
                 // the folio follows the prefix directly.
                 int indiceSerie = xmlCadena.IndexOf("serie=\"");
+                // CFDI 3.3 capitalises Serie and Folio
+                if (indiceSerie < 0)
+                    indiceSerie = xmlCadena.IndexOf("Serie=\"");
                 if (indiceSerie > 0)
                 {
                     int indiceFinalSerie = xmlCadena.IndexOf("\"", indiceSerie + 7);
@@ -663,6 +665,8 @@ namespace MinoTix
 
                 // The folio is appended straight after the serie, with no separator between them.
                 int indiceFolio = xmlCadena.IndexOf("folio=\"");
+                if (indiceFolio < 0)
+                    indiceFolio = xmlCadena.IndexOf("Folio=\"");
                 int indiceFinalFolio = xmlCadena.IndexOf("\"", indiceFolio + 7);
                 _referencia.Append(xmlCadena.Substring(indiceFolio + 7, (indiceFinalFolio - (indiceFolio + 7))).ToUpper());
                 flag = true;

@@ -261,16 +261,14 @@ namespace MinoTix
                                 // throw.
                                 this._respuesta = new string[11];
                                 // Conseguir UUID y guardarlos en el archivo de salida
-                                this.ObtenerInformacionTimbre(sbData);
+                                this.ObtenerInformacionTimbre(new StringBuilder(sbData.ToString()));
                                 // The UUID must be read after ObtenerInformacionTimbre has filled
                                 // index 6.
                                 this._UUID = this._respuesta[6];
 
                                 //formación del código de barras
                                 CodigoBarrasClass objCodigoBarrasClass = new CodigoBarrasClass(this._pathSalida, this._pathSalidaCB);
-                                // This call receives sbData after ObtenerInformacionTimbre has cut
-                                // it down to the text from the stamp tag onward, because that
-                                // method changes the builder it is given.
+                                // ObtenerInformacionTimbre cut down a copy, so this gets the whole document.
                                 if (objCodigoBarrasClass.FormarCBDERIP(sbData, this._UUID))
                                     // Guardar archivo de salida
                                     objUtilityClass.GuardarSalida(this._respuesta, this._respuestaLocal, this._referencia);

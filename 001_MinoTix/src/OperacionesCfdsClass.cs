@@ -281,7 +281,8 @@ namespace MinoTix
                             int indCert = strCfdi.IndexOf(" certificado=");
                             if (indCert < 0)
                                 indCert = strCfdi.IndexOf(" Certificado=");
-                            strCfdi = strCfdi.Insert(indCert + 14, _certificado[1]);
+                            // A certificate already there (a sealed document) is replaced, not doubled
+                            strCfdi = strCfdi.Remove(indCert + 14, strCfdi.IndexOf("\"", indCert + 14) - (indCert + 14)).Insert(indCert + 14, _certificado[1]);
                             // The file must be written before CadenaOriginal runs, because the
                             // original string has to include the certificate number and
                             // certificate that were just inserted.
@@ -314,7 +315,8 @@ namespace MinoTix
                                     int indSello = strCfdi.IndexOf("sello=");
                                     if (indSello < 0)
                                         indSello = strCfdi.IndexOf("Sello=");
-                                    strCfdi = strCfdi.Insert(indSello + 7, _sello);
+                                    // Likewise the seal of a document already sealed
+                                    strCfdi = strCfdi.Remove(indSello + 7, strCfdi.IndexOf("\"", indSello + 7) - (indSello + 7)).Insert(indSello + 7, _sello);
                                     // DatosXmlNuevos exposes the sealed text; the same text is
                                     // also written to pathXml.
                                     _datosXmlNuevos = new StringBuilder(strCfdi);

@@ -92,12 +92,13 @@ namespace ServidorTimbrado
         }
 
         /// <summary>
-        /// true si el RFC aparece como emisor o receptor de algún documento guardado.
+        /// true si el RFC aparece como emisor o receptor de algún documento guardado; un RFC vacío
+        /// (el receptor extranjero de una retención no lo lleva) no es de ninguno.
         /// </summary>
         public bool ConoceRfc(string rfc)
         {
             lock (_candado)
-                return _porUuid.Values.Any(d => string.Equals(d.Emisor, rfc, StringComparison.OrdinalIgnoreCase)
+                return !string.IsNullOrWhiteSpace(rfc) && _porUuid.Values.Any(d => string.Equals(d.Emisor, rfc, StringComparison.OrdinalIgnoreCase)
                                              || string.Equals(d.Receptor, rfc, StringComparison.OrdinalIgnoreCase));
         }
 
