@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using System.Xml;
 using Xunit;
 using static MinoTix.Tests.MinoTixExe;
 
@@ -79,6 +80,27 @@ namespace MinoTix.Tests {
             string xml = File.ReadAllText(nomina);
             Assert.Contains("nomina/nomina11.xsd", xml);
             Assert.Contains("NumEmpleado=\"007\"", xml);
+        }
+
+        [Fact]
+        public void DatosCfdiNomina_GuardaLaNominaConNodosHijos() {
+            // CFDI 3.3 with nómina 1.2 (prefix nomina12) and CFDI 3.2 with nómina 1.1: the element keeps only its own attributes.
+            string dir = Carpeta();
+            foreach (string[] caso in new[] { new[] { "Version=\"3.3\"", "nomina12", "1.2" }, new[] { "version=\"3.2\"", "nomina", "1.1" } }) {
+                string p = caso[1], cfdi = Path.Combine(dir, p + ".xml"), nomina = Path.Combine(dir, p + "_datos.xml");
+                File.WriteAllText(cfdi, "<cfdi:Comprobante xmlns:cfdi=\"http://www.sat.gob.mx/cfd/3\" xmlns:" + p + "=\"http://www.sat.gob.mx/" + p + "\" " + caso[0] +
+                    "><cfdi:Complemento><" + p + ":Nomina Version=\"" + caso[2] + "\" NumDiasPagados=\"15\"><" + p + ":Percepciones TotalGravado=\"100\">" +
+                    "<" + p + ":Percepcion Clave=\"001\"/></" + p + ":Percepciones></" + p + ":Nomina></cfdi:Complemento></cfdi:Comprobante>");
+
+                Correr("DatosCfdiNomina", cfdi, nomina);
+                XmlDocument doc = new XmlDocument();
+                doc.Load(nomina);
+                XmlElement e = doc.DocumentElement;
+                Assert.Equal(caso[2], e.GetAttribute("Version"));
+                Assert.Equal("15", e.GetAttribute("NumDiasPagados"));
+                Assert.EndsWith("nomina" + caso[2].Replace(".", "") + ".xsd", e.GetAttribute("schemaLocation", "http://www.w3.org/2001/XMLSchema-instance"));
+                Assert.False(e.HasChildNodes);
+            }
         }
 
         [Fact]

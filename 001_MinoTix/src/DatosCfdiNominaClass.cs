@@ -75,13 +75,14 @@ namespace MinoTix
 
                 // If the element is absent, posIni is -1, Remove throws, and the method returns
                 // false.
-                int posIni = _sbFacNomina.ToString().IndexOf("<nomina:Nomina");
+                string etiqueta = _sbFacNomina.ToString().Contains("<nomina12:Nomina") ? "<nomina12:Nomina" : "<nomina:Nomina";
+                int posIni = _sbFacNomina.ToString().IndexOf(etiqueta);
                 _sbFacNomina.Remove(0, posIni);
 
-                // Keeps the text up to and including the first "/>" after the element start and
-                // drops the rest.
-                int posFin = _sbFacNomina.ToString().IndexOf("/>");
-                _sbFacNomina.Remove(posFin + 2, (_sbFacNomina.Length - (posFin + 2)));
+                // Keeps the element's own opening tag up to its ">" and drops the rest (the child
+                // nodes); the tag is written back closed with "/>".
+                int posFin = _sbFacNomina.ToString().IndexOf(">");
+                _sbFacNomina.Remove(posFin, (_sbFacNomina.Length - posFin));
 
                 int intVersion = _sbFacNomina.ToString().ToLower().IndexOf("version=");
                 // Skips "version=" plus the opening quote and takes three characters, so
@@ -106,7 +107,7 @@ namespace MinoTix
 
                 // Drops the tag name so the original attributes follow the rebuilt opening with
                 // the namespace declarations.
-                _sbNomina.AppendLine(_sbFacNomina.ToString().Substring("<nomina:Nomina".Length));
+                _sbNomina.AppendLine(_sbFacNomina.ToString().Substring(etiqueta.Length).TrimEnd('/') + "/>");
 
                 _respuestaNomina[0] = strVersion;
 
