@@ -7,3 +7,5 @@ apt-get install -y mono-complete xvfb libgdiplus locales openssl ca-certificates
 # Mono toma la codificación y la cultura de LANG=es_MX.UTF-8 solo si el locale existe
 sed -i 's/^# *es_MX.UTF-8/es_MX.UTF-8/' /etc/locale.gen
 locale-gen
+# GetWorldTime sin zona usa el id de Windows "Central Standard Time (Mexico)"; Mono busca los ids en /usr/share/zoneinfo
+ln -sf America/Mexico_City "/usr/share/zoneinfo/Central Standard Time (Mexico)"

@@ -94,6 +94,20 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void GetWorldTime_SinZonaEscribeLaHoraDeLaCiudadDeMexico() {
+            // Sin zona toma el id de Windows "Central Standard Time (Mexico)", que setup.sh liga a America/Mexico_City.
+            TimeZoneInfo zona = TimeZoneInfo.FindSystemTimeZoneById("America/Mexico_City");
+            string antes = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, zona).ToShortTimeString();
+            string salida = Path.Combine(_dir, "hora");
+            Correr("GetWorldTime", salida);
+            DateTime despues = TimeZoneInfo.ConvertTimeFromUtc(DateTime.UtcNow, zona);
+            string[] ini = File.ReadAllLines(salida + ".ini");
+            Assert.Equal(despues.ToShortDateString(), Valor(ini, "Fecha"));
+            Assert.Contains(Valor(ini, "Hora"), new[] { antes, despues.ToShortTimeString() });
+            Assert.Equal("0", Valor(ini, "Error"));
+        }
+
+        [Fact]
         public void PortsIO_SensandoEscribeElPesoDeLaBascula() {
             File.WriteAllText("/BASCULA/TTY0.peso", "37.25");
             string puerto = Archivo("bascula.txt", "/bascula/tty0", "9600", "8", "SIN", "1", "NINGUNO", "50");
