@@ -13,6 +13,7 @@ namespace DPFP.Gui.Verification
 
         public bool Active { get; set; }
         public string ReaderSerialNumber { get; set; }
+        private EventHandlerStatus _estado = EventHandlerStatus.Success;
 
         protected override void OnClick(EventArgs e)
         {
@@ -22,13 +23,19 @@ namespace DPFP.Gui.Verification
             {
                 EventHandlerStatus status = EventHandlerStatus.Success;
                 OnComplete(this, captura, ref status);
+                // Como el lector real, muestra el resultado que devuelve el evento.
+                _estado = status;
+                Invalidate();
             }
         }
 
         protected override void OnPaint(PaintEventArgs e)
         {
             e.Graphics.DrawRectangle(Pens.Gray, 0, 0, Width - 1, Height - 1);
-            e.Graphics.DrawString("Lector", Font, Brushes.Black, 4, 4);
+            if (_estado == EventHandlerStatus.Failure)
+                e.Graphics.DrawString("Lector: huella rechazada", Font, Brushes.Red, 4, 4);
+            else
+                e.Graphics.DrawString("Lector", Font, Brushes.Black, 4, 4);
         }
     }
 }
