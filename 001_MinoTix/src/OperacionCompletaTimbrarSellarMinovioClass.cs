@@ -162,8 +162,7 @@ namespace MinoTix
                         lResultadosTimbrado = cfds.ResultadosCfd;
                         dCfdiTimbrado.EliminarXmlTmpDatosTimbre();
                         Console.WriteLine("Generandó datos sin timbrar.");
-                        // Slot 12 keeps the complement check's result
-                        Array.Resize(ref _respuesta, 15);
+                        // The caller already gave _respuesta its 15 slots; slot 12 keeps the complement check's result
                         _respuesta[0] = string.Empty;
                         _respuesta[1] = string.Empty;
                         _respuesta[2] = string.Empty;
