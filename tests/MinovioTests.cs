@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text;
+using ConsoleUtilityLibrary;
 using Xunit;
 using static MinoTix.Tests.MinoTixExe;
 
@@ -12,13 +13,13 @@ namespace MinoTix.Tests {
         /// <summary>
         /// Timbra la muestra CFDI 3.3 (pruebas "1" = cliente de pruebas); regresa la ruta de salida (sin .ini).
         /// </summary>
-        static string Timbrar(string pruebas, string password = Password, string complementos = "_") {
+        static string Timbrar(string pruebas, string password = Password, string complementos = "_", string programa = "MinoTix.exe") {
             string folio = Folio();
             // The sealed copy goes next to the input, named as the output: the input path is split at its last '\'.
             string entrada = Path.Combine(App, Empresa) + "\\e" + folio + ".xml";
             File.Copy(Path.Combine(App, "datos", "cfdi33.xml"), entrada);
             string salida = Empresa + "\\SALIDA\\" + folio + ".xml";
-            Correr("OperacionCompletaTimbrarSellarMinovio", Usuario, password, entrada, salida, salida + ".png",
+            Correr(programa, 120, () => false, "OperacionCompletaTimbrarSellarMinovio", Usuario, password, entrada, salida, salida + ".png",
                 Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", complementos, "false");
             return Path.Combine(App, Empresa, "SALIDA", folio + ".xml");
         }
@@ -60,6 +61,17 @@ namespace MinoTix.Tests {
         [Fact]
         public void Timbrar_PasswordIncorrecto() {
             Assert.Equal("300,Cuenta--Usuario o contraseña inválidos", Valor(File.ReadAllLines(Timbrar("0", "otra") + ".ini"), "Error"));
+        }
+
+        [Fact]
+        public void Timbrar_DireccionDelServicioVacia() {
+            // A copy of MinoTix.exe whose urlMinovio is left empty: the client is not built, and the .ini says so
+            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixSinMinovio.exe"), true);
+            File.WriteAllText(Path.Combine(App, "MinoTixSinMinovio.exe.config"),
+                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "sinminovio.config"));
+            File.WriteAllText(Path.Combine(App, "sinminovio.config"), "<appSettings><add key=\"urlMinovio\" value=\"\" /></appSettings>");
+            string[] ini = File.ReadAllLines(Timbrar("0", programa: "MinoTixSinMinovio.exe") + ".ini");
+            Assert.StartsWith((int)UtilityClass.ERRORES.Err00001 + ",", Valor(ini, "Error"));
         }
 
         [Fact]

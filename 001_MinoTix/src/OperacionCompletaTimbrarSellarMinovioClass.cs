@@ -304,6 +304,7 @@ namespace MinoTix
             catch (Exception ex)
             {
                 utilityInternal.GuardarLog(string.Format("{0}-{1}", ex.Message, ex.StackTrace), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00001.ToString(), -1, true, true);
+                if (_respuesta == null) _respuesta = new string[] { "false", "", "" };
                 _respuesta[0] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00001).ToString();
                 _respuesta[1] = ex.Message;
                 utilityInternal.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
