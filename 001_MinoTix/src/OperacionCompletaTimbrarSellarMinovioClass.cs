@@ -176,9 +176,9 @@ namespace MinoTix
                         _respuesta[9] = lResultadosCfd[4];
                         _respuesta[10] = lResultadosCfd[5];
                         _respuesta[11] = string.Empty;
+                        lisCompleto = true;
                     }
                 }
-                lisCompleto = true;
             }
             catch (Exception ex)
             {
