@@ -182,7 +182,10 @@ namespace MinoTix
             }
             catch (Exception ex)
             {
-                System.Windows.Forms.MessageBox.Show(ex.Message, "ERROR OBTENIENDO DATOS XML TIMBRADO");
+                utility.GuardarLog(string.Format("{0}--{1}", ex.Message, ex.StackTrace), "ERROR OBTENIENDO DATOS XML TIMBRADO", (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.LEYENDO_XML_TIMBRADO, true, true);
+                _respuesta[0] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.LEYENDO_XML_TIMBRADO).ToString();
+                _respuesta[1] = ex.Message;
+                utility.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
             }
             return lisCompleto;
         }
