@@ -14,8 +14,8 @@ namespace MinoTix.Tests {
         /// Copia la muestra a la carpeta de la empresa y corre el trabajo de timbrado en modo de pruebas;
         /// regresa el nombre de salida (relativo a la aplicación).
         /// </summary>
-        static string Timbrar(string operacion, string muestra, string password = Password) {
-            string nombre = Guid.NewGuid().ToString("N");
+        static string Timbrar(string operacion, string muestra, string password = Password, string nombre = null) {
+            nombre = nombre ?? Guid.NewGuid().ToString("N");
             string entrada = Path.Combine(App, Empresa, nombre + ".xml");
             File.Copy(Path.Combine(App, "datos", muestra), entrada);
             string salida = Empresa + "\\SALIDA\\" + nombre + ".xml";
@@ -61,6 +61,17 @@ namespace MinoTix.Tests {
             Assert.Equal("[DERIP]", ini[0]);
             Assert.Equal("Error=0", ini.Last());
             Assert.Matches("^[0-9A-F-]{36}$", Valor(ini, "UUID"));
+        }
+
+        [Theory]
+        [InlineData("OperacionCompletaTimbrarSellarLanlerel", "cfdi33.xml", UtilityClass.ERRORES.IO)]
+        [InlineData("OperacionCompletaTimbrarSellarRetencionLanlerel", "retenciones10.xml", UtilityClass.ERRORES.ADDS_ERROR_AL_GUARDAR_EN_DISCO)]
+        public void OperacionCompletaTimbrarSellarLanlerel_XmlTimbradoNoSeGuarda(string operacion, string muestra, UtilityClass.ERRORES error) {
+            // A folder already has the output's name, so the stamped XML cannot be saved: the .ini gives the error
+            string nombre = Guid.NewGuid().ToString("N");
+            Directory.CreateDirectory(Ruta(Empresa + "\\SALIDA\\" + nombre + ".xml"));
+            string[] ini = Ini(Timbrar(operacion, muestra, nombre: nombre) + ".ini");
+            Assert.StartsWith((int)error + ",", Valor(ini, "Error"));
         }
 
         [Fact]

@@ -169,8 +169,8 @@ namespace MinoTix
                                     // element, so the load in GuardarXmlResultado still parses it.
                                     _respuesta[3] = _respuesta[3].Insert(_respuesta[3].Length, _sbDatoPac.ToString());
                                     // Stamp data and the barcode are produced only after the
-                                    // stamped XML has been saved. On a save failure the provider
-                                    // response is not written out here.
+                                    // stamped XML has been saved. On a save failure the output
+                                    // carries the save error instead.
                                     if (GuardarXmlResultado(_respuesta[3]) == true)
                                     {
                                         ObtenerInformacionTimbre(new StringBuilder(_respuesta[3])); //Con el XML Timbrado, se obtiene la información para crearlo al generar el comprobante
@@ -178,6 +178,8 @@ namespace MinoTix
                                         if (_cb.FormarCB(_sbXmlEntrada, _UUID))
                                             _utilerias.GuardarSalida(_respuesta, true, _respuestaLocal, new StringBuilder());
                                     }
+                                    else
+                                        _utilerias.GuardarSalida(_respuesta, true, _respuestaLocal, new StringBuilder());
                                 }
                                 else
                                 {

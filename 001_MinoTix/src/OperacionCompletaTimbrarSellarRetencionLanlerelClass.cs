@@ -200,6 +200,8 @@ namespace MinoTix
                                         // Guardar archivo de salida
                                         objUtilityClass.GuardarSalida(this._respuesta, this._respuestaLocal, new StringBuilder());
                                 }
+                                else
+                                    objUtilityClass.GuardarSalida(this._respuesta, this._respuestaLocal, new StringBuilder());
                             }
                             else
                             {
@@ -399,7 +401,7 @@ namespace MinoTix
             }
 
             // The caller skips extracting the stamp and building the barcode when this returns
-            // false, and no output file is written in that case.
+            // false, and writes the output file with that error instead.
             return valorRetorno;
         }
     }
