@@ -149,6 +149,8 @@ namespace MinoTix
                                         if (isOkCB)
                                             utility.GuardarSalida(_respuesta, true, _respuestaLocal, new StringBuilder());
                                     }
+                                    else
+                                        utility.GuardarSalida(_respuesta, true, _respuestaLocal, new StringBuilder());
                                     #endregion
                                 }
                                 else
@@ -253,6 +255,8 @@ namespace MinoTix
                                     if (isOkCB)
                                         utility.GuardarSalida(_respuesta, _respuestaLocal, new StringBuilder());
                                 }
+                                else
+                                    utility.GuardarSalida(_respuesta, _respuestaLocal, new StringBuilder());
                                 #endregion
                             }
                             else
