@@ -314,6 +314,7 @@ namespace MinoTix
             // extraction.
             int posInicio = sbXmlTimbrado.ToString().IndexOf("<tfd:TimbreFiscalDigital");
             // If the tag is not present, IndexOf returns -1 and Remove throws.
+            string xmlTimbrado = sbXmlTimbrado.ToString();
             sbXmlTimbrado.Remove(0, posInicio);
             int iIniVersion = sbXmlTimbrado.ToString().IndexOf("version=");
             // Version 1.0 uses lower-case attribute names and 1.1 capitalised ones.
@@ -394,7 +395,7 @@ namespace MinoTix
             _respuesta[0] = string.Empty;
             _respuesta[1] = string.Empty;
             _respuesta[2] = string.Empty;
-            _respuesta[3] = sbXmlTimbrado.ToString();
+            _respuesta[3] = xmlTimbrado;
             _respuesta[4] = cadena;
             _respuesta[5] = version;
             _respuesta[6] = uuid;

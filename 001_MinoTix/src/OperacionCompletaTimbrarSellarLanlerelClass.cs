@@ -246,6 +246,7 @@ namespace MinoTix
             // Everything before the stamp node is cut off so the attribute searches below only
             // match the stamp's own attributes, not the invoice's attributes of the same name. The
             // stamped XML is expected to contain this node.
+            string xmlTimbrado = sbFacTimbrada.ToString();
             sbFacTimbrada.Remove(0, inicioNodoTfd);
             int inicioVersion = sbFacTimbrada.ToString().IndexOf("version=");
             // Version 1.0 uses lower-case attribute names and 1.1 capitalised ones, so the
@@ -336,7 +337,7 @@ namespace MinoTix
             _respuesta[0] = string.Empty;
             _respuesta[1] = string.Empty;
             _respuesta[2] = string.Empty;
-            _respuesta[3] = sbFacTimbrada.ToString();
+            _respuesta[3] = xmlTimbrado;
             _respuesta[4] = CadenaOriginalTimbre;
             _respuesta[5] = versionTd;
             _respuesta[6] = uuid;

@@ -273,6 +273,7 @@ namespace MinoTix
             int iIndexTimbre = sbFacTimbrada.ToString().IndexOf("<tfd:TimbreFiscalDigital");
             // Cutting the text before the stamp tag ensures later searches such as "version="
             // match the stamp attributes, not the XML declaration or the document root.
+            string xmlTimbrado = sbFacTimbrada.ToString();
             sbFacTimbrada.Remove(0, iIndexTimbre);
 
             // CutDatos
@@ -341,9 +342,8 @@ namespace MinoTix
             this._respuesta[0] = string.Empty;
             this._respuesta[1] = string.Empty;
             this._respuesta[2] = string.Empty;
-            // Unlike the text sent in, this holds only the text from the stamp tag onward, because
-            // of the Remove above.
-            this._respuesta[3] = sbFacTimbrada.ToString();
+            // The whole stamped text as it was sent in, before the Remove above.
+            this._respuesta[3] = xmlTimbrado;
             this._respuesta[4] = cadenaTimbre;
 
             this._respuesta[5] = version;
