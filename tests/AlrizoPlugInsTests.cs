@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -84,6 +85,22 @@ namespace MinoTix.Tests {
                 Llamar(f, "btnRegistrar_Click", null, null);
             });
             Assert.StartsWith("1234,", Log().Single());
+        }
+
+        [Fact]
+        public void Checada_PorCodigoSinArchivosDeDatos_SoloRechazaElCodigo() {
+            File.Copy(Muestra(1), Path.Combine(H, "1234_1.fpt"));
+            List<string> titulos = new List<string>();
+            EnHilo(() => {
+                frmVerification f = Reloj();
+                ((TextBox)Campo(f, "txtCodigoAcceso")).Text = "4321";
+                Form[] abiertas = Application.OpenForms.Cast<Form>().ToArray();
+                System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 500, Enabled = true };
+                t.Tick += (s, a) => { foreach (Form m in Application.OpenForms.Cast<Form>().Except(abiertas).ToList()) { titulos.Add(m.Text); m.Close(); } };
+                Llamar(f, "btnRegistrar_Click", null, null);
+                t.Dispose();
+            });
+            Assert.Equal(new[] { "SIN ACCESO" }, titulos);
         }
 
         [Fact]

@@ -359,8 +359,8 @@ namespace AlrizoPlugIns
 
         /// <summary>
         /// tipo is an extension without the dot. For "txt" only _filesData is filled, and the
-        /// template entries stay null. An empty folder shows a message and ends the message loop of
-        /// the calling thread.
+        /// template entries stay null. No template files shows a message and ends the message loop
+        /// of the calling thread; no data files just leaves _filesData empty.
         /// </summary>
         public void CargarArchivosTemplate(String tipo)
         {
@@ -389,7 +389,7 @@ namespace AlrizoPlugIns
                     }
                 }
             }
-            else
+            else if (tipo.ToUpper() != "TXT")
             {
                 MessageBox.Show("No existen datos almacenados, debes darlos de alta.", "SIN DATOS", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 Application.ExitThread();
