@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -101,6 +102,16 @@ namespace MinoTix.Tests {
                 t.Dispose();
             });
             Assert.Equal(new[] { "SIN ACCESO" }, titulos);
+        }
+
+        [Fact]
+        public void Checada_LeeLaFechaDelLogConCulturaDeMesPrimero() {
+            string log = Path.Combine(L, "20231225.txt");
+            File.WriteAllLines(log, new[] { "1234,25/12/2023,08:00:00,PC" });
+            EnHilo(() => {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+                Assert.Equal(new DateTime(2023, 12, 25, 8, 0, 0), Llamar(new frmVerification(H, L, _dir, 1, 60, ""), "ObtenerTiempoArchivo", "1234", log));
+            });
         }
 
         [Fact]

@@ -301,8 +301,8 @@ namespace AlrizoPlugIns
             if (dataFile != null)
             {
                 // The last remaining line is taken as the latest, since lines are appended in time
-                // order. Field 1 is the date and field 2 the time. Convert.ToDateTime parses them
-                // with the current culture, so the machine's date order must match dd/MM/yyyy.
+                // order. Field 1 is the date and field 2 the time, read in the dd/MM/yyyy HH:mm:ss
+                // layout they are written in, whatever the machine's date order.
                 if (dataFile.Count > 0)
                 {
                     //En el ultimo registro, habra que separar la Fecha y Hora de registro del empleado.
@@ -312,7 +312,7 @@ namespace AlrizoPlugIns
                     //obtengo la fecha en caracteres
                     String strFecha = dataFile[dataFile.Count - 1].Split(',')[1];
                     //Con los caracteres de fecha transofremos en una Variable de tipo Fecha.
-                    DateTimeVariable1 = Convert.ToDateTime(String.Format("{0} {1}", strFecha, strHora));
+                    DateTimeVariable1 = DateTime.ParseExact(String.Format("{0} {1}", strFecha, strHora), "dd/MM/yyyy HH':'mm':'ss", null);
                 }
 
             }
