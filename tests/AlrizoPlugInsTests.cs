@@ -146,6 +146,15 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void Enrolamiento_HuellaQueNoSePuedeLeer_CierraLaVentana() {
+            using (FileStream s = File.Create(Path.Combine(H, "77.msk")))
+                new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(s, new List<int> { 32, 1 });
+            File.Copy(Muestra(1), Path.Combine(H, "77_1.fpt"));
+            using (File.Open(Path.Combine(H, "77_1.fpt"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+                EnHilo(() => AlrizoMC.Enrolamiento(10, "77", H));
+        }
+
+        [Fact]
         public void AdminAcceso_InsertaRegistroEnOrden() {
             File.WriteAllText(Path.Combine(H, "1234_1.fpt"), "x");
             string hoy = DateTime.Now.ToString("dd/MM/yyyy");

@@ -47,7 +47,7 @@ namespace AlrizoPlugIns
             // from the .fpt files.
             if(GetSetMask(true, null))
                 if (!LoadTemplates()) //Se carga el masking con el "1" Y los templates a cada indice(dedo) del control
-                    this.Close();
+                    this.Load += delegate { this.Close(); }; // Closing before the form has a window would dispose it before the caller shows it.
         }
         #endregion
 
