@@ -155,6 +155,23 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void AdminAcceso_SinCarpetaDeLogs_AvisaQueNoSeGuardo() {
+            File.WriteAllText(Path.Combine(H, "1234_1.fpt"), "x");
+            List<string> titulos = new List<string>();
+            EnHilo(() => {
+                frmAdminAcceso a = new frmAdminAcceso(H, Path.Combine(_dir, "sin_logs"), _dir, 1, 60, "");
+                Llamar(a, "CargarArchivos");
+                ((ListBox)Campo(a, "lstBoxRegistrosExistentes")).SelectedIndex = 0;
+                Form[] abiertas = Application.OpenForms.Cast<Form>().ToArray();
+                System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 500, Enabled = true };
+                t.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Except(abiertas).ToList()) { titulos.Add(m.Text); m.Close(); } };
+                Llamar(a, "btnGuardar_Click", null, EventArgs.Empty);
+                t.Dispose();
+            });
+            Assert.Equal(new[] { "ERROR AL GUARDAR" }, titulos);
+        }
+
+        [Fact]
         public void AdminAcceso_InsertaRegistroEnOrden() {
             File.WriteAllText(Path.Combine(H, "1234_1.fpt"), "x");
             string hoy = DateTime.Now.ToString("dd/MM/yyyy");

@@ -84,13 +84,15 @@ namespace AlrizoPlugIns
                     MessageBox.Show("Registro almacenado correctamente.\r\n" + " NO OLVIDES CERRAR LA FORMA AL TERMINAR", "GUARDADO CORRECTO", MessageBoxButtons.OK, MessageBoxIcon.Asterisk, MessageBoxDefaultButton.Button1);
                     ReinicializarControles();
                 }
+                else
+                    MessageBox.Show("No se pudo almacenar el registro, intenta nuevamente.", "ERROR AL GUARDAR", MessageBoxButtons.OK, MessageBoxIcon.Error, MessageBoxDefaultButton.Button1);
             
             timer.Start();
         }
 
         /// <summary>
         /// Inserts the record into the day's log so lines stay in ascending time order, rewriting
-        /// the whole file. Any exception makes it return false, with nothing shown to the user.
+        /// the whole file. Any exception makes it return false, and btnGuardar_Click tells the user.
         /// </summary>
         private bool GuardarRegistro()
         {
