@@ -273,10 +273,11 @@ namespace AlrizoPlugIns
                     }
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
                 // On any failure the caller writes no mask file, but .fpt files already written
                 // stay.
+                MessageBox.Show(String.Format("No se pudieron guardar las huellas: {0}", ex.Message), "ERROR AL GUARDAR", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 lstListaSelecciones = null;
             }
             return lstListaSelecciones; //Retorna los numeros de dedo guardados            
