@@ -37,11 +37,11 @@ namespace AlrizoPlugIns
         private void frmAdmin_Load(object sender, EventArgs e)
         {
             frmPassword frm = new frmPassword();
-            // The idle countdown starts before the password dialog and keeps ticking while that
-            // dialog is open.
-            timer.Start();
+            // The idle countdown starts once the password is accepted, so the time spent in that
+            // dialog does not count.
             if (frm.ShowDialog() == DialogResult.OK)
             {
+                timer.Start();
                 CargarArchivos();
             }
             else
