@@ -21,6 +21,7 @@ namespace AlrizoPlugIns
         public frmPassword()
         {
             InitializeComponent();
+            this.FormClosed += delegate { _timer.Stop(); };
         }
 
         private void frmPassword_Load(System.Object sender,

@@ -74,6 +74,7 @@ namespace AlrizoPlugIns
                             //Carga en el controlador de imagenes la foto del empleado correspondiente.
                             Bitmap picture = new Bitmap(files[i].FullName);
                             pbFoto.Image = picture;
+                            this.FormClosed += delegate { picture.Dispose(); };
                             break;
                         }
                     }
