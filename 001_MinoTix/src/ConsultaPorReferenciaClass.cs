@@ -110,7 +110,7 @@ namespace MinoTix
                 {
                     // A null slot 0 is handled by short-circuiting through IsNullOrEmpty; success
                     // means slot 0 is empty or "true" and slots 1 and 2 are empty.
-                    if ((string.IsNullOrEmpty(_respuesta[0]) | _respuesta[0].ToUpper() == "TRUE") &
+                    if ((string.IsNullOrEmpty(_respuesta[0]) || _respuesta[0].ToUpper() == "TRUE") &
                         (string.IsNullOrEmpty(_respuesta[1]) & string.IsNullOrEmpty(_respuesta[2])))
                     {//Si no hubo error en los datos recibidos.
                         
@@ -187,14 +187,12 @@ namespace MinoTix
                     }
                     else
                     {
-                        // char.IsNumber on an empty slot 0 throws, and the outer catch then
-                        // records a general error.
-                        if ((!string.IsNullOrEmpty(_respuesta[0]) |
-                                !string.IsNullOrEmpty(_respuesta[1]) |
-                                !string.IsNullOrEmpty(_respuesta[2])) & char.IsNumber(_respuesta[0], 0))
+                        // An empty slot 0 with a message in slot 1 or 2 is logged with the
+                        // service's text, like "false".
+                        if (!string.IsNullOrEmpty(_respuesta[0]) && char.IsNumber(_respuesta[0], 0))
                             utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2],
                                 UtilityClass.ERRORES.ERROR_WEBSERVICE.ToString(), Convert.ToInt32(_respuesta[0]), true, _guardarArchivo);
-                        else if (_respuesta[0].ToUpper() == "FALSE")
+                        else if (_respuesta[0] == string.Empty || _respuesta[0].ToUpper() == "FALSE")
                             utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2],
                                 UtilityClass.ERRORES.ERROR_WEBSERVICE.ToString(),(int)UtilityClass.ERRORES.ERROR_WEBSERVICE, true, _guardarArchivo);
                         else

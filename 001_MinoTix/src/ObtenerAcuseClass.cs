@@ -86,10 +86,9 @@ namespace MinoTix
                 
                 if (_respuesta != null)
                 {
-                    // Success means status empty or "TRUE" (any case) with no code and no message.
-                    // The non-short-circuit | and & evaluate both sides, so a null [0] throws and
-                    // lands in the catch block.
-                    if ((string.IsNullOrEmpty(_respuesta[0]) | _respuesta[0].ToUpper() == "TRUE") & string.IsNullOrEmpty(_respuesta[1]) & string.IsNullOrEmpty(_respuesta[2]))
+                    // Success means status empty or "TRUE" (any case) with no code and no message;
+                    // a null [0] counts as empty.
+                    if ((string.IsNullOrEmpty(_respuesta[0]) || _respuesta[0].ToUpper() == "TRUE") & string.IsNullOrEmpty(_respuesta[1]) & string.IsNullOrEmpty(_respuesta[2]))
                     {
                         // Status is cleared before the result is written, so a successful call
                         // reports an empty status rather than "TRUE".
@@ -111,12 +110,11 @@ namespace MinoTix
                     }
                     else
                     {
-                        // char.IsNumber on an empty [0] throws ArgumentOutOfRangeException, so an
-                        // empty status with a code or message goes to the catch block rather than
-                        // any branch here.
-                        if (((!string.IsNullOrEmpty(_respuesta[0]) | !string.IsNullOrEmpty(_respuesta[1]) | !string.IsNullOrEmpty(_respuesta[2])) & char.IsNumber(_respuesta[0], 0)))
+                        // An empty status with a code or message is logged with the service's
+                        // text, like "FALSE".
+                        if (!string.IsNullOrEmpty(_respuesta[0]) && char.IsNumber(_respuesta[0], 0))
                             U.GuardarLog(_respuesta[1] + "--" + _respuesta[2], UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(_respuesta[0]), true, _guardarArchivo);
-                        else if (_respuesta[0].ToUpper() == "FALSE")
+                        else if (_respuesta[0] == string.Empty || _respuesta[0].ToUpper() == "FALSE")
                             U.GuardarLog(_respuesta[1] + "--" + _respuesta[2], UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_ObtenerAcuse), true, _guardarArchivo);
                         else
                             U.GuardarLog("El WS no responde un error concreto.", UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_ObtenerAcuse), true, _guardarArchivo);
