@@ -145,6 +145,18 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void ConsultaPorReferencia_GuardaElXmlYSuQrConExtensionEnMayusculas() {
+            // args[6] = "1": the XML goes to the given name and its QR to the same name with .png, whatever the case of .xml
+            string[] args = Enumerable.Repeat("0", 22).ToArray();
+            string salida = Empresa + "\\SALIDA\\ref" + Folio() + ".XML";
+            args[0] = "ConsultaPorReferencia"; args[1] = Usuario; args[2] = Password; args[3] = Rfc; args[4] = Timbrado.Value[1];
+            args[5] = salida; args[6] = "1"; args[21] = "1";
+            Correr(args);
+            Assert.Contains("UUID=\"" + Timbrado.Value[0] + "\"", Leer(salida));
+            Assert.True(File.Exists(Ruta(Path.ChangeExtension(salida, ".png"))));
+        }
+
+        [Fact]
         public void ConsultaPorReferencia_ServicioAnteriorGuardaElXmlConUnSello() {
             string referencia = Valor(Timbrar("OperacionCompletaTimbrarSellar", "cfdi33.xml", Folio()), "referencia");
             string salida = Empresa + "\\SALIDA\\ref" + Folio() + ".xml";

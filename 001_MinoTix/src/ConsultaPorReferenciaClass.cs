@@ -56,10 +56,9 @@ namespace MinoTix
 
                 _guardarArchivo = true;
                 _pathSalida = pathApp + "\\" + _nomArchivo;
-                // The barcode image takes the output name with .xml replaced by .png, for example
-                // f.xml becomes f.png; names without .xml keep the same name and the image would
-                // overwrite the XML.
-                _pathCB = pathApp + "\\" + _nomArchivo.Replace(".xml", ".png");
+                // The barcode image takes the output name with its extension changed to .png, for
+                // example f.xml or f.XML becomes f.png and f becomes f.png, so it never overwrites the XML.
+                _pathCB = pathApp + "\\" + System.IO.Path.ChangeExtension(_nomArchivo, ".png");
                 _args[0] = string.Empty; _args[1] = _usuario; _args[2] = _password; _args[3] = _pathSalida;
                 _args[4] = parametros[5]; _args[5] = string.Empty; _args[6] = string.Empty; _args[7] = string.Empty;
                 _args[9] = parametros[9]; _args[10] = parametros[10]; _args[11] = parametros[11]; _args[12] = parametros[12];_args[15] = parametros[15]; _args[16] = parametros[16];
