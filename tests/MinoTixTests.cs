@@ -60,13 +60,16 @@ namespace MinoTix.Tests {
             string zip = Path.Combine(dir, "LISTA.ZIP");
             Assert.True(File.Exists(zip));
 
-            // Extraction goes to a folder named after a ".zip" file.
+            // Extraction goes to a folder named after the zip file, whatever the case of its extension.
             string recibido = Path.Combine(dir, "recibido.zip");
-            File.Move(zip, recibido);
+            File.Copy(zip, recibido);
             Correr("Zip", recibido, "0");
             Assert.EndsWith("Error=0", File.ReadAllText(recibido + ".ini").Trim());
             Assert.Equal("uno", File.ReadAllText(Path.Combine(dir, "recibido", "a.txt")));
             Assert.Equal("<b/>", File.ReadAllText(Path.Combine(dir, "recibido", "b.xml")));
+            Correr("Zip", zip, "0");
+            Assert.EndsWith("Error=0", File.ReadAllText(zip + ".ini").Trim());
+            Assert.Equal("uno", File.ReadAllText(Path.Combine(dir, "LISTA", "a.txt")));
         }
 
         [Fact]

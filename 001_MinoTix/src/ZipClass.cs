@@ -121,7 +121,7 @@ namespace MinoTix
                 #region Unzip con la libreria Ionic.Zip
                 using (ZipFile zip = Ionic.Zip.ZipFile.Read(string.Format("{0}", _path)))
                 {
-                    zip.ExtractAll(_path.Replace(".zip", "\\"), ExtractExistingFileAction.OverwriteSilently); //ExtractAll(path + especificacion para sobreescribir sin preguntar);
+                    zip.ExtractAll(System.IO.Path.ChangeExtension(_path, null) + "\\", ExtractExistingFileAction.OverwriteSilently); //ExtractAll(path + especificacion para sobreescribir sin preguntar);
                     res = true;
                 }
                 #endregion
