@@ -89,6 +89,9 @@ namespace MinoTix
                 // This replaces the process-wide callback, so every later HTTPS call in the same
                 // AppDomain is validated by ValidarCertificado as well.
                 System.Net.ServicePointManager.ServerCertificateValidationCallback = ValidarCertificado;
+                // The binding uses the default web proxy, so the configured proxy (with its credentials) goes there.
+                if (_proxy != null)
+                    WebRequest.DefaultWebProxy = _proxy;
                 _acuse = _clientSat.Consulta(sbQr.ToString());
                 if (_acuse != null)
                 {
