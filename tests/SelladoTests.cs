@@ -136,6 +136,15 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void ValidarXml_RechazaElCfdi32QueRompeSuEsquema() {
+            string empresa = Empresa(false);
+            string malo = Muestra("cfdi32.xml", empresa, "total=\"232.00\"", "total=\"doscientos\"");
+            string salida = Path.Combine(App, empresa, "validacion");
+            Assert.False(new ValidarXmlClass(salida, App).HacerValidacionXml(Texto(malo), malo));
+            Assert.Contains("doscientos", File.ReadAllText(salida + ".ini"));
+        }
+
+        [Fact]
         public void HacerDerip_Retenciones10SellaConSha1() {
             string empresa = Empresa(true);
             string xml = Muestra("retenciones10.xml", empresa);

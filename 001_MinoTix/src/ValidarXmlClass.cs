@@ -106,7 +106,8 @@ namespace MinoTix
         public bool ValidarShema(string pathXml)
         {
             // This method can be called directly, but _strXsd then keeps whatever
-            // HacerValidacionXml last set, which is empty on a new instance.
+            // HacerValidacionXml last set, which is empty on a new instance (no schema file is then
+            // found and the file is reported invalid).
             _IsValid = true;
 
             try
@@ -127,10 +128,12 @@ namespace MinoTix
                     bool isPayroll12 = infoXml.Contains("nomina12.xsd");
 
                     XmlReaderSettings settings = new XmlReaderSettings();
+                    // The document's own schema (cfdv32.xsd, cfdv33.xsd...) from the application folder.
+                    settings.Schemas.Add(null, string.Format(@"{0}{1}", this._pathApp, _strXsd));
 
                     #region esquema 3.2
                     // For versions other than 3.2 and 3.3 no complement schema is added, so only
-                    // schemas the reader resolves from the document itself apply.
+                    // the document's own schema applies.
                     if (_strXsd == "cfdv32.xsd" & _IsValid)
                     {
                         ///detallista.xsd
