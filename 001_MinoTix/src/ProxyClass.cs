@@ -146,13 +146,11 @@ using ConsoleUtilityLibrary;
 			catch (UriFormatException uriEx)
 			{
 				UtilityClass utility = new UtilityClass(this._path);
-				// The name logged and the code logged come from different ERRORES members on
-				// purpose of nothing shown; keep both in sync with readers of the log if changed.
 				utility.GuardarLog(string.Format("Direcció proxy inválida, {0} , {1}--{2}",
 												 this._proxyAddress,
 												 uriEx.Message,
 												 uriEx.StackTrace),
-								   UtilityClass.ERRORES.crear_acceso_desautorizado.ToString(),
+								   UtilityClass.ERRORES.no_se_puede_convierte_el_puerto_a_entero.ToString(),
 								   (int)UtilityClass.ERRORES.no_se_puede_convierte_el_puerto_a_entero,
 								   true, this._isFullPath);
 
@@ -170,7 +168,7 @@ using ConsoleUtilityLibrary;
 												 this._proxyAddress,
 												 ex.Message,
 												 ex.StackTrace),
-								   UtilityClass.ERRORES.crear_acceso_desautorizado.ToString(),
+								   UtilityClass.ERRORES.no_se_puede_convierte_el_puerto_a_entero.ToString(),
 								   (int)UtilityClass.ERRORES.no_se_puede_convierte_el_puerto_a_entero,
 								   true, this._isFullPath);
 
