@@ -17,16 +17,17 @@ namespace MinoTix.Tests {
         /// la empresa (la retención ya timbrada con completa = "0") y llevar un reemplazo (de → a).
         /// </summary>
         internal static string[] Timbrar(string operacion, string muestra, string folio, string password = Password,
-            string cancelacion = "false", string pruebas = "0", string completa = "1", string de = "", string a = "") {
+            string cancelacion = "false", string pruebas = "0", string completa = "1", string de = "", string a = "",
+            string programa = "MinoTix.exe") {
             string xml = File.ReadAllText(Path.Combine(App, "datos", muestra));
             xml = Regex.Replace(xml, "( [Ff]olio(Int)?=\")[^\"]*\"", "${1}" + folio + "\"");
             string entrada = Path.Combine(App, Empresa, folio + ".xml");
             File.WriteAllText(entrada, de == "" ? xml : xml.Replace(de, a));
             string salida = Empresa + "\\SALIDA\\" + folio + ".xml";
             if (operacion == "OperacionCompletaTimbrarSellarRetencionAlmelia2015")
-                Correr(operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", "1", completa);
+                Correr(programa, 120, () => false, operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", "1", completa);
             else
-                Correr(operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, "true", Cer, Key, PassCsd, Empresa,
+                Correr(programa, 120, () => false, operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, "true", Cer, Key, PassCsd, Empresa,
                     "true", cancelacion, pruebas, "0", "", "", "", "true", "", "0");
             return Ini(salida + ".ini");
         }
@@ -188,6 +189,20 @@ namespace MinoTix.Tests {
         public void Timbrar_PasswordIncorrecto() {
             string[] ini = Timbrar("OperacionCompletaTimbrarSellarAlmelia2015", "cfdi33.xml", Folio(), "otra");
             Assert.StartsWith("802,", Valor(ini, "Error"));
+        }
+
+        [Theory]
+        [InlineData("OperacionCompletaTimbrarSellarAlmelia2015", "cfdi33.xml", UtilityClass.ERRORES.ERROR_TIMBRADO)]
+        [InlineData("OperacionCompletaTimbrarSellarRetencionAlmelia2015", "retenciones10.xml", UtilityClass.ERRORES.D2LGenericErrorEnMetodo_0x1)]
+        public void Timbrar_ServicioInalcanzable(string operacion, string muestra, UtilityClass.ERRORES error) {
+            // A copy of MinoTix.exe whose appSettings point the 3.3 and retention services at a closed port
+            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixSinAlmelia.exe"), true);
+            File.WriteAllText(Path.Combine(App, "MinoTixSinAlmelia.exe.config"),
+                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "sinalmelia.config"));
+            File.WriteAllText(Path.Combine(App, "sinalmelia.config"), "<appSettings><add key=\"urlWSCFDI33\" value=\"https://localhost:1/WSCFDI33.svc\" />"
+                + "<add key=\"urlWSRetencion\" value=\"https://localhost:1/WSRetencion.svc\" /></appSettings>");
+            string[] ini = Timbrar(operacion, muestra, Folio(), programa: "MinoTixSinAlmelia.exe");
+            Assert.Equal(((int)error).ToString(), Valor(ini, "Error"));
         }
 
         [Fact]

@@ -267,15 +267,16 @@ namespace MinoTix
                                 if (_siTimbrar)
                                 {
 
-                                    Timbrado2015Class timbrado = new Timbrado2015Class(_appStart, _cuentaPac, _passCuentaPac, _proxy, _timeOut, _datoPruebas == "1");
+                                    Timbrado2015Class timbrado = new Timbrado2015Class(_pathSalida, _cuentaPac, _passCuentaPac, _proxy, _timeOut, _datoPruebas == "1");
 
                                     // TimbrarCFD supplies a new array. On success the first three
-                                    // entries are empty and index 3 holds the stamped XML.
+                                    // entries are empty and index 3 holds the stamped XML. A failed
+                                    // call gives null once it has written the error to the output file.
                                     _respuesta = null;
                                     Console.WriteLine("Accesando al servidor web de timbrado del PAC");
                                     _respuesta = timbrado.TimbrarCFD(pXmlData, _referencia.ToString());
 
-                                    if (_respuesta[0].Equals("832"))
+                                    if (_respuesta != null && _respuesta[0].Equals("832"))
                                     {
                                         string sello = _respuestaLocal[4];
                                         // Removes every occurrence of the previous seal text

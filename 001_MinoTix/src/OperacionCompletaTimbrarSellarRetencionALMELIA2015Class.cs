@@ -178,7 +178,7 @@ namespace MinoTix
                             {
                                 // Instanciando el WS
                                 EvdaTra.TimbradoDERIP2015Class objTimbradoDERIP2015Class = new EvdaTra.TimbradoDERIP2015Class(
-                                    this._path, this._cuentaPac, this._passCuentaPac);
+                                    this._pathSalida, this._cuentaPac, this._passCuentaPac);
 
                                 // Set to null before the call so a failure cannot leave the old
                                 // default array in place.
@@ -198,7 +198,8 @@ namespace MinoTix
                                     this._sbDatoPac.AppendLine("-->");
                                 }
 
-                                // A null response writes neither a log nor an output file.
+                                // A null response means the call failed and has already written
+                                // its log and output file.
                                 if (this._respuesta != null)
                                 {
                                     // Obteniendo respuesta
