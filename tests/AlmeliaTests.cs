@@ -53,6 +53,18 @@ namespace MinoTix.Tests {
             Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", File.ReadAllText(Path.Combine(App, Empresa, "SALIDA", folio + ".xml")));
         }
 
+        [Theory]
+        [InlineData("OperacionCompletaTimbrarSellarAlmelia2015")]
+        [InlineData("OperacionCompletaTimbrarSellar")]
+        public void Timbrar_SinTimbrarNiXmlTimbradoEnLaSalida(string operacion) {
+            // args[13] = "false": the stamp data is read from the output, which does not exist yet
+            string folio = Folio(), entrada = Path.Combine(App, Empresa, folio + ".xml"), salida = Empresa + "\\SALIDA\\" + folio + ".xml";
+            File.Copy(Path.Combine(App, "datos", "cfdi33.xml"), entrada);
+            Correr(operacion, Usuario, Password, entrada, salida, salida + ".png", salida, Rfc, "true", Cer, Key, PassCsd, Empresa,
+                "false", "false", "0", "0", "", "", "", "true", "", "0");
+            Assert.Equal("false," + (int)UtilityClass.ERRORES.ERROR_LEYENDO_XML_FAC_TIMBRADA + "--", Valor(Ini(salida + ".ini"), "Error"));
+        }
+
         [Fact]
         public void TimbrarRetencion_AgregaElTimbreDelServicio() {
             string folio = Folio();

@@ -14,7 +14,7 @@ namespace MinoTix {
         private string _pathXml = string.Empty;
         private StringBuilder _sbFacTimbrada = null;
         private StringBuilder _sbTimbre = null;
-        private string[] _respuesta = new string[2] { "false", string.Empty };
+        private string[] _respuesta = new string[3] { "false", string.Empty, string.Empty };
         private string _selloCfd = string.Empty;
         private string[] _respuestaTimbre = null;
 

@@ -484,13 +484,11 @@ namespace MinoTix
                         _respuesta[9] = respuestaTimbrado[4];
                         _respuesta[10] = respuestaTimbrado[5];
                         _respuesta[11] = string.Empty;
+                        // True only when both steps succeeded; a step that fails has written its
+                        // own error output.
+                        isBien = true;
                     }
                 }
-
-                // Reached whenever no exception occurs, so true is returned even if
-                // ObtenerDatosXmlTimbre or HacerCFDs returned false and _respuesta was left as it
-                // was.
-                isBien = true;
             }
             catch (Exception ex)
             {

@@ -425,8 +425,8 @@ namespace MinoTix
                 // four-character extension such as ".xml".
                 DatosCfdiTimbradoClass timbre = new DatosCfdiTimbradoClass(_pathSalida, _pathXml, _respuestaLocal[4]);
 
-                // flag becomes true whenever no exception is raised, even if this call or
-                // HacerCFDs returns false. In that case _respuesta keeps its previous contents.
+                // flag becomes true only when this call and HacerCFDs both succeed. A step that
+                // fails has written its own error output, and _respuesta keeps its contents.
                 if (timbre.ObtenerDatosXmlTimbre())
                 {
                     //Obtener datos del XML timbrado.
@@ -458,9 +458,9 @@ namespace MinoTix
                         _respuesta[9] = res[4]; // Retorna el sello inferior del timbre.
                         _respuesta[10] = res[5];// Retorna la cadena original del TFD
                         _respuesta[11] = string.Empty;// Retorna el sello del CFD dentro del Timbre fiscal
+                        flag = true;
                     }
                 }
-                flag = true;
             }
             catch (Exception ex)
             {
