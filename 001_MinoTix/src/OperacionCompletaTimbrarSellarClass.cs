@@ -464,9 +464,10 @@ namespace MinoTix
             }
             catch (Exception ex)
             {
-                // This shows a modal dialog, so the process waits here until someone dismisses it.
-                // Nothing is written to the output file from this catch.
-                MessageBox.Show(ex.Message, "ERROR OBTENIENDO DATOS XML TIMBRADO");
+                utility.GuardarLog(string.Format("{0}--{1}", ex.Message, ex.StackTrace), UtilityClass.ERRORES.ERROR_LEYENDO_XML_FAC_TIMBRADA.ToString(), (int)UtilityClass.ERRORES.ERROR_LEYENDO_XML_FAC_TIMBRADA, true, true);
+                _respuesta[0] = ((int)UtilityClass.ERRORES.ERROR_LEYENDO_XML_FAC_TIMBRADA).ToString();
+                _respuesta[1] = ex.Message;
+                utility.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
             }
             return flag;
         }
