@@ -105,6 +105,13 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void TimbrarTelveRex_SinFolioNoHayReferencia() {
+            string folio = Folio();
+            string[] ini = Timbrar("OperacionCompletaTimbrarSellar", "cfdi33.xml", folio, de: " Folio=\"" + folio + "\"", a: "");
+            Assert.StartsWith((int)UtilityClass.ERRORES.MSG_NO_ATRI_REF + ",", Valor(ini, "Error"));
+        }
+
+        [Fact]
         public void TimbrarTelveRex_BanderaDeCancelacion() {
             string[] ini = Timbrar("OperacionCompletaTimbrarSellar", "cfdi33.xml", Folio(), cancelacion: "true", pruebas: "1");
             Assert.Contains(((int)UtilityClass.ERRORES.MSG_CANCELAR_INVALIDO).ToString(), Valor(ini, "Error"));

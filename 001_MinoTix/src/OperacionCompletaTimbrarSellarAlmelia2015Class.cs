@@ -692,11 +692,13 @@ namespace MinoTix
                     _referencia.Append(xml.Substring(iniSerie + 7, finSerie - (iniSerie + 7)).ToUpper());
                 }
 
-                // No missing-attribute check is made for folio; the catch below turns any
-                // resulting exception into Error_obtenerFolio_XML.
+                // A missing folio leaves no reference; the catch below reports it as
+                // Error_obtenerFolio_XML.
                 int iniFolio = xml.IndexOf("folio=\"");
                 if (iniFolio < 0)
                     iniFolio = xml.IndexOf("Folio=\"");
+                if (iniFolio < 0)
+                    throw new ArgumentException("El comprobante no tiene el atributo folio.");
 
                 int finFolio = xml.IndexOf("\"", iniFolio + 7);
                 _referencia.Append(xml.Substring(iniFolio + 7, finFolio - (iniFolio + 7)).ToUpper());

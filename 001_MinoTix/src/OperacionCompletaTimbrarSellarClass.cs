@@ -668,6 +668,9 @@ namespace MinoTix
                 int indiceFolio = xmlCadena.IndexOf("folio=\"");
                 if (indiceFolio < 0)
                     indiceFolio = xmlCadena.IndexOf("Folio=\"");
+                // Without a folio there is no reference; the catch below reports it.
+                if (indiceFolio < 0)
+                    throw new ArgumentException("El comprobante no tiene el atributo folio.");
                 int indiceFinalFolio = xmlCadena.IndexOf("\"", indiceFolio + 7);
                 _referencia.Append(xmlCadena.Substring(indiceFolio + 7, (indiceFinalFolio - (indiceFolio + 7))).ToUpper());
                 flag = true;
