@@ -450,13 +450,13 @@ namespace MinoTix
                         _respuesta[2] = string.Empty;//
                         _respuesta[3] = timbreStr.ToString();// Retorna XML completo siempre y cuando el proceso sea timbrar. Envian los datos timbrados.
                         _respuesta[4] = resCfd[2];//Retorna la cadena Orginal  
-                        _respuesta[5] = res[0];//Retorna UUID a.k.a Timbre Fiscal
-                        _respuesta[6] = res[1];//No. de serie del SAT
+                        _respuesta[5] = res[0];//Versión del timbre
+                        _respuesta[6] = res[1];//Retorna UUID a.k.a Timbre Fiscal
                         _UUID = res[1];
-                        _respuesta[7] = res[2];// No. de serie del emisor
+                        _respuesta[7] = res[2];// Fecha de timbrado
                         _respuesta[8] = _respuestaLocal[4]; // No. de serie del CSD
-                        _respuesta[9] = res[4]; // Retorna el sello inferior del timbre.
-                        _respuesta[10] = res[5];// Retorna la cadena original del TFD
+                        _respuesta[9] = res[4]; // No. de serie del certificado del SAT
+                        _respuesta[10] = res[5];// Retorna el sello del SAT
                         _respuesta[11] = string.Empty;// Retorna el sello del CFD dentro del Timbre fiscal
                         flag = true;
                     }
