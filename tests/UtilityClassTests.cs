@@ -74,6 +74,22 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void GuardarSalida_SeccionConNombreSinPrimerValor() {
+            string ruta = NuevaRuta();
+            new UtilityClass(ruta).GuardarSalida(new[] { null, "-61", "detalle" }, new StringBuilder("x"), "consulta", true);
+            Assert.Contains("Error=-3", File.ReadAllText(ruta + ".ini"));
+        }
+
+        [Fact]
+        public void GuardarSalida_SeccionConNombreDosVecesEnLaMismaInstancia() {
+            string ruta = NuevaRuta();
+            UtilityClass util = new UtilityClass(ruta);
+            util.GuardarSalida(new[] { "", "", "" }, new StringBuilder("Estado=Vigente\r\n"), "consulta", true);
+            util.GuardarSalida(new[] { "FALSE", "-61", "" }, new StringBuilder("x"), "consulta", true);
+            Assert.Contains("Error=-61", File.ReadAllText(ruta + ".ini"));
+        }
+
+        [Fact]
         public void CodificacionesIdaYVuelta() {
             UtilityClass util = new UtilityClass(NuevaRuta());
             StringBuilder hex = util.CodingDecodingTexHex(true, new StringBuilder("EMP01,14/12/2026"));

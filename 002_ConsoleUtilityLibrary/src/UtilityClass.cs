@@ -35,8 +35,8 @@ namespace ConsoleUtilityLibrary {
   
         /// <summary>
         /// Base path of the instance. Depending on the constructor, it is either the executable's
-        /// directory or a full file path without extension. GuardarSalida overloads that take a
-        /// file name overwrite it.
+        /// directory or a full file path without extension. The GuardarSalida overload that takes
+        /// two StringBuilders and a file name overwrites it.
         /// </summary>
         string _path = string.Empty;
         string _fileLog = string.Empty;
@@ -331,7 +331,7 @@ namespace ConsoleUtilityLibrary {
                         sbContenidoSalida.AppendLine(string.Format("Error={0},{1}--{2}", pResultado[0], pResultado[1], pResultado[2]));
                     else {
                         //Valores que devuelve una funcion en foxpro
-                        if (pResultado[0].ToUpper() == "FALSE")
+                        if (pResultado[0] != null && pResultado[0].ToUpper() == "FALSE")
                             sbContenidoSalida.AppendLine("Error=" + pResultado[1]);
                         else
                             sbContenidoSalida.AppendLine("Error=" + ((int)ERRORES.RESPUESTA_WS).ToString());
@@ -351,13 +351,13 @@ namespace ConsoleUtilityLibrary {
                 GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA.ToString(), -26, true, isPathCompleto);
             }
             try {
-                // This assigns _path permanently. A second call on the same instance builds on the
-                // already changed path, for example appending another ".ini" or another file name.
+                // The file's path is kept apart from _path, so later calls and logs use the same base.
+                string pathSalida;
                 if (isPathCompleto)
-                    _path = string.Format("{0}.ini", _path);
+                    pathSalida = string.Format("{0}.ini", _path);
                 else
-                    _path = string.Format("{0}\\{1}", _path, nombreArchivo);
-                using (StreamWriter sw = new StreamWriter(_path, false, Encoding.Default)) {
+                    pathSalida = string.Format("{0}\\{1}", _path, nombreArchivo);
+                using (StreamWriter sw = new StreamWriter(pathSalida, false, Encoding.Default)) {
                     sw.Write(sbContenidoSalida.ToString());
                     sw.Flush();
                     sw.Close();
@@ -378,7 +378,7 @@ namespace ConsoleUtilityLibrary {
         /// written first, then sbContenidoAñadir. When appending, only sbContenidoAñadir is added.
         /// </summary>
         public void GuardarSalida(StringBuilder sbContenidoAñadir, StringBuilder sbContenidoArchivo, string nombreArchivo, bool isAppend) {
-            // Like the overload above, this reassigns _path. In directory mode, repeated calls
+            // Unlike the overload above, this reassigns _path. In directory mode, repeated calls
             // nest the file name again.
             if (_isFullPath) //Buscar: Path completo (indica cuando al generar el archivo, en la entrada ya viene especificada la ruta del archivo)
                 _path = string.Format("{0}", _path);
