@@ -113,6 +113,15 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void ZipFile_ComprimeElArchivoDadoConRutaCompleta() {
+            // Given as the callers give it: the full path joined with '\', away from the working directory.
+            string dir = Path.GetDirectoryName(NuevaRuta());
+            File.WriteAllText(Path.Combine(dir, "f.xml"), "<f/>");
+            Assert.True(new UtilityClass(NuevaRuta()).ZipFile(false, dir + "\\f.xml", "xml"));
+            Assert.True(File.Exists(Path.Combine(dir, "f.zip")));
+        }
+
+        [Fact]
         public void ValidaPath_CreaCarpeta() {
             string dir = Path.Combine(Path.GetDirectoryName(NuevaRuta()), "sub", "carpeta");
             UtilityClass util = new UtilityClass(dir);

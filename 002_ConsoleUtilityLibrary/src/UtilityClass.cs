@@ -632,10 +632,8 @@ namespace ConsoleUtilityLibrary {
             if (!isExtraction) {
                 try {
                     using (Ionic.Zip.ZipFile archivozip = new Ionic.Zip.ZipFile()) {
-                        // Only the bare file name is added. DotNetZip then resolves it against the
-                        // current working directory, and the entry is stored without folders.
-                        string fileZipMsjStart = pathFile.Remove(0, pathFile.LastIndexOf("\\") + 1);
-                        archivozip.AddFile(fileZipMsjStart);
+                        // The file is read from its full path, and the entry is stored without folders.
+                        archivozip.AddFile(pathFile, string.Empty);
                         // The archive name comes from replacing every occurrence of extFile in the
                         // whole path. For example, "C:\\out\\f.xml" with "xml" gives
                         // "C:\\out\\f.zip".
