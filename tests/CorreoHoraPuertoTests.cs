@@ -2,6 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using ConsoleUtilityLibrary;
 using Xunit;
 using static MinoTix.Tests.MinoTixExe;
@@ -43,6 +46,34 @@ namespace MinoTix.Tests {
             try { return File.Exists(ruta) ? File.ReadAllText(ruta).Replace("\r", "") : string.Empty; } catch (IOException) { return string.Empty; }
         }
 
+        /// <summary>Otra instancia de un stand-in de stubs/ con las variables dadas, solo para esta prueba (hay que terminarla).</summary>
+        static Process Stub(string script, params string[] variables) {
+            ProcessStartInfo psi = new ProcessStartInfo("python3", Path.Combine(App, "..", "..", "..", "..", "stubs", script)) {
+                UseShellExecute = false, RedirectStandardOutput = true };
+            for (int i = 0; i < variables.Length; i += 2) psi.EnvironmentVariables[variables[i]] = variables[i + 1];
+            return Process.Start(psi);
+        }
+
+        /// <summary>
+        /// Un servidor de correo propio cuyo buzón de cliente@ejemplo.com tiene solo los mensajes dados (en Latin-1):
+        /// no quedan en los buzones que comparten las demás pruebas. Su POP3 va en un puerto libre por debajo de 32768
+        /// (ReciveEmail lee el puerto con Int16.Parse).
+        /// </summary>
+        Process Correo(out string puerto, params string[] mensajes) {
+            string buzones = Path.Combine(_dir, "buzones"), buzon = Path.Combine(buzones, "cliente@ejemplo.com");
+            Directory.CreateDirectory(buzon);
+            for (int i = 0; i < mensajes.Length; i++) File.WriteAllText(Path.Combine(buzon, i + ".eml"), mensajes[i], Encoding.GetEncoding(28591));
+            for (Random r = new Random(); ; ) {
+                TcpListener l = new TcpListener(IPAddress.Loopback, r.Next(20000, 32768));
+                try { l.Start(); puerto = ((IPEndPoint)l.LocalEndpoint).Port.ToString(); break; }
+                catch (SocketException) { }
+                finally { l.Stop(); }
+            }
+            Process p = Stub("correo/correo.py", "CORREO_DIR", buzones, "CORREO_SMTP_PUERTO", "0", "CORREO_POP3_PUERTO", puerto);
+            p.StandardOutput.ReadLine();
+            return p;
+        }
+
         string Envio(string asunto, string adjunto) {
             return Archivo("envio.txt", "localhost:2525", "ventas@ejemplo.com", "cliente@ejemplo.com", asunto, "Estimado cliente:|Se adjunta la factura.",
                 "", "", "ventas@ejemplo.com", adjunto, "ventas@ejemplo.com", "Ventas123", "0");
@@ -78,6 +109,43 @@ namespace MinoTix.Tests {
             Correr("ReciveEmail", recibe, salida);
             Directory.Delete(Path.Combine(App, salida), true);
             Assert.Equal(((int)UtilityClass.ERRORES.ERR_MAIL_LOGIN).ToString(), Ultimo(recibe));
+        }
+
+        [Fact]
+        public void ReciveEmail_SinAsuntoSoloConCopiaOcultaYEnLatin1() {
+            // Con filtro: uno sin asunto (se salta) y uno que llegó solo por Cco (sin Para), con su texto en ISO-8859-1.
+            string puerto;
+            using (Process correo = Correo(out puerto, "From: ventas@ejemplo.com\r\nTo: cliente@ejemplo.com\r\n\r\nSin asunto\r\n",
+                "From: ventas@ejemplo.com\r\nSubject: Factura A-2\r\nContent-Type: text/plain; charset=iso-8859-1\r\n\r\nFacturación\r\n")) {
+                try {
+                    string recibe = Archivo("recibe.txt", "127.0.0.1", puerto, "cliente@ejemplo.com", "Cliente123", "0", "factura");
+                    string salida = "correo_" + Guid.NewGuid().ToString("N"), carpeta = Path.Combine(App, salida);
+                    Correr("ReciveEmail", recibe, salida);
+                    string[] archivos = Directory.GetFiles(carpeta, "cliente@ejemplo.com *.txt");
+                    string texto = archivos.Length == 1 ? File.ReadAllText(archivos[0]) : string.Empty;
+                    Directory.Delete(carpeta, true);
+                    Assert.Equal("0", Ultimo(recibe));
+                    Assert.Equal("REMITENTE:ventas@ejemplo.com\r\nASUNTO:Factura A-2\r\nCUERPO:Facturación", texto.TrimEnd());
+                }
+                finally { correo.Kill(); }
+            }
+        }
+
+        [Fact]
+        public void ReciveEmail_ConServidorYCuentaDados() {
+            // El constructor con puerto, servidor y cuenta: sin archivo de parámetros ni filtro.
+            string puerto;
+            using (Process correo = Correo(out puerto, "From: ventas@ejemplo.com\r\nTo: cliente@ejemplo.com\r\nSubject: Aviso\r\n\r\nHola\r\n")) {
+                try {
+                    string salida = "correo_" + Guid.NewGuid().ToString("N"), carpeta = Path.Combine(System.Windows.Forms.Application.StartupPath, salida);
+                    bool recibido = new ReciveEmailClass(int.Parse(puerto), "127.0.0.1", "Cliente123", "cliente@ejemplo.com", salida).ReciveEmail("HEADER");
+                    int archivos = Directory.Exists(carpeta) ? Directory.GetFiles(carpeta, "cliente@ejemplo.com *.txt").Length : 0;
+                    if (Directory.Exists(carpeta)) Directory.Delete(carpeta, true);
+                    Assert.True(recibido);
+                    Assert.Equal(1, archivos);
+                }
+                finally { correo.Kill(); }
+            }
         }
 
         [Fact]

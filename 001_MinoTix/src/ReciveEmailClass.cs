@@ -32,7 +32,7 @@ namespace MinoTix
         
         private string[] _valorListaDatos = new string[6] { "SERVIDOR", "PUERTO", "USUARIO", "CONTRASEÑA", "SSL", "PALABRAS FILTRO" };
 
-        private StringBuilder _sbFiltro = null;
+        private StringBuilder _sbFiltro = new StringBuilder();
         #endregion
 
         #region Constructor
@@ -84,10 +84,12 @@ namespace MinoTix
                             foreach (Message msg in _lstMsgs)
                             {
                                 utility = new UtilityClass();
-                                OpenPop.Mime.Header.RfcMailAddress addrTo = msg.Headers.To[0];
-                                utility.GuardarSalida(new StringBuilder(string.Format("REMITENTE:{0}\r\nASUNTO:{1}\r\nCUERPO:{2}", msg.Headers.From, msg.Headers.Subject, FindPlainTextInMessage(msg).ToString())), new StringBuilder(), string.Format(@"{0}\{1} {2} {3}.txt", _pathSalida, NombreArchivo(addrTo.Address), utility.ConvFecha(false), utility.ConvHora('-')), true);
+                                // A message that came only as Bcc has no To: its file takes the mailbox's user.
+                                OpenPop.Mime.Header.RfcMailAddress addrTo = msg.Headers.To.FirstOrDefault();
+                                utility.GuardarSalida(new StringBuilder(string.Format("REMITENTE:{0}\r\nASUNTO:{1}\r\nCUERPO:{2}", msg.Headers.From, msg.Headers.Subject, FindPlainTextInMessage(msg).ToString())), new StringBuilder(), string.Format(@"{0}\{1} {2} {3}.txt", _pathSalida, NombreArchivo(addrTo != null ? addrTo.Address : _username), utility.ConvFecha(false), utility.ConvHora('-')), true);
                             }
-                            _utility.GuardarSalida(new StringBuilder("\r\n \r\n \r\n0"), _utility.ReadDataFile(_pathFile), string.Empty, true);
+                            // Without a parameter file (the constructor with server and account) there is no file for the result.
+                            if (_utility != null) _utility.GuardarSalida(new StringBuilder("\r\n \r\n \r\n0"), _utility.ReadDataFile(_pathFile), string.Empty, true);
                             res = true;
                         }
                     }
@@ -251,7 +253,7 @@ namespace MinoTix
 
                             if (!string.IsNullOrEmpty(_sbFiltro.ToString()))
                             {
-                                if (headers.From.HasValidMailAddress && headers.Subject.ToUpper().Contains(_sbFiltro.ToString()))
+                                if (headers.From.HasValidMailAddress && headers.Subject != null && headers.Subject.ToUpper().Contains(_sbFiltro.ToString()))
                                 {
                                     _lstMsgs.Add(client.GetMessage(i + 1));
                                 }
@@ -355,7 +357,7 @@ namespace MinoTix
             StringBuilder sbMsg = new StringBuilder();
             if (plainTextPart != null)
             {
-                sbMsg = new StringBuilder(System.Text.Encoding.UTF8.GetString(plainTextPart.Body));
+                sbMsg = new StringBuilder(plainTextPart.BodyEncoding.GetString(plainTextPart.Body));
             }
             return sbMsg;
         }

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Mail;
+using System.Text;
 using MimeKit;
 using OpenPop.Mime.Header;
 
@@ -25,19 +26,23 @@ namespace OpenPop.Mime
         public MessagePart FindFirstPlainTextVersion()
         {
             TextPart parte = _mensaje.BodyParts.OfType<TextPart>().FirstOrDefault(p => p.IsPlain);
-            return parte == null ? null : new MessagePart(Decode.Contenido.Decodificar(parte));
+            return parte == null ? null : new MessagePart(Decode.Contenido.Decodificar(parte), parte.ContentType.CharsetEncoding ?? Encoding.ASCII);
         }
     }
 
     public class MessagePart
     {
-        internal MessagePart(byte[] body)
+        internal MessagePart(byte[] body, Encoding bodyEncoding)
         {
             Body = body;
+            BodyEncoding = bodyEncoding;
         }
 
         /// <summary>The part's content with its transfer encoding undone, in the part's own charset.</summary>
         public byte[] Body { get; private set; }
+
+        /// <summary>The part's charset; US-ASCII (MIME's default) when it names none.</summary>
+        public Encoding BodyEncoding { get; private set; }
     }
 }
 
