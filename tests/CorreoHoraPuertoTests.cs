@@ -176,6 +176,16 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void Ports_PuertoMayorQueCom9YNombreQueNoEsPuerto() {
+            // De COM10 en adelante el puerto va en la forma de dispositivo \\.\COM10; "BASCULA" no nombra un puerto.
+            string alto = Archivo("com10.txt", @"\\.\COM10", "9600", "8", "SIN", "1"), otro = Archivo("otro.txt", "BASCULA", "9600", "8", "SIN", "1");
+            Correr("Ports", alto);
+            Correr("Ports", otro);
+            Assert.NotEqual(((int)UtilityClass.ERRORES.WRONG_PORT_FORMAT).ToString(), Ultimo(alto));
+            Assert.Equal(((int)UtilityClass.ERRORES.WRONG_PORT_FORMAT).ToString(), Ultimo(otro));
+        }
+
+        [Fact]
         public void PortsIO_SensandoEscribeElPesoDeLaBascula() {
             File.WriteAllText("/BASCULA/TTY0.peso", "37.25");
             string puerto = Archivo("bascula.txt", "/bascula/tty0", "9600", "8", "SIN", "1", "NINGUNO", "50");

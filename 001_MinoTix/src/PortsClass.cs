@@ -371,9 +371,8 @@ namespace MinoTix
                     utl.GuardarLog(_data.ToString(), "Parametros de archivo:\r\n", 0, false, true);
 
                     _port = lstDatos[0].ToUpper();
-                    // Rejects only names where COM or LPT appears after position 0, for example
-                    // "XCOM1". A name without them at all, or one starting with them, passes.
-                    if (_port.IndexOf("COM", 0) > 0 | _port.IndexOf("LPT", 0) > 0)
+                    // Rejects names without COM or LPT. "COM3" and the device form "\\.\COM10" pass.
+                    if (_port.IndexOf("COM", 0) < 0 & _port.IndexOf("LPT", 0) < 0)
                     {
                         utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.WRONG_PORT_FORMAT)), _data, string.Empty, false);
                         utl.GuardarLog(string.Format("Puerto invalido: {0}.",lstDatos[0]), UtilityClass.ERRORES.WRONG_PORT_FORMAT.ToString(), (int)UtilityClass.ERRORES.WRONG_PORT_FORMAT, true, true);
