@@ -186,6 +186,24 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void PortsIO_SensandoConLaRespuestaEnDosPartes() {
+            // Una báscula propia cuya respuesta llega en dos partes ("   37" y ".25 kg" CR LF, 50 ms después).
+            string tty = "/BASCULA/TTY" + Guid.NewGuid().ToString("N").Substring(0, 8).ToUpper();
+            using (Process bascula = Stub("bascula/bascula.py", "BASCULA_PUERTO", tty, "BASCULA_PESO", "37.25", "BASCULA_PAUSA", "0.05")) {
+                try {
+                    bascula.StandardOutput.ReadLine();
+                    string puerto = Archivo("bascula.txt", tty, "9600", "8", "SIN", "1", "NINGUNO", "50");
+                    string peso = Path.Combine(_dir, "peso.ini"), esperado = "[SENSAR]\nPeso=37.25", texto = string.Empty;
+                    // Si la primera respuesta no llega en los 200 ms que InitPort espera, termina sin pesar: otro intento.
+                    for (int intento = 0; intento < 3 && texto != esperado; intento++)
+                        Correr(10, () => (texto = Peso(peso)) == esperado, "PortsIO", puerto, peso, "1");
+                    Assert.Equal(esperado, texto);
+                }
+                finally { bascula.Kill(); File.Delete(tty); }
+            }
+        }
+
+        [Fact]
         public void PortsIO_SensandoEscribeElPesoDeLaBascula() {
             File.WriteAllText("/BASCULA/TTY0.peso", "37.25");
             string puerto = Archivo("bascula.txt", "/bascula/tty0", "9600", "8", "SIN", "1", "NINGUNO", "50");

@@ -21,6 +21,7 @@ namespace MinoTix
         private IntPtr _hParallelPort = IntPtr.Zero;
         private string _dataToWrite = string.Empty;
         private string _dataRecived = string.Empty;
+        private string _dataPendiente = string.Empty;
         private List<int> _lstBaudios = null;
         private SerialPort _portObj = new SerialPort();
         private bool _success = false;
@@ -364,9 +365,10 @@ namespace MinoTix
 
         void _portObj_DataReceived(object sender, SerialDataReceivedEventArgs e)
         {
-            // ReadExisting returns only what is buffered now, so a reply split across events is
-            // handled as separate parts.
+            // ReadExisting returns only what is buffered now, so a reply can come in several
+            // events: the parts are kept until the reply's CR arrives.
             _dataRecived = _portObj.ReadExisting();
+            _dataPendiente += _dataRecived;
             // Outside sensing mode any non-empty reply counts as success. The reply content itself
             // is not checked.
             if (!_sensar)
@@ -386,6 +388,11 @@ namespace MinoTix
             }
             else
             {
+                // Only the last whole reply is read; the rest waits for the next event.
+                int fin = _dataPendiente.LastIndexOf('\r');
+                if (fin < 0) return;
+                _dataRecived = _dataPendiente.Substring(0, fin).Split('\r').Last();
+                _dataPendiente = _dataPendiente.Substring(fin + 1);
                 if (!string.IsNullOrEmpty(_dataRecived))
                 {
                     StringBuilder sb = new StringBuilder();
