@@ -193,6 +193,11 @@ namespace MinoTix
 						ex.Message, ex.StackTrace), UtilityClass.ERRORES.error_al_enviar_email.ToString(),
 						(int)UtilityClass.ERRORES.error_al_enviar_email,true, true);
 			}
+			finally
+			{
+				// Releases the attachments' files.
+				_msg.Dispose();
+			}
 
 			return flag;
 		}
