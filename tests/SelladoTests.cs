@@ -118,10 +118,12 @@ namespace MinoTix.Tests {
             string[] bat = File.ReadAllLines(Path.Combine(App, Cer + ".bat"));
             string ssl = "\"" + Inicio + "openssl\" ", emp = Inicio + empresa + "\\";
             Assert.Equal(8, bat.Length);
-            Assert.Equal(ssl + "pkcs8 -inform DER -in \"" + emp + Key + ".key\" -passin \"pass:" + PassCsd + "\" -out \"" + emp + Key + ".key.pem\"", bat[0]);
+            // The key password is not written into the batch: ExecBat gives it to openssl in CLAVE_KEY
+            Assert.Equal(ssl + "pkcs8 -inform DER -in \"" + emp + Key + ".key\" -passin env:CLAVE_KEY -out \"" + emp + Key + ".key.pem\"", bat[0]);
             Assert.Equal(ssl + "x509 -inform DER -in \"" + emp + Cer + ".cer\" -out \"" + emp + Cer + ".cer.pem\"", bat[2]);
             Assert.Equal(ssl + "pkcs12 -export -inkey \"" + emp + Key + ".key.pem\" -in \"" + emp + Cer + ".cer.pem\" -out \"" +
-                emp + Cer + ".p12\" -passout \"pass:" + PassCsd + "\"", bat[4]);
+                emp + Cer + ".p12\" -passout env:CLAVE_KEY", bat[4]);
+            Assert.DoesNotContain(PassCsd, string.Concat(bat));
         }
 
         [Fact]

@@ -863,6 +863,9 @@ namespace MinoTix
                 proc.StartInfo.UseShellExecute = false;
                 proc.StartInfo.CreateNoWindow = true;
                 proc.StartInfo.RedirectStandardError = true;
+                // The key password reaches OpenSSL only through this environment variable,
+                // matching the env:CLAVE_KEY arguments in the generated batch.
+                proc.StartInfo.EnvironmentVariables["CLAVE_KEY"] = _passKey;
                 proc.Start();
                 // Both streams are read to the end before the wait, so WaitForExit returns only
                 // after the batch has finished writing.
@@ -948,11 +951,11 @@ namespace MinoTix
                     // and {key}.pem. The .p12 and the .pfx exports each read a different one of
                     // these copies.
                     sw.WriteLine(string.Format("\"{0}openssl\" pkcs8 -inform DER " +
-                            "-in \"{0}{1}\\{2}.key\" -passin \"pass:{3}\" -out \"{0}{1}\\{2}.key.pem\"",
-                            _pathApp,_nomEmpresa, _nomKey, _passKey));
+                            "-in \"{0}{1}\\{2}.key\" -passin env:CLAVE_KEY -out \"{0}{1}\\{2}.key.pem\"",
+                            _pathApp,_nomEmpresa, _nomKey));
                     sw.WriteLine(string.Format("\"{0}openssl\" pkcs8 -inform DER " +
-                            "-in \"{0}{1}\\{2}.key\" -passin \"pass:{3}\" -out \"{0}{1}\\{2}.pem\"",
-                            _pathApp, _nomEmpresa, _nomKey, _passKey));
+                            "-in \"{0}{1}\\{2}.key\" -passin env:CLAVE_KEY -out \"{0}{1}\\{2}.pem\"",
+                            _pathApp, _nomEmpresa, _nomKey));
                     sw.WriteLine(string.Format("\"{0}openssl\" x509 -inform DER " +
                             "-in \"{0}{1}\\{2}.cer\" -out \"{0}{1}\\{2}.cer.pem\"",
                             _pathApp, _nomEmpresa, _nomCer));
@@ -962,14 +965,14 @@ namespace MinoTix
                     // The .p12 is protected with the same password that SelloSha1 and SelloMD5
                     // pass to X509Certificate2.
                     sw.WriteLine(string.Format("\"{0}openssl\" pkcs12 -export -inkey \"{0}{1}\\{2}.key.pem\"" +
-                            " -in \"{0}{1}\\{3}.cer.pem\" -out \"{0}{1}\\{3}.p12\" -passout \"pass:{4}\"",
-                            _pathApp, _nomEmpresa, _nomKey, _nomCer, _passKey));
+                            " -in \"{0}{1}\\{3}.cer.pem\" -out \"{0}{1}\\{3}.p12\" -passout env:CLAVE_KEY",
+                            _pathApp, _nomEmpresa, _nomKey, _nomCer));
                     sw.WriteLine(string.Format("\"{0}openssl\" pkcs12 -export -inkey \"{0}{1}\\{2}.pem\"" +
-                            " -in \"{0}{1}\\{3}.pem\" -out \"{0}{1}\\{3}.pfx\" -passout \"pass:{4}\"",
-                            _pathApp, _nomEmpresa, _nomKey, _nomCer, _passKey));
+                            " -in \"{0}{1}\\{3}.pem\" -out \"{0}{1}\\{3}.pfx\" -passout env:CLAVE_KEY",
+                            _pathApp, _nomEmpresa, _nomKey, _nomCer));
                     // -nodes writes the private key of {cer}.p12.pem without encryption.
                     sw.WriteLine(string.Format("\"{0}openssl\" pkcs12 -in \"{0}{1}\\{3}.p12\"" +
-                            " -passin \"pass:{2}\" -out \"{0}{1}\\{3}.p12.pem\" -nodes",
+                            " -passin env:CLAVE_KEY -out \"{0}{1}\\{3}.p12.pem\" -nodes",
                             _pathApp, _nomEmpresa, _passKey, _nomCer));
                     sw.WriteLine(string.Format("\"{0}openssl\" base64 -in \"{0}{1}\\{3}.pfx\" -out \"{0}{1}\\{3}.pfx.pem\"",
                             _pathApp, _nomEmpresa, _passKey, _nomCer));
