@@ -14,3 +14,4 @@ openssl pkcs12 -export -inkey "$d/$key.key.pem" -in "$d/$cer.cer.pem" -out "$d/$
 openssl pkcs12 -export -inkey "$d/$key.pem" -in "$d/$cer.pem" -out "$d/$cer.pfx" -passout "pass:$pass" "${leg[@]}"
 openssl pkcs12 -in "$d/$cer.p12" -passin "pass:$pass" -out "$d/$cer.p12.pem" -nodes
 openssl base64 -in "$d/$cer.pfx" -out "$d/$cer.pfx.pem"
+rm -f "$d/$key.key.pem" "$d/$key.pem" "$d/$cer.p12.pem"

@@ -117,13 +117,15 @@ namespace MinoTix.Tests {
 
             string[] bat = File.ReadAllLines(Path.Combine(App, Cer + ".bat"));
             string ssl = "\"" + Inicio + "openssl\" ", emp = Inicio + empresa + "\\";
-            Assert.Equal(8, bat.Length);
+            Assert.Equal(9, bat.Length);
             // The key password is not written into the batch: ExecBat gives it to openssl in CLAVE_KEY
             Assert.Equal(ssl + "pkcs8 -inform DER -in \"" + emp + Key + ".key\" -passin env:CLAVE_KEY -out \"" + emp + Key + ".key.pem\"", bat[0]);
             Assert.Equal(ssl + "x509 -inform DER -in \"" + emp + Cer + ".cer\" -out \"" + emp + Cer + ".cer.pem\"", bat[2]);
             Assert.Equal(ssl + "pkcs12 -export -inkey \"" + emp + Key + ".key.pem\" -in \"" + emp + Cer + ".cer.pem\" -out \"" +
                 emp + Cer + ".p12\" -passout env:CLAVE_KEY", bat[4]);
             Assert.DoesNotContain(PassCsd, string.Concat(bat));
+            // Its last step removes the key copies that openssl wrote without encryption
+            Assert.Equal("del \"" + emp + Key + ".key.pem\" \"" + emp + Key + ".pem\" \"" + emp + Cer + ".p12.pem\"", bat[8]);
         }
 
         [Fact]
@@ -144,6 +146,16 @@ namespace MinoTix.Tests {
             string salida = Path.Combine(App, empresa, "validacion");
             Assert.False(new ValidarXmlClass(salida, App).HacerValidacionXml(Texto(malo), malo));
             Assert.Contains("doscientos", File.ReadAllText(salida + ".ini"));
+        }
+
+        [Fact]
+        public void HacerDerip_SinP12ElBatBorraLaLlaveSinCifrar() {
+            string empresa = Empresa(false);
+            string xml = Muestra("retenciones10.xml", empresa);
+            Assert.False(new OperacionesDeripClass(App, xml, Cer, Key, PassCsd, empresa).HacerDerip(Texto(xml), xml, false));
+            string emp = Inicio + empresa + "\\";
+            Assert.Equal("del \"" + emp + Key + ".key.pem\" \"" + emp + Key + ".pem\" \"" + emp + Cer + ".p12.pem\"",
+                File.ReadAllLines(Path.Combine(App, Cer + ".bat")).Last());
         }
 
         [Fact]

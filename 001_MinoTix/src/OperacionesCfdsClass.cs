@@ -892,8 +892,8 @@ namespace MinoTix
                         string[] result = new string[] {Convert.ToString((int)UtilityClass.ERRORES.ERRREGBAT),
                         UtilityClass.ERRORES.ERRREGBAT.ToString(), string.Empty };
                         util.GuardarSalida(result, null, null);
-                        // Deleted only on this path. When the batch succeeds, its .pem and .p12
-                        // files stay in the company folder.
+                        // Deleted only on this path. When the batch succeeds, its .p12, .pfx and
+                        // certificate files stay in the company folder.
                         EliminarArchivosDelBat();
                     }
                     else
@@ -976,6 +976,9 @@ namespace MinoTix
                             _pathApp, _nomEmpresa, _passKey, _nomCer));
                     sw.WriteLine(string.Format("\"{0}openssl\" base64 -in \"{0}{1}\\{3}.pfx\" -out \"{0}{1}\\{3}.pfx.pem\"",
                             _pathApp, _nomEmpresa, _passKey, _nomCer));
+                    // The copies of the key without encryption are removed once the exports have read them.
+                    sw.WriteLine(string.Format("del \"{0}{1}\\{2}.key.pem\" \"{0}{1}\\{2}.pem\" \"{0}{1}\\{3}.p12.pem\"",
+                            _pathApp, _nomEmpresa, _nomKey, _nomCer));
                     sw.Flush();
                     sw.Close();
                 }

@@ -994,6 +994,9 @@ namespace MinoTix
                     // The base64 of the .pfx is what ObtenerCadenaPfx reads back.
                     stw.WriteLine(string.Format("\"{0}openssl\" base64 -in \"{0}{1}\\{3}.pfx\" -out \"{0}{1}\\{3}.pfx.pem\"",
                         _pathApp, _nomEmpresa, _passKey, _nomCer));
+                    // The copies of the key without encryption are removed once the exports have read them.
+                    stw.WriteLine(string.Format("del \"{0}{1}\\{2}.key.pem\" \"{0}{1}\\{2}.pem\" \"{0}{1}\\{3}.p12.pem\"",
+                        _pathApp, _nomEmpresa, _nomKey, _nomCer));
                     stw.Flush();
                     stw.Close();
                 }
