@@ -159,6 +159,25 @@ namespace MinoTix.Tests {
         }
 
         [Fact]
+        public void HacerDerip_SinCadenaOriginalNoSella() {
+            // A '&' written as is in a name: the original string cannot be built, so nothing is sealed
+            string empresa = Empresa(true);
+            string xml = Muestra("retenciones10.xml", empresa, "PÚBLICO EN GENERAL", "PÚBLICO & GENERAL");
+            OperacionesDeripClass derip = new OperacionesDeripClass(App, xml, Cer, Key, PassCsd, empresa);
+            Assert.False(derip.HacerDerip(Texto(xml), xml, false));
+            Assert.Equal((int)UtilityClass.ERRORES.cERROR_CADENA_ORIGINAL, derip.Error);
+        }
+
+        [Fact]
+        public void HacerDerip_EnUnaCarpetaConSuNombre() {
+            string empresa = Empresa(true);
+            string xml = Path.Combine(App, empresa, "R7", "R7.xml");
+            Directory.CreateDirectory(Path.GetDirectoryName(xml));
+            File.Copy(Path.Combine(App, "datos", "retenciones10.xml"), xml);
+            Assert.True(new OperacionesDeripClass(App, xml, Cer, Key, PassCsd, empresa).HacerDerip(Texto(xml), xml, false));
+        }
+
+        [Fact]
         public void HacerDerip_Retenciones10SellaConSha1() {
             string empresa = Empresa(true);
             string xml = Muestra("retenciones10.xml", empresa);

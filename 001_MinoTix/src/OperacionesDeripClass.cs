@@ -459,10 +459,9 @@ namespace MinoTix
                     datosXML = datosXML.Insert(indexCert + 7, _certificado[1]);
 
                     string fileName = Path.GetFileNameWithoutExtension(_pathXml);
-                    // Replace acts on the whole path, so every occurrence of the file name in the
-                    // directories is changed as well. The temporary file is written next to the
-                    // original.
-                    string _pathXmlTemp = _pathXml.Replace(fileName, fileName + "_TEMP");
+                    // Only the file name takes the suffix; the folders stay as they are. The
+                    // temporary file is written next to the original.
+                    string _pathXmlTemp = Path.Combine(Path.GetDirectoryName(_pathXml), fileName + "_TEMP" + Path.GetExtension(_pathXml));
 
                     File.WriteAllText(_pathXmlTemp, datosXML);
 
@@ -473,8 +472,8 @@ namespace MinoTix
                     _cadenaOriginal = CadenaOriginal(_pathXmlTemp);
                     #endregion
 
-                    // An empty original string is still passed on to be signed.
-                    _sello = SelloSha1(_cadenaOriginal);
+                    // An empty original string (the transform failed) is not signed.
+                    _sello = string.IsNullOrEmpty(_cadenaOriginal) ? string.Empty : SelloSha1(_cadenaOriginal);
 
                     if (!string.IsNullOrEmpty(_sello))
                     {
