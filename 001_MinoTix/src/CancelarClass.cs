@@ -163,7 +163,7 @@ namespace MinoTix
                             if (!string.IsNullOrEmpty(_respuesta[0]))
                                 _utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], ConsoleUtilityLibrary.UtilityClass.ERRORES.E_CANCELAR.ToString(),  System.Convert.ToInt32(_respuesta[0]), true, true);
                             else if (string.IsNullOrEmpty(_respuesta[0]) & !string.IsNullOrEmpty(_respuesta[1]))
-                                _utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], ConsoleUtilityLibrary.UtilityClass.ERRORES.E_CANCELAR.ToString(),  System.Convert.ToInt32(_respuesta[1]), true, true);
+                                _utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], ConsoleUtilityLibrary.UtilityClass.ERRORES.E_CANCELAR.ToString(),  (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.E_CANCELAR, true, true);
                         }
                         else
                         {
@@ -470,7 +470,7 @@ namespace MinoTix
                             if (!string.IsNullOrEmpty(_respuesta[0]))
                                 _utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], ConsoleUtilityLibrary.UtilityClass.ERRORES.E_CANCELAR.ToString(),  System.Convert.ToInt32(_respuesta[0]), true, true);
                             else if (string.IsNullOrEmpty(_respuesta[0]) & !string.IsNullOrEmpty(_respuesta[1]))
-                                _utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], ConsoleUtilityLibrary.UtilityClass.ERRORES.E_CANCELAR.ToString(),  System.Convert.ToInt32(_respuesta[1]), true, true);
+                                _utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], ConsoleUtilityLibrary.UtilityClass.ERRORES.E_CANCELAR.ToString(),  (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.E_CANCELAR, true, true);
                         }
                         else
                         {
