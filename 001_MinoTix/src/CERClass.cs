@@ -60,12 +60,12 @@ namespace MinoTix
           _salida.AppendLine(_datoInfo.Trim());
         }
 
-        _regresaInfo = true;
         _respuesta[0] = string.Empty;
-        _respuesta[0] = string.Empty;
-        _respuesta[0] = string.Empty;
+        _respuesta[1] = string.Empty;
+        _respuesta[2] = string.Empty;
         UtilityClass _utility = new UtilityClass();
         _utility.GuardarSalida(_respuesta, _salida, _nomFileSalida, false);
+        _regresaInfo = true;
       }
       catch (NullReferenceException _ex)
       {
