@@ -493,7 +493,7 @@ namespace MinoTix
             string sStr;
             byte[] bytesStr;
             string nuevoStr;
-            StreamReader sr;
+            StreamReader sr = null;
 
             try
             {
@@ -621,6 +621,11 @@ namespace MinoTix
                         UtilityClass.ERRORES.ERRCADORI.ToString(), ex.Message };
                 util.GuardarSalida(result, null, null);
                 _error = (int)UtilityClass.ERRORES.ERRCADORI;
+            }
+            finally
+            {
+                if (sr != null)
+                    sr.Close();
             }
 
             return strCadOribin;
