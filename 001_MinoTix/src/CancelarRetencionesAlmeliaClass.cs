@@ -109,9 +109,9 @@ namespace MinoTix
 
           if (_respuesta!= null)
           {
-            // The non-short-circuit | checks all three. The log code comes from element 0, or from
-            // element 1 when element 0 is empty, and each must be numeric. Element 3 is checked
-            // only when the first three are empty.
+            // The non-short-circuit | checks all three. The log code comes from element 0, which
+            // must be numeric; when element 0 is empty, element 1 holds the message and the code is
+            // ErrorAlCancelar. Element 3 is checked only when the first three are empty.
             if (!string.IsNullOrEmpty(_respuesta[0]) | !string.IsNullOrEmpty(_respuesta[1]) | !string.IsNullOrEmpty(_respuesta[2]))
             {
               if (!string.IsNullOrEmpty(_respuesta[0]))
@@ -120,7 +120,7 @@ namespace MinoTix
               }
               else if (string.IsNullOrEmpty(_respuesta[0]) & !string.IsNullOrEmpty(_respuesta[1]))
               {
-                _utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], UtilityClass.ERRORES.ErrorAlCancelar.ToString(), Convert.ToInt32(_respuesta[1]), true, true);
+                _utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], UtilityClass.ERRORES.ErrorAlCancelar.ToString(), (int)UtilityClass.ERRORES.ErrorAlCancelar, true, true);
               }
             }
             else if (string.IsNullOrEmpty(_respuesta[3]))
