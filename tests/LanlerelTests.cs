@@ -105,7 +105,7 @@ namespace MinoTix.Tests {
             File.WriteAllText(Path.Combine(App, "MinoTixSinServicio.exe.config"),
                 File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "sinservicio.config"));
             File.WriteAllText(Path.Combine(App, "sinservicio.config"),
-                "<appSettings><add key=\"urlLanlerel\" value=\"http://localhost:1/ServiceFacturacion.svc\" /></appSettings>");
+                "<appSettings><add key=\"urlLanlerel\" value=\"https://localhost:1/ServiceFacturacion.svc\" /></appSettings>");
             string salida = Empresa + "\\sinservicio.ini";
             Correr("MinoTixSinServicio.exe", 120, () => false, "ConsultaCreditosLanlerel", Usuario, Password, salida);
             Assert.Equal("Error=" + (int)UtilityClass.ERRORES.TIMBRADO, Ini(salida).Last());

@@ -67,7 +67,7 @@ namespace DaldeLor
             b.ReaderQuotas.MaxBytesPerRead = Int32.MaxValue;
             b.ReaderQuotas.MaxNameTableCharCount = Int32.MaxValue;
 
-            b.Security.Mode = BasicHttpSecurityMode.None;
+            b.Security.Mode = BasicHttpSecurityMode.Transport;
 
             if (_timeOut > 0)
             {
@@ -79,10 +79,10 @@ namespace DaldeLor
             }
 
         /*LINK DE PRODUCCION*/
-        _timbradoService = new ServiceTimbrar.ServiceFacturacionClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel"] ?? "http://cfdi.lanlerel.com/ServiceFacturacion.svc"));
-            _timbradoServiceTest = new ServiceTimbrarTest.ServiceFacturacionClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerelPruebas"] ?? "http://testcfdi.lanlerel.com/ServiceFacturacion.svc"));
-            _timbradoService33Test = new ServiceTimbrar33Test.WSTimbradoSOAPClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33Pruebas"] ?? "http://timbradosoap33.testlanlerel.com/WSTimbradoSOAP.svc"));
-            _timbradoService33 = new ServiceTimbrar33.WSTimbradoSOAPClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33"] ?? "http://timbradosoap.solucioneslanlerel.com/WSTimbradoSOAP.svc"));
+        _timbradoService = new ServiceTimbrar.ServiceFacturacionClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel"] ?? "https://cfdi.lanlerel.com/ServiceFacturacion.svc"));
+            _timbradoServiceTest = new ServiceTimbrarTest.ServiceFacturacionClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerelPruebas"] ?? "https://testcfdi.lanlerel.com/ServiceFacturacion.svc"));
+            _timbradoService33Test = new ServiceTimbrar33Test.WSTimbradoSOAPClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33Pruebas"] ?? "https://timbradosoap33.testlanlerel.com/WSTimbradoSOAP.svc"));
+            _timbradoService33 = new ServiceTimbrar33.WSTimbradoSOAPClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33"] ?? "https://timbradosoap.solucioneslanlerel.com/WSTimbradoSOAP.svc"));
             
         }
 
