@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using ConsoleUtilityLibrary;
 using Xunit;
 using static MinoTix.Tests.MinoTixExe;
@@ -14,13 +17,13 @@ namespace MinoTix.Tests {
         /// Copia la muestra a la carpeta de la empresa y corre el trabajo de timbrado en modo de pruebas;
         /// regresa el nombre de salida (relativo a la aplicación).
         /// </summary>
-        static string Timbrar(string operacion, string muestra, string password = Password, string nombre = null) {
+        static string Timbrar(string operacion, string muestra, string password = Password, string nombre = null, string programa = "MinoTix.exe", string minutos = "1") {
             nombre = nombre ?? Guid.NewGuid().ToString("N");
             string entrada = Path.Combine(App, Empresa, nombre + ".xml");
             File.Copy(Path.Combine(App, "datos", muestra), entrada);
             string salida = Empresa + "\\SALIDA\\" + nombre + ".xml";
-            Correr(operacion, Usuario, password, entrada, salida, salida + ".png", Rfc, Cer, Key, PassCsd, Empresa,
-                "1", "0", "", "", "", "1", "1");
+            Correr(programa, 180, () => false, operacion, Usuario, password, entrada, salida, salida + ".png", Rfc, Cer, Key, PassCsd, Empresa,
+                "1", "0", "", "", "", "1", minutos);
             return salida;
         }
 
@@ -52,6 +55,23 @@ namespace MinoTix.Tests {
         public void OperacionCompletaTimbrarSellarLanlerel_PasswordIncorrecto() {
             string[] ini = Ini(Timbrar("OperacionCompletaTimbrarSellarLanlerel", "cfdi33.xml", "mala") + ".ini");
             Assert.StartsWith("Error=101,", ini.Last());
+        }
+
+        [Fact]
+        public void OperacionCompletaTimbrarSellarLanlerel_EsperaLosMinutosDados() {
+            // A service that takes the connection and never answers: the job waits the 2 minutes it is given (args[17])
+            TcpListener mudo = new TcpListener(IPAddress.Loopback, 0);
+            mudo.Start();
+            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixLento.exe"), true);
+            File.WriteAllText(Path.Combine(App, "MinoTixLento.exe.config"),
+                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "lento.config"));
+            File.WriteAllText(Path.Combine(App, "lento.config"), "<appSettings><add key=\"urlLanlerel33Pruebas\" value=\"https://localhost:" +
+                ((IPEndPoint)mudo.LocalEndpoint).Port + "/Pruebas/WSTimbradoSOAP.svc\" /></appSettings>");
+            Stopwatch reloj = Stopwatch.StartNew();
+            string[] ini = Ini(Timbrar("OperacionCompletaTimbrarSellarLanlerel", "cfdi33.xml", programa: "MinoTixLento.exe", minutos: "2") + ".ini");
+            mudo.Stop();
+            Assert.Equal("false," + (int)UtilityClass.ERRORES.TIMBRADO + "--", Valor(ini, "Error"));
+            Assert.True(reloj.Elapsed > TimeSpan.FromSeconds(100), reloj.Elapsed.ToString());
         }
 
         [Fact]

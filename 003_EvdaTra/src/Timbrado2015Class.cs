@@ -115,6 +115,8 @@ namespace EvdaTra
                 DateTime fechaMax = fechaMin.AddMinutes(_timeOut); // Fecha máxima
                 // Diferencia
                 binding.CloseTimeout = (fechaMax - fechaMin);
+                binding.SendTimeout = (fechaMax - fechaMin);
+                binding.ReceiveTimeout = (fechaMax - fechaMin);
             }
 
             _timbradoService = new TimbradoCFDIRef.WSTFDClient(binding,new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlWSTFD"] ?? "https://timbrado.facturarenlinea.com/WSTFD.svc"));

@@ -76,6 +76,8 @@ namespace DaldeLor
                 TimeSpan tiempoTimeOut = fechaTimeOut - fechaActual;
 
                 b.CloseTimeout = tiempoTimeOut;
+                b.SendTimeout = tiempoTimeOut;
+                b.ReceiveTimeout = tiempoTimeOut;
             }
 
         /*LINK DE PRODUCCION*/
