@@ -155,6 +155,7 @@ namespace EvdaTra
             String[] resp = null;
 
             _respuestaTimbrado = new TimbradoCFDIRef.RespuestaTFD();
+            _respuestaTimbradoPreProd = null; _respuestaTimbradoPreProdCFDIv33 = null; _respuestaTimbradoCFDIv33 = null;
 
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
 
@@ -288,6 +289,7 @@ namespace EvdaTra
             String[] resp = null;
 
             _respuestaTimbrado = new TimbradoCFDIRef.RespuestaTFD();
+            _respuestaTimbradoPreProd = null; _respuestaTimbradoPreProdCFDIv33 = null; _respuestaTimbradoCFDIv33 = null;
 
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
 
@@ -296,6 +298,7 @@ namespace EvdaTra
             try
             {
                 _respuestaTimbrado = _timbradoService.ConsultarComplementoTimbre(_usuario, _password,pUUID);
+                resp = AnalizarRespuesta();
 
             }
             catch (System.Net.WebException ex)
@@ -446,6 +449,7 @@ namespace EvdaTra
             String[] resp = null;
 
             _respuestaTimbrado = new TimbradoCFDIRef.RespuestaTFD();
+            _respuestaTimbradoPreProd = null; _respuestaTimbradoPreProdCFDIv33 = null; _respuestaTimbradoCFDIv33 = null;
 
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
 
@@ -509,6 +513,7 @@ namespace EvdaTra
         public String[] ConsultarTimbrePorReferencia(String pRfcEmisor, String pReferencia)
         {
             String[] resp = null;
+            _respuestaTimbradoPreProd = null; _respuestaTimbradoPreProdCFDIv33 = null; _respuestaTimbradoCFDIv33 = null;
                         
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
 
@@ -556,6 +561,7 @@ namespace EvdaTra
             string[] resp = null;
 
             _respuestaTimbrado = new TimbradoCFDIRef.RespuestaTFD();
+            _respuestaTimbradoPreProd = null; _respuestaTimbradoPreProdCFDIv33 = null; _respuestaTimbradoCFDIv33 = null;
 
             ServicePointManager.ServerCertificateValidationCallback = new System.Net.Security.RemoteCertificateValidationCallback(ValidateServerCertificate);
 
