@@ -148,12 +148,21 @@ namespace EvdaTra
                 Registry.LocalMachine.OpenSubKey(@"SYSTEM\InstanceAlmeliaProxy");
             if (value == null)
             {
-                value = Registry.LocalMachine.CreateSubKey(@"SYSTEM\InstanceAlmeliaProxy");
+                try
+                {
+                    value = Registry.LocalMachine.CreateSubKey(@"SYSTEM\InstanceAlmeliaProxy");
+                }
+                catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException)
+                {
+                    // Sin derechos para crear la llave de la máquina (usuario no administrador): quedan los valores por defecto
+                    return;
+                }
 
                 value.SetValue("UserName",_username);
                 value.SetValue("Password", _password);
                 value.SetValue("WCFProvider", (int)GetProviderType());
             }
+            value.Close();
 
             }
 
@@ -167,6 +176,7 @@ namespace EvdaTra
                 _username = (string)value.GetValue("UserName");
                 _password = (string)value.GetValue("Password");
                 _Isdevelop =  (WcfServiceProvider)value.GetValue("WCFProvider");
+                value.Close();
                 }
 
             }
