@@ -282,11 +282,10 @@ namespace WelveZo
 
 					int cadenaLocationError = sbResult.ToString().IndexOf("<Description>");
 					int cadenaLocationErrorF = sbResult.ToString().IndexOf("</Description>");
-					// "<Description>" is 13 characters long, but the start is placed 19 characters
-					// past its first character. With the tag at index 200, the copied text begins
-					// at 219, which is 6 characters after the tag closes.
-					int startcadenaLocationError = cadenaLocationError + 19;
-					respuestaTimbrado[2] = sbResult.ToString().Substring(startcadenaLocationError, cadenaLocationErrorF - startcadenaLocationError);
+					// "<Description>" is 13 characters long, so the text starts right after the tag;
+					// the line break and indentation around it are trimmed.
+					int startcadenaLocationError = cadenaLocationError + 13;
+					respuestaTimbrado[2] = sbResult.ToString().Substring(startcadenaLocationError, cadenaLocationErrorF - startcadenaLocationError).Trim();
 				}
 				else
 				{

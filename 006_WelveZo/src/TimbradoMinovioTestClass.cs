@@ -197,9 +197,9 @@ namespace WelveZo
 
                 int descripcion = txtResp.ToString().IndexOf("<Description>");
                 int descripcion2 = txtResp.ToString().IndexOf("</Description>");
-                lon = 19;
+                lon = 13;
                 posF = descripcion + lon;
-                res[2] = txtResp.ToString().Substring(posF, (descripcion2 - posF));
+                res[2] = txtResp.ToString().Substring(posF, (descripcion2 - posF)).Trim();
             }
             else if (txtResp.ToString().Contains("CancelacionMasivaResponse"))
             {
@@ -310,7 +310,7 @@ namespace WelveZo
             {
                 res[0] = "5000";
                 tPos = txtResp.ToString().IndexOf("result=");
-                lon = 11;
+                lon = 8;
                 posF = tPos + lon;
                 txtLong = txtResp.ToString().IndexOf("\"", posF) - posF;
                 res[1] = txtResp.ToString().Substring(posF, txtLong);
