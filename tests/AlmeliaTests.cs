@@ -18,14 +18,14 @@ namespace MinoTix.Tests {
         /// </summary>
         internal static string[] Timbrar(string operacion, string muestra, string folio, string password = Password,
             string cancelacion = "false", string pruebas = "0", string completa = "1", string de = "", string a = "",
-            string programa = "MinoTix.exe") {
+            string programa = "MinoTix.exe", string passCsd = PassCsd) {
             string xml = File.ReadAllText(Path.Combine(App, "datos", muestra));
             xml = Regex.Replace(xml, "( [Ff]olio(Int)?=\")[^\"]*\"", "${1}" + folio + "\"");
             string entrada = Path.Combine(App, Empresa, folio + ".xml");
             File.WriteAllText(entrada, de == "" ? xml : xml.Replace(de, a));
             string salida = Empresa + "\\SALIDA\\" + folio + ".xml";
             if (operacion == "OperacionCompletaTimbrarSellarRetencionAlmelia2015")
-                Correr(programa, 120, () => false, operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, Cer, Key, PassCsd, Empresa, pruebas, "0", "", "", "", "1", completa);
+                Correr(programa, 120, () => false, operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, Cer, Key, passCsd, Empresa, pruebas, "0", "", "", "", "1", completa);
             else
                 Correr(programa, 120, () => false, operacion, Usuario, password, entrada, salida, salida + ".png", salida, Rfc, "true", Cer, Key, PassCsd, Empresa,
                     "true", cancelacion, pruebas, "0", "", "", "", "true", "", "0");
@@ -80,6 +80,13 @@ namespace MinoTix.Tests {
             Assert.Equal(Valor(ini, "UUID"), Valor(leido, "UUID"));
             Assert.Equal(Valor(ini, "selloSat"), Valor(leido, "selloSat"));
             Assert.True(File.Exists(Path.Combine(App, Empresa, "SALIDA", otro + ".xml.png")));
+        }
+
+        [Fact]
+        public void TimbrarRetencion_SinSello() {
+            // The key's password is wrong, so the retention cannot be sealed: the output says so
+            string[] ini = Timbrar("OperacionCompletaTimbrarSellarRetencionAlmelia2015", "retenciones10.xml", Folio(), passCsd: "otra");
+            Assert.StartsWith("false,", Valor(ini, "Error"));
         }
 
         [Fact]

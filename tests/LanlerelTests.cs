@@ -17,12 +17,12 @@ namespace MinoTix.Tests {
         /// Copia la muestra a la carpeta de la empresa y corre el trabajo de timbrado en modo de pruebas;
         /// regresa el nombre de salida (relativo a la aplicación).
         /// </summary>
-        static string Timbrar(string operacion, string muestra, string password = Password, string nombre = null, string programa = "MinoTix.exe", string minutos = "1") {
+        static string Timbrar(string operacion, string muestra, string password = Password, string nombre = null, string programa = "MinoTix.exe", string minutos = "1", string passCsd = PassCsd) {
             nombre = nombre ?? Guid.NewGuid().ToString("N");
             string entrada = Path.Combine(App, Empresa, nombre + ".xml");
             File.Copy(Path.Combine(App, "datos", muestra), entrada);
             string salida = Empresa + "\\SALIDA\\" + nombre + ".xml";
-            Correr(programa, 180, () => false, operacion, Usuario, password, entrada, salida, salida + ".png", Rfc, Cer, Key, PassCsd, Empresa,
+            Correr(programa, 180, () => false, operacion, Usuario, password, entrada, salida, salida + ".png", Rfc, Cer, Key, passCsd, Empresa,
                 "1", "0", "", "", "", "1", minutos);
             return salida;
         }
@@ -81,6 +81,13 @@ namespace MinoTix.Tests {
             Assert.Equal("[DERIP]", ini[0]);
             Assert.Equal("Error=0", ini.Last());
             Assert.Matches("^[0-9A-F-]{36}$", Valor(ini, "UUID"));
+        }
+
+        [Fact]
+        public void OperacionCompletaTimbrarSellarRetencionLanlerel_SinSello() {
+            // The key's password is wrong, so the retention cannot be sealed: the output says so
+            string[] ini = Ini(Timbrar("OperacionCompletaTimbrarSellarRetencionLanlerel", "retenciones10.xml", passCsd: "otra") + ".ini");
+            Assert.StartsWith("false,", Valor(ini, "Error"));
         }
 
         [Theory]

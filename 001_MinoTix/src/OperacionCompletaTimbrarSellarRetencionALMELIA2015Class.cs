@@ -276,6 +276,12 @@ namespace MinoTix
                             }
                         }
                     }
+                    else
+                    {
+                        // The seal was not made; the reason is in the log and in Error.
+                        this._respuesta[1] = objOperacionesDeripClass.Error.ToString();
+                        objUtilityClass.GuardarSalida(this._respuesta, true, this._respuestaLocal, this._referencia);
+                    }
                 }
             }
             catch (Exception ex)

@@ -234,6 +234,12 @@ namespace MinoTix
                             }
                         }
                     }
+                    else
+                    {
+                        // The seal was not made; the reason is in the log and in Error.
+                        this._respuesta[1] = objOperacionesDeripClass.Error.ToString();
+                        objUtilityClass.GuardarSalida(this._respuesta, this._respuestaLocal, new StringBuilder());
+                    }
                 }
             }
             catch (Exception ex)
