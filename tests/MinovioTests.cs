@@ -58,9 +58,12 @@ namespace MinoTix.Tests {
             Assert.Contains("UUID=\"" + Valor(ini, "UUID") + "\"", File.ReadAllText(salida));
         }
 
-        [Fact]
-        public void Timbrar_PasswordIncorrecto() {
-            Assert.Equal("300,Cuenta--Usuario o contraseña inválidos", Valor(File.ReadAllLines(Timbrar("0", "otra") + ".ini"), "Error"));
+        [Theory]
+        [InlineData("0")]
+        [InlineData("1")]
+        public void Timbrar_PasswordIncorrecto(string pruebas) {
+            // The whole Description of the refusal, with either client
+            Assert.Equal("300,Cuenta--Usuario o contraseña inválidos", Valor(File.ReadAllLines(Timbrar(pruebas, "otra") + ".ini"), "Error"));
         }
 
         [Fact]

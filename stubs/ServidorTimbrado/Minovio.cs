@@ -99,13 +99,9 @@ namespace ServidorTimbrado
             return d.Xml;
         }
 
-        /// <summary>
-        /// El texto de Description empieza en su propia línea (salto y sangría, 6 caracteres): los clientes
-        /// lo leen desde 19 caracteres después del inicio de &lt;Description&gt;.
-        /// </summary>
         static string ErrorTimbrado(string codigo, string tipo, string descripcion)
         {
-            return string.Format("<StampErrors>\r\n  <StampError ErrorCode=\"{0}\" ErrorType=\"{1}\">\r\n    <Description>\r\n    {2}</Description>\r\n  </StampError>\r\n</StampErrors>",
+            return string.Format("<StampErrors>\r\n  <StampError ErrorCode=\"{0}\" ErrorType=\"{1}\">\r\n    <Description>{2}</Description>\r\n  </StampError>\r\n</StampErrors>",
                 codigo, SecurityElement.Escape(tipo), SecurityElement.Escape(descripcion));
         }
 
