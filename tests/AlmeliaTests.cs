@@ -222,12 +222,9 @@ namespace MinoTix.Tests {
         [InlineData("OperacionCompletaTimbrarSellarRetencionAlmelia2015", "retenciones10.xml", UtilityClass.ERRORES.D2LGenericErrorEnMetodo_0x1)]
         public void Timbrar_ServicioInalcanzable(string operacion, string muestra, UtilityClass.ERRORES error) {
             // A copy of MinoTix.exe whose appSettings point the 3.3 and retention services at a closed port
-            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixSinAlmelia.exe"), true);
-            File.WriteAllText(Path.Combine(App, "MinoTixSinAlmelia.exe.config"),
-                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "sinalmelia.config"));
-            File.WriteAllText(Path.Combine(App, "sinalmelia.config"), "<appSettings><add key=\"urlWSCFDI33\" value=\"https://localhost:1/WSCFDI33.svc\" />"
-                + "<add key=\"urlWSRetencion\" value=\"https://localhost:1/WSRetencion.svc\" /></appSettings>");
-            string[] ini = Timbrar(operacion, muestra, Folio(), programa: "MinoTixSinAlmelia.exe");
+            string programa = Copia("MinoTixSinAlmelia.exe", "<add key=\"urlWSCFDI33\" value=\"https://localhost:1/WSCFDI33.svc\" />"
+                + "<add key=\"urlWSRetencion\" value=\"https://localhost:1/WSRetencion.svc\" />");
+            string[] ini = Timbrar(operacion, muestra, Folio(), programa: programa);
             Assert.Equal(((int)error).ToString(), Valor(ini, "Error"));
         }
 

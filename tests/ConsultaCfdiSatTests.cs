@@ -36,15 +36,11 @@ namespace MinoTix.Tests {
         [Fact]
         public async Task ConsultaCfdiSat_ConsultaPorElProxy() {
             // A copy of MinoTix.exe whose SAT address is a name that only the proxy (args 7-10) can reach
-            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixSatProxy.exe"), true);
-            File.WriteAllText(Path.Combine(App, "MinoTixSatProxy.exe.config"),
-                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "satproxy.config"));
-            File.WriteAllText(Path.Combine(App, "satproxy.config"),
-                "<appSettings><add key=\"urlConsultaCfdiSat\" value=\"https://sat.prueba.example:8443/ConsultaCFDIService.svc\" /></appSettings>");
+            string programa = Copia("MinoTixSatProxy.exe", "<add key=\"urlConsultaCfdiSat\" value=\"https://sat.prueba.example:8443/ConsultaCFDIService.svc\" />");
             TcpListener proxy = new TcpListener(IPAddress.Loopback, 0);
             proxy.Start();
             Task<string> peticion = Task.Run(() => { using (TcpClient c = proxy.AcceptTcpClient()) return new StreamReader(c.GetStream()).ReadLine(); });
-            Correr("MinoTixSatProxy.exe", 120, () => false, "ConsultaCfdiSat", Rfc, "XAXX010101000", "118.00", Guid.NewGuid().ToString().ToUpper(),
+            Correr(programa, 120, () => false, "ConsultaCfdiSat", Rfc, "XAXX010101000", "118.00", Guid.NewGuid().ToString().ToUpper(),
                 "sat_proxy", "0", "1", "http://127.0.0.1:" + ((IPEndPoint)proxy.LocalEndpoint).Port, "_", "_");
             proxy.Stop();
             Assert.Equal("CONNECT sat.prueba.example:8443 HTTP/1.1", await peticion);

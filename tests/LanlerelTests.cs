@@ -62,13 +62,10 @@ namespace MinoTix.Tests {
             // A service that takes the connection and never answers: the job waits the 2 minutes it is given (args[17])
             TcpListener mudo = new TcpListener(IPAddress.Loopback, 0);
             mudo.Start();
-            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixLento.exe"), true);
-            File.WriteAllText(Path.Combine(App, "MinoTixLento.exe.config"),
-                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "lento.config"));
-            File.WriteAllText(Path.Combine(App, "lento.config"), "<appSettings><add key=\"urlLanlerel33Pruebas\" value=\"https://localhost:" +
-                ((IPEndPoint)mudo.LocalEndpoint).Port + "/Pruebas/WSTimbradoSOAP.svc\" /></appSettings>");
+            string programa = Copia("MinoTixLento.exe", "<add key=\"urlLanlerel33Pruebas\" value=\"https://localhost:" +
+                ((IPEndPoint)mudo.LocalEndpoint).Port + "/Pruebas/WSTimbradoSOAP.svc\" />");
             Stopwatch reloj = Stopwatch.StartNew();
-            string[] ini = Ini(Timbrar("OperacionCompletaTimbrarSellarLanlerel", "cfdi33.xml", programa: "MinoTixLento.exe", minutos: "2") + ".ini");
+            string[] ini = Ini(Timbrar("OperacionCompletaTimbrarSellarLanlerel", "cfdi33.xml", programa: programa, minutos: "2") + ".ini");
             mudo.Stop();
             Assert.Equal("false," + (int)UtilityClass.ERRORES.TIMBRADO + "--", Valor(ini, "Error"));
             Assert.True(reloj.Elapsed > TimeSpan.FromSeconds(100), reloj.Elapsed.ToString());
@@ -128,13 +125,9 @@ namespace MinoTix.Tests {
         [Fact]
         public void ConsultaCreditosLanlerel_ServicioInalcanzable() {
             // A copy of MinoTix.exe whose appSettings point urlLanlerel at a closed port
-            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixSinServicio.exe"), true);
-            File.WriteAllText(Path.Combine(App, "MinoTixSinServicio.exe.config"),
-                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "sinservicio.config"));
-            File.WriteAllText(Path.Combine(App, "sinservicio.config"),
-                "<appSettings><add key=\"urlLanlerel\" value=\"https://localhost:1/ServiceFacturacion.svc\" /></appSettings>");
+            string programa = Copia("MinoTixSinServicio.exe", "<add key=\"urlLanlerel\" value=\"https://localhost:1/ServiceFacturacion.svc\" />");
             string salida = Empresa + "\\sinservicio.ini";
-            Correr("MinoTixSinServicio.exe", 120, () => false, "ConsultaCreditosLanlerel", Usuario, Password, salida);
+            Correr(programa, 120, () => false, "ConsultaCreditosLanlerel", Usuario, Password, salida);
             Assert.Equal("Error=" + (int)UtilityClass.ERRORES.TIMBRADO, Ini(salida).Last());
         }
 

@@ -36,6 +36,19 @@ namespace MinoTix.Tests {
             return Correr("MinoTix.exe", segundos, listo, args);
         }
 
+        /// <summary>
+        /// Copia MinoTix.exe como <paramref name="programa"/> con su propio .config, que toma las claves de appSettings
+        /// dadas en lugar de servidores.config; regresa el nombre de la copia.
+        /// </summary>
+        internal static string Copia(string programa, string appSettings) {
+            string claves = Path.GetFileNameWithoutExtension(programa) + ".appSettings.config";
+            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, programa), true);
+            File.WriteAllText(Path.Combine(App, programa + ".config"),
+                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", claves));
+            File.WriteAllText(Path.Combine(App, claves), "<appSettings>" + appSettings + "</appSettings>");
+            return programa;
+        }
+
         /// <summary>Lo mismo con otro ejecutable de la carpeta (una copia de MinoTix.exe con su propio .config).</summary>
         internal static string Correr(string programa, int segundos, Func<bool> listo, params string[] args) {
             bool mono = Type.GetType("Mono.Runtime") != null;

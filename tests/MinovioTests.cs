@@ -69,11 +69,7 @@ namespace MinoTix.Tests {
         [Fact]
         public void Timbrar_DireccionDelServicioVacia() {
             // A copy of MinoTix.exe whose urlMinovio is left empty: the client is not built, and the .ini says so
-            File.Copy(Path.Combine(App, "MinoTix.exe"), Path.Combine(App, "MinoTixSinMinovio.exe"), true);
-            File.WriteAllText(Path.Combine(App, "MinoTixSinMinovio.exe.config"),
-                File.ReadAllText(Path.Combine(App, "MinoTix.exe.config")).Replace("servidores.config", "sinminovio.config"));
-            File.WriteAllText(Path.Combine(App, "sinminovio.config"), "<appSettings><add key=\"urlMinovio\" value=\"\" /></appSettings>");
-            string[] ini = File.ReadAllLines(Timbrar("0", programa: "MinoTixSinMinovio.exe") + ".ini");
+            string[] ini = File.ReadAllLines(Timbrar("0", programa: Copia("MinoTixSinMinovio.exe", "<add key=\"urlMinovio\" value=\"\" />")) + ".ini");
             Assert.StartsWith((int)UtilityClass.ERRORES.Err00001 + ",", Valor(ini, "Error"));
         }
 
