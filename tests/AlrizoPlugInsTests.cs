@@ -45,6 +45,17 @@ namespace MinoTix.Tests {
             if (error != null) throw error;
         }
 
+        // Runs a on the forms' thread, closing every window it opens (its messages); returns their titles.
+        static List<string> CerrandoAvisos(Action a) {
+            List<string> titulos = new List<string>();
+            Form[] abiertas = Application.OpenForms.Cast<Form>().ToArray();
+            using (System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 500, Enabled = true }) {
+                t.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Except(abiertas).ToList()) { titulos.Add(m.Text); m.Close(); } };
+                a();
+            }
+            return titulos;
+        }
+
         frmVerification Reloj() {
             frmVerification f = new frmVerification(H, L, _dir, 1, 60, "");
             IntPtr h = f.Handle;
@@ -91,15 +102,11 @@ namespace MinoTix.Tests {
         [Fact]
         public void Checada_PorCodigoSinArchivosDeDatos_SoloRechazaElCodigo() {
             File.Copy(Muestra(1), Path.Combine(H, "1234_1.fpt"));
-            List<string> titulos = new List<string>();
+            List<string> titulos = null;
             EnHilo(() => {
                 frmVerification f = Reloj();
                 ((TextBox)Campo(f, "txtCodigoAcceso")).Text = "4321";
-                Form[] abiertas = Application.OpenForms.Cast<Form>().ToArray();
-                System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 500, Enabled = true };
-                t.Tick += (s, a) => { foreach (Form m in Application.OpenForms.Cast<Form>().Except(abiertas).ToList()) { titulos.Add(m.Text); m.Close(); } };
-                Llamar(f, "btnRegistrar_Click", null, null);
-                t.Dispose();
+                titulos = CerrandoAvisos(() => Llamar(f, "btnRegistrar_Click", null, null));
             });
             Assert.Equal(new[] { "SIN ACCESO" }, titulos);
         }
@@ -157,16 +164,12 @@ namespace MinoTix.Tests {
         [Fact]
         public void AdminAcceso_SinCarpetaDeLogs_AvisaQueNoSeGuardo() {
             File.WriteAllText(Path.Combine(H, "1234_1.fpt"), "x");
-            List<string> titulos = new List<string>();
+            List<string> titulos = null;
             EnHilo(() => {
                 frmAdminAcceso a = new frmAdminAcceso(H, Path.Combine(_dir, "sin_logs"), _dir, 1, 60, "");
                 Llamar(a, "CargarArchivos");
                 ((ListBox)Campo(a, "lstBoxRegistrosExistentes")).SelectedIndex = 0;
-                Form[] abiertas = Application.OpenForms.Cast<Form>().ToArray();
-                System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 500, Enabled = true };
-                t.Tick += (s, e) => { foreach (Form m in Application.OpenForms.Cast<Form>().Except(abiertas).ToList()) { titulos.Add(m.Text); m.Close(); } };
-                Llamar(a, "btnGuardar_Click", null, EventArgs.Empty);
-                t.Dispose();
+                titulos = CerrandoAvisos(() => Llamar(a, "btnGuardar_Click", null, EventArgs.Empty));
             });
             Assert.Equal(new[] { "ERROR AL GUARDAR" }, titulos);
         }
