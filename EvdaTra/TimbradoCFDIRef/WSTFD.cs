@@ -179,3 +179,71 @@ namespace EvdaTra.TimbradoCFDIRef {
         }
     }
 }
+
+namespace EvdaTra.TimbradoCFDIRef {
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="TimbradoCFDIRef.IWSTFD")]
+    public interface IWSTFD {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/TimbrarCFDI", ReplyAction="http://tempuri.org/IWSTFD/TimbrarCFDIResponse")]
+        RespuestaTFD TimbrarCFDI(string usuario, string password, string cadenaXML, string referencia);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/CancelarCFDI", ReplyAction="http://tempuri.org/IWSTFD/CancelarCFDIResponse")]
+        RespuestaCancelacion CancelarCFDI(string usuario, string password, string rFCEmisor, string[] listaCFDI, string clavePrivada_Base64, string passwordClavePrivada);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/CancelacionAsincrona", ReplyAction="http://tempuri.org/IWSTFD/CancelacionAsincronaResponse")]
+        RespuestaCancelacionAsincrona CancelacionAsincrona(string usuario, string password, string rFCEmisor, string[] listaCFDI, string clavePrivada_Base64, string passwordClavePrivada);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/EstatusCancelacionAsincrona", ReplyAction="http://tempuri.org/IWSTFD/EstatusCancelacionAsincronaResponse")]
+        RespuestaEstatusCancelacionAsincrona EstatusCancelacionAsincrona(string usuario, string password, string referencia);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/TimbrarCFDTestSectorPrimario", ReplyAction="http://tempuri.org/IWSTFD/TimbrarCFDTestSectorPrimarioResponse")]
+        RespuestaTFD TimbrarCFDTestSectorPrimario(string usuario, string password, string cadenaXML, string referencia);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ObtenerPDF", ReplyAction="http://tempuri.org/IWSTFD/ObtenerPDFResponse")]
+        RespuestaTFD ObtenerPDF(string usuario, string password, string uUID, string LogoBase64);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ObtenerAcuseEnvio", ReplyAction="http://tempuri.org/IWSTFD/ObtenerAcuseEnvioResponse")]
+        RespuestaTFD ObtenerAcuseEnvio(string usuario, string password, string uUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ObtenerAcuseCancelacion", ReplyAction="http://tempuri.org/IWSTFD/ObtenerAcuseCancelacionResponse")]
+        RespuestaTFD ObtenerAcuseCancelacion(string usuario, string password, string uUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/CambiarPassword", ReplyAction="http://tempuri.org/IWSTFD/CambiarPasswordResponse")]
+        RespuestaTFD CambiarPassword(string usuario, string passwordActual, string passwordNuevo);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ConsultarComplementoTimbre", ReplyAction="http://tempuri.org/IWSTFD/ConsultarComplementoTimbreResponse")]
+        RespuestaTFD ConsultarComplementoTimbre(string usuario, string password, string uUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ConsultarTimbrePorReferencia", ReplyAction="http://tempuri.org/IWSTFD/ConsultarTimbrePorReferenciaResponse")]
+        RespuestaTFD ConsultarTimbrePorReferencia(string usuario, string password, string referencia);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ConsultarCreditos", ReplyAction="http://tempuri.org/IWSTFD/ConsultarCreditosResponse")]
+        RespuestaCreditos ConsultarCreditos(string usuario, string password);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ConsultarComprobantes", ReplyAction="http://tempuri.org/IWSTFD/ConsultarComprobantesResponse")]
+        RespuestaReporte ConsultarComprobantes(string usuario, string password, System.DateTime fechaInicial, System.DateTime fechaFinal, int filaInicial);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ObtenerPaquetesClientes", ReplyAction="http://tempuri.org/IWSTFD/ObtenerPaquetesClientesResponse")]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RespuestaReporte))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(object[]))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RespuestaCreditos))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(DetallesPaqueteCreditos[]))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RespuestaCancelacionAsincrona))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RegistroTimbre[]))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RegistroTimbre))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RespuestaValidacionRFCNomina))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(string[]))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RespuestaTFD))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(DetalleCancelacion))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(DetallesPaqueteCreditos))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RespuestaEstatusCancelacionAsincrona))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(Timbre))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(RespuestaCancelacion))]
+        [System.ServiceModel.ServiceKnownTypeAttribute(typeof(DetalleCancelacion[]))]
+        object[] ObtenerPaquetesClientes(string[] LClientes);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTFD/ValidarRFCNomina", ReplyAction="http://tempuri.org/IWSTFD/ValidarRFCNominaResponse")]
+        RespuestaValidacionRFCNomina ValidarRFCNomina(string usuario, string password, string rfc);
+    }
+}

@@ -135,3 +135,45 @@ namespace EvdaTra.TimbradoDERIPRef {
         }
     }
 }
+
+namespace EvdaTra.TimbradoDERIPRef {
+    
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="TimbradoDERIPRef.IWSRetencion")]
+    public interface IWSRetencion {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/TimbrarRetencion", ReplyAction="http://tempuri.org/IWSRetencion/TimbrarRetencionResponse")]
+        RespuestaRetencion TimbrarRetencion(string usuario, string password, string cadenaXML, string referencia);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/CancelarRetenciones", ReplyAction="http://tempuri.org/IWSRetencion/CancelarRetencionesResponse")]
+        RespuestaCancelacion CancelarRetenciones(string usuario, string password, string rFCEmisor, string[] listaCFDI, string clavePrivada_Base64, string passwordClavePrivada);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/CancelarUnaRetencion", ReplyAction="http://tempuri.org/IWSRetencion/CancelarUnaRetencionResponse")]
+        RespuestaCancelacion CancelarUnaRetencion(string usuario, string password, string rFCEmisor, string uuid, string clavePrivada_Base64, string passwordClavePrivada);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/ObtenerPDFRetencion", ReplyAction="http://tempuri.org/IWSRetencion/ObtenerPDFRetencionResponse")]
+        RespuestaRetencion ObtenerPDFRetencion(string usuario, string password, string uUID, string LogoBase64);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/ObtenerAcuseEnvioRetencion", ReplyAction="http://tempuri.org/IWSRetencion/ObtenerAcuseEnvioRetencionResponse")]
+        RespuestaRetencion ObtenerAcuseEnvioRetencion(string usuario, string password, string uUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/ObtenerAcuseCancelacionRetencion", ReplyAction="http://tempuri.org/IWSRetencion/ObtenerAcuseCancelacionRetencionResponse")]
+        RespuestaRetencion ObtenerAcuseCancelacionRetencion(string usuario, string password, string uUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/ObtenerSeguimientoCancelacionRetencion", ReplyAction="http://tempuri.org/IWSRetencion/ObtenerSeguimientoCancelacionRetencionResponse")]
+        RespuestaRetencion ObtenerSeguimientoCancelacionRetencion(string usuario, string password, string uUID, string codigoSeguimiento);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/ConsultarComplementoTimbreRetencion", ReplyAction="http://tempuri.org/IWSRetencion/ConsultarComplementoTimbreRetencionResponse")]
+        RespuestaRetencion ConsultarComplementoTimbreRetencion(string usuario, string password, string uUID);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/ConsultarTimbreRetencionPorReferencia", ReplyAction="http://tempuri.org/IWSRetencion/ConsultarTimbreRetencionPorReferenciaResponse")]
+        RespuestaRetencion ConsultarTimbreRetencionPorReferencia(string usuario, string password, string referencia);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/ConsultarCreditosRetencion", ReplyAction="http://tempuri.org/IWSRetencion/ConsultarCreditosRetencionResponse")]
+        RespuestaCreditos ConsultarCreditosRetencion(string usuario, string password);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSRetencion/ConsultarComprobantesRetencion", ReplyAction="http://tempuri.org/IWSRetencion/ConsultarComprobantesRetencionResponse")]
+        RespuestaReporte ConsultarComprobantesRetencion(string usuario, string password, System.DateTime fechaInicial, System.DateTime fechaFinal, int filaInicial);
+    }
+}
