@@ -495,6 +495,41 @@ namespace DaldeLor.ServiceTimbrar {
 }
 
 namespace DaldeLor.ServiceTimbrar {
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="ServiceTimbrar.IServiceFacturacion")]
+    public interface IServiceFacturacion {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/TimbrarCFDI", ReplyAction="http://tempuri.org/IServiceFacturacion/TimbrarCFDIResponse")]
+        RespuestaTimbrarCFDI TimbrarCFDI(string user, string password, string xml, bool onlyTFD);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/TimbrarRetenciones", ReplyAction="http://tempuri.org/IServiceFacturacion/TimbrarRetencionesResponse")]
+        RespuestaTimbrarRetenciones TimbrarRetenciones(string user, string password, string xml);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/CancelarCFDI", ReplyAction="http://tempuri.org/IServiceFacturacion/CancelarCFDIResponse")]
+        RespuestaCancelarCFDI CancelarCFDI(string user, string password, string RFC, string uuid, string certificado, string llave, string password_llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/AcuseCancelacion", ReplyAction="http://tempuri.org/IServiceFacturacion/AcuseCancelacionResponse")]
+        RespuestaAcuseCancelacion AcuseCancelacion(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/AcusesCancelacion", ReplyAction="http://tempuri.org/IServiceFacturacion/AcusesCancelacionResponse")]
+        RespuestaAcusesCancelacion AcusesCancelacion(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/AcuseComprobante", ReplyAction="http://tempuri.org/IServiceFacturacion/AcuseComprobanteResponse")]
+        RespuestaAcuseComprobante AcuseComprobante(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/ConsultaTimbres", ReplyAction="http://tempuri.org/IServiceFacturacion/ConsultaTimbresResponse")]
+        RespuestaConsultaTimbres ConsultaTimbres(string user, string password);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/RecuperaXML", ReplyAction="http://tempuri.org/IServiceFacturacion/RecuperaXMLResponse")]
+        RespuestaRecuperaXML RecuperaXML(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/FirmaManifiesto", ReplyAction="http://tempuri.org/IServiceFacturacion/FirmaManifiestoResponse")]
+        RespuestaManifiesto FirmaManifiesto(string user, string password, string rfc, string nombre, string llave);
+    }
+}
+
+namespace DaldeLor.ServiceTimbrar {
     using System.Runtime.Serialization;
     using System;
     

@@ -215,6 +215,68 @@ namespace DaldeLor.ServiceTimbrar33 {
 }
 
 namespace DaldeLor.ServiceTimbrar33 {
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="ServiceTimbrar33.IWSTimbradoSOAP")]
+    public interface IWSTimbradoSOAP {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/TimbrarCFDI33", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/TimbrarCFDI33Response")]
+        RespuestaTFD33 TimbrarCFDI33(string user, string password, string xml);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/TimbrarCFDI", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/TimbrarCFDIResponse")]
+        RespuestaTFD TimbrarCFDI(string user, string password, string xml);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/TimbrarRetenciones", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/TimbrarRetencionesResponse")]
+        RespuestaTFD TimbrarRetenciones(string user, string password, string xml);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/CancelarCFDI", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/CancelarCFDIResponse")]
+        RespuestaCancelacion CancelarCFDI(string user, string password, string rfc, string uuid, string certificado, string llave, string password_llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/AcuseCancelacion", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/AcuseCancelacionResponse")]
+        RespuestaAcuse AcuseCancelacion(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/RecuperarXML", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/RecuperarXMLResponse")]
+        RespuestaRecuperarXML RecuperarXML(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/ConsultarTimbres", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/ConsultarTimbresResponse")]
+        RespuestaConsultarTimbres ConsultarTimbres(string user, string password);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/RegistrarAdquiriente", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/RegistrarAdquirienteResponse")]
+        RespuestaRegistrarAdquiriente RegistrarAdquiriente(string user, string password, string rfc, string certificado, string llave, string password_llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/TimbrarSectorPrimario", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/TimbrarSectorPrimarioResponse")]
+        RespuestaTFD TimbrarSectorPrimario(string user, string password, string xml);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/CancelarCFDIPFX", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/CancelarCFDIPFXResponse")]
+        RespuestaCancelacion CancelarCFDIPFX(string user, string password, string rfc, string uuid, string pfx, string password_llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/AcuseComprobante", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/AcuseComprobanteResponse")]
+        RespuestaAcuse AcuseComprobante(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/FirmaManifiesto", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/FirmaManifiestoResponse")]
+        RespuestaFirmaManifiesto FirmaManifiesto(string user, string password, string rfc, string nombre, string llave, string password_llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/CancelacionRetenciones", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/CancelacionRetencionesResponse")]
+        RespuestaCancelacion CancelacionRetenciones(string user, string password, string rfc, string uuid, string password_pfx);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/SubirPFX", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/SubirPFXResponse")]
+        RespuestaServicio SubirPFX(string user, string password, string rfc, string pfx);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/CancelarSectorprimario", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/CancelarSectorprimarioResponse")]
+        RespuestaCancelacion CancelarSectorprimario(string user, string password, string rfc, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/SolicitarTokenConfirmacion", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/SolicitarTokenConfirmacionResponse")]
+        RespuestaSolicitarToken SolicitarTokenConfirmacion(string user, string password, DatosReferencia[] Referencia);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/EnviarTokenConfirmacion", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/EnviarTokenConfirmacionResponse")]
+        RespuestaEnviarToken EnviarTokenConfirmacion(string user, string password, string Token, string ResultadoCaptcha);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IWSTimbradoSOAP/CancelarCFDISoap", ReplyAction="http://tempuri.org/IWSTimbradoSOAP/CancelarCFDISoapResponse")]
+        RespuestaCancelacion CancelarCFDISoap(string user, string password, string mensaje);
+    }
+}
+
+namespace DaldeLor.ServiceTimbrar33 {
     using System.Runtime.Serialization;
     using System;
     

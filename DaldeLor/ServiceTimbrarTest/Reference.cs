@@ -433,6 +433,59 @@ namespace DaldeLor.ServiceTimbrarTest {
 }
 
 namespace DaldeLor.ServiceTimbrarTest {
+    
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
+    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="ServiceTimbrarTest.IServiceFacturacion")]
+    public interface IServiceFacturacion {
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/TimbrarCFDI", ReplyAction="http://tempuri.org/IServiceFacturacion/TimbrarCFDIResponse")]
+        RespuestaTimbrarCFDI TimbrarCFDI(string user, string password, string xml, bool onlyTFD);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/TimbrarCFDI2", ReplyAction="http://tempuri.org/IServiceFacturacion/TimbrarCFDI2Response")]
+        RespuestaTimbrarCFDI2 TimbrarCFDI2(string user, string password, string xml, bool onlyTFD);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/TimbrarSectorPrimario", ReplyAction="http://tempuri.org/IServiceFacturacion/TimbrarSectorPrimarioResponse")]
+        RespuestaTimbrarSectorPrimario TimbrarSectorPrimario(string user, string password, string xml, bool onlyTFD);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/TimbrarRetenciones", ReplyAction="http://tempuri.org/IServiceFacturacion/TimbrarRetencionesResponse")]
+        RespuestaTimbrarRetenciones TimbrarRetenciones(string user, string password, string xml);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/RegistrarAdquiriente", ReplyAction="http://tempuri.org/IServiceFacturacion/RegistrarAdquirienteResponse")]
+        RespuestaRegistrarAdquiriente RegistrarAdquiriente(string user, string password, string rfc, string certificado, string llave, string password_llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/CancelarCFDI", ReplyAction="http://tempuri.org/IServiceFacturacion/CancelarCFDIResponse")]
+        RespuestaCancelarCFDI CancelarCFDI(string user, string password, string RFC, string uuid, string certificado, string llave, string password_llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/CancelarCFDIPFX", ReplyAction="http://tempuri.org/IServiceFacturacion/CancelarCFDIPFXResponse")]
+        RespuestaCancelarCFDI CancelarCFDIPFX(string user, string password, string RFC, string uuid, string pfx, string password_llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/AcuseCancelacion", ReplyAction="http://tempuri.org/IServiceFacturacion/AcuseCancelacionResponse")]
+        RespuestaAcuseCancelacion AcuseCancelacion(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/AcusesCancelacion", ReplyAction="http://tempuri.org/IServiceFacturacion/AcusesCancelacionResponse")]
+        RespuestaAcusesCancelacion AcusesCancelacion(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/AcuseComprobante", ReplyAction="http://tempuri.org/IServiceFacturacion/AcuseComprobanteResponse")]
+        RespuestaAcuseComprobante AcuseComprobante(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/ConsultaTimbres", ReplyAction="http://tempuri.org/IServiceFacturacion/ConsultaTimbresResponse")]
+        RespuestaConsultaTimbres ConsultaTimbres(string user, string password);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/RecuperaXML", ReplyAction="http://tempuri.org/IServiceFacturacion/RecuperaXMLResponse")]
+        RespuestaRecuperaXML RecuperaXML(string user, string password, string uuid);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/FirmaManifiesto", ReplyAction="http://tempuri.org/IServiceFacturacion/FirmaManifiestoResponse")]
+        RespuestaManifiesto FirmaManifiesto(string user, string password, string rfc, string nombre, string llave);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/CancelacionRetenciones", ReplyAction="http://tempuri.org/IServiceFacturacion/CancelacionRetencionesResponse")]
+        RespuestaCancelacionRetencion CancelacionRetenciones(string user, string password, string uuid, string rfc, string password_pfx);
+        
+        [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IServiceFacturacion/SubirPFXRetenciones", ReplyAction="http://tempuri.org/IServiceFacturacion/SubirPFXRetencionesResponse")]
+        RespuestaSubirPFXRetenciones SubirPFXRetenciones(string user, string password, string pfx, string rfc);
+    }
+}
+
+namespace DaldeLor.ServiceTimbrarTest {
     using System.Runtime.Serialization;
     using System;
     
