@@ -228,10 +228,10 @@ namespace ConsoleUtilityLibrary {
             catch (UnauthorizedAccessException) {
             }
             catch (IOException ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI.ToString(), -22, true, true);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI.ToString(), (int)ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI, true, true);
             }
             catch (Exception ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI.ToString(), -22, true, true);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI.ToString(), (int)ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI, true, true);
             }
             // The file is written even if building the content failed, so a partial section can
             // still reach disk.
@@ -248,10 +248,10 @@ namespace ConsoleUtilityLibrary {
             catch (UnauthorizedAccessException) {
             }
             catch (IOException ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_INI.ToString(), -6, true, true);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_INI.ToString(), (int)ERRORES.GENERANDO_ARCHIVO_INI, true, true);
             }
             catch (Exception ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_INI.ToString(), -6, true, true);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_INI.ToString(), (int)ERRORES.GENERANDO_ARCHIVO_INI, true, true);
             }
         }
 
@@ -296,10 +296,10 @@ namespace ConsoleUtilityLibrary {
                 }
             }
             catch (IOException ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI.ToString(), -22, true, true);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI.ToString(), (int)ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI, true, true);
             }
             catch (Exception ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI.ToString(), -22, true, true);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI.ToString(), (int)ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA_INI, true, true);
             }
             try {
                 using (StreamWriter sw = new StreamWriter(_path + ".ini", false, Encoding.Default)) {
@@ -309,10 +309,10 @@ namespace ConsoleUtilityLibrary {
                 }
             }
             catch (IOException ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_INI.ToString(), -6, true, true);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_INI.ToString(), (int)ERRORES.GENERANDO_ARCHIVO_INI, true, true);
             }
             catch (Exception ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_INI.ToString(), -6, true, true);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_INI.ToString(), (int)ERRORES.GENERANDO_ARCHIVO_INI, true, true);
             }
         }
 
@@ -345,10 +345,10 @@ namespace ConsoleUtilityLibrary {
             catch (UnauthorizedAccessException) {
             }
             catch (IOException ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA.ToString(), -26, true, isPathCompleto);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA.ToString(), (int)ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA, true, isPathCompleto);
             }
             catch (Exception ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA.ToString(), -26, true, isPathCompleto);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA.ToString(), (int)ERRORES.GENERANDO_STRINGBUILDER_PARA_SALIDA, true, isPathCompleto);
             }
             try {
                 // The file's path is kept apart from _path, so later calls and logs use the same base.
@@ -366,10 +366,10 @@ namespace ConsoleUtilityLibrary {
             catch (UnauthorizedAccessException) {
             }
             catch (IOException ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_SALIDA.ToString(), -27, true, isPathCompleto);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_SALIDA.ToString(), (int)ERRORES.GENERANDO_ARCHIVO_SALIDA, true, isPathCompleto);
             }
             catch (Exception ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_SALIDA.ToString(), -27, true, isPathCompleto);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_SALIDA.ToString(), (int)ERRORES.GENERANDO_ARCHIVO_SALIDA, true, isPathCompleto);
             }
         }
 
@@ -400,10 +400,10 @@ namespace ConsoleUtilityLibrary {
                 MessageBox.Show(msjErr, "Alrizo - AlrizoPlugIns");
             }
             catch (IOException ioe) {
-                GuardarLog(ioe.Message, ERRORES.GENERANDO_ARCHIVO_SALIDA.ToString(), -27, true, _isFullPath);
+                GuardarLog(ioe.Message, ERRORES.GENERANDO_ARCHIVO_SALIDA.ToString(), (int)ERRORES.GENERANDO_ARCHIVO_SALIDA, true, _isFullPath);
             }
             catch (Exception ex) {
-                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_SALIDA.ToString(), -27, true, _isFullPath);
+                GuardarLog(ex.Message, ERRORES.GENERANDO_ARCHIVO_SALIDA.ToString(), (int)ERRORES.GENERANDO_ARCHIVO_SALIDA, true, _isFullPath);
             }
         }
 
@@ -529,16 +529,16 @@ namespace ConsoleUtilityLibrary {
                     }
                 }
                 else
-                    GuardarLog(string.Format("El archivo {0} no existe", path), ERRORES.LEYENDO_ARCHIVO.ToString(), -32, true, _isFullPath);
+                    GuardarLog(string.Format("El archivo {0} no existe", path), ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
             }
             catch(NullReferenceException ex) {
-                GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), -32, true, _isFullPath);
+                GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
             }
             catch(IOException ioex) {
-                GuardarLog(ioex.Message + ", " + ioex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), -32, true, _isFullPath);
+                GuardarLog(ioex.Message + ", " + ioex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
             }
             catch(Exception ex) {
-                GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), -32, true, _isFullPath);
+                GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
             }
             return dat;
         }
@@ -556,17 +556,17 @@ namespace ConsoleUtilityLibrary {
                     }
                 }
                 else {
-                    GuardarLog(string.Format("El archivo {0} no existe", path), ERRORES.LEYENDO_ARCHIVO.ToString(), -32, true, _isFullPath);
+                    GuardarLog(string.Format("El archivo {0} no existe", path), ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
                 }
             }
             catch (NullReferenceException ex) {
-                GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), -32, true, _isFullPath);
+                GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
             }
             catch (IOException ioex) {
-                GuardarLog(ioex.Message + ", " + ioex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), -32, true, _isFullPath);
+                GuardarLog(ioex.Message + ", " + ioex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
             }
             catch (Exception ex) {
-                GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), -32, true, _isFullPath);
+                GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
             }
             return sb;
         }
