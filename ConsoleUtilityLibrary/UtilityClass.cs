@@ -512,17 +512,17 @@ namespace ConsoleUtilityLibrary {
         /// isSMTP is false, empty lines are removed. If it is true, every line is kept.
         /// </summary>
         public List<string> ReadDataFileToList(string path, bool isSMTP) {
-            List<string> dat = null;
+            List<string> lineas = null;
             StringBuilder sb = new StringBuilder();
             try {
                 if(File.Exists(path)) {
-                    dat = File.ReadAllLines(path).ToList();
+                    lineas = File.ReadAllLines(path).ToList();
                     if(!isSMTP) {
-                        for(int i = 0; i < dat.Count; i++) {
-                            if(String.IsNullOrEmpty(dat[i])) {
+                        for(int i = 0; i < lineas.Count; i++) {
+                            if(String.IsNullOrEmpty(lineas[i])) {
                                 // Stepping i back keeps the loop on the element that moved into
                                 // the removed slot, so consecutive blank lines are all removed.
-                                dat.RemoveAt(i);
+                                lineas.RemoveAt(i);
                                 i--;
                             }
                         }
@@ -540,7 +540,7 @@ namespace ConsoleUtilityLibrary {
             catch(Exception ex) {
                 GuardarLog(ex.Message + ", " + ex.StackTrace, ERRORES.LEYENDO_ARCHIVO.ToString(), (int)ERRORES.LEYENDO_ARCHIVO, true, _isFullPath);
             }
-            return dat;
+            return lineas;
         }
 
         /// <summary>
@@ -893,10 +893,10 @@ namespace ConsoleUtilityLibrary {
                         gfx.DrawImage(Imagen, new Rectangle(0, 0, ancho, alto), new Rectangle(0, 0, Imagen.Width, Imagen.Height), GraphicsUnit.Pixel);
                         // The stream is not disposed because Image.FromStream needs its stream
                         // open for the life of the returned image.
-                        MemoryStream m = new MemoryStream();
-                        bmp.Save(m, ImageFormat.Jpeg);
+                        MemoryStream ms = new MemoryStream();
+                        bmp.Save(ms, ImageFormat.Jpeg);
                         Imagen.Dispose();
-                        Imagen = Image.FromStream(m);
+                        Imagen = Image.FromStream(ms);
                     }
                 }
             }
