@@ -804,10 +804,10 @@ namespace ConsoleUtilityLibrary {
 
         /// <summary>
         /// Today's date as year, month, day with the month and day zero-padded to two digits, for
-        /// example day 5 of month 3 gives "05" and "03". withSlah true gives hyphen separators.
+        /// example day 5 of month 3 gives "05" and "03". conGuiones true gives hyphen separators.
         /// False gives digits only.
         /// </summary>
-        public string ConvFecha(bool withSlah) {
+        public string ConvFecha(bool conGuiones) {
             DateTime fechaSistemaTemp = DateTime.Now;
             string diaTemp, mesTemp;
             if ((fechaSistemaTemp.Day < 10) && (fechaSistemaTemp.Day > 0))
@@ -818,7 +818,7 @@ namespace ConsoleUtilityLibrary {
                 mesTemp = "0" + fechaSistemaTemp.Month.ToString();
             else
                 mesTemp = fechaSistemaTemp.Month.ToString();
-            if (withSlah)
+            if (conGuiones)
                 return string.Format("{0}-{1}-{2}", fechaSistemaTemp.Year.ToString(), mesTemp, diaTemp);
             else
                 return string.Format("{0}{1}{2}", fechaSistemaTemp.Year.ToString(), mesTemp, diaTemp);
