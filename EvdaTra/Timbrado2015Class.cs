@@ -700,15 +700,15 @@ namespace EvdaTra
 
                     if (!String.IsNullOrEmpty(cadOriginal) & !String.IsNullOrEmpty(cadOriginalAux))
                     {
-                        string[] ladesCadOri = cadOriginal.Split('|');
-                        string[] ladesCadOriAux = cadOriginalAux.Split('|');
+                        string[] partesCadOri = cadOriginal.Split('|');
+                        string[] partesCadOriAux = cadOriginalAux.Split('|');
 
-                        string cadAux = ladesCadOri[3];
+                        string cadAux = partesCadOri[3];
                         if (!string.IsNullOrEmpty(cadAux))
                         {
                             cadOriginal = cadOriginal.Replace(cadAux, string.Empty);
 
-                            cadAux = ladesCadOriAux[3];
+                            cadAux = partesCadOriAux[3];
                             cadOriginalAux = cadOriginalAux.Replace(cadAux, string.Empty);
                         }
 
