@@ -91,7 +91,7 @@ namespace EvdaTra
             String[] _salida = null;
             try
             {
-                Boolean _bRetCancel = false;
+                Boolean _bErrorCancel = false;
                 StringBuilder _sbInfCancel = new StringBuilder();
 
                 RespuestaCancelacion _objRespCancel = null;
@@ -115,12 +115,12 @@ namespace EvdaTra
                     _sbInfCancel.AppendLine(String.Empty);
                     foreach (var _fcRes in _lstResCan)
                     {
-                        if (_fcRes.CodigoResultado != "1201") { _bRetCancel = true; }
+                        if (_fcRes.CodigoResultado != "1201") { _bErrorCancel = true; }
 
                         _sbInfCancel.AppendLine(String.Format("{0}|{1}|{2}", _fcRes.UUID, _fcRes.CodigoResultado,
                             _fcRes.MensajeResultado));                        
                     }
-                    if (_bRetCancel)
+                    if (_bErrorCancel)
                     {
                         _salida[0] = ((Int32)ConsoleUtilityLibrary.UtilityClass.ERRORES.C2LDERIPRefallida_0x19).ToString();
                         _salida[1] = String.Empty;
