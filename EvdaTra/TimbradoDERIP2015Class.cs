@@ -213,7 +213,7 @@ namespace EvdaTra
         }
 
         /// <summary>
-        /// Recupera y filtra la respuesta de ObtenerCreditosCliente
+        /// Recupera y filtra la respuesta de ConsultarCreditosRetencion
         /// </summary>
         String[] AnalizarRespuesta(RespuestaCreditos respCred)
         {
