@@ -100,7 +100,7 @@ namespace EvdaTra
         private static string _password = "YOUR_PASSWORD";
         private string _language = "ESLP";
         #endregion
-        private static WcfServiceProvider _Isdevelop ;
+        private static WcfServiceProvider _tipoProveedor ;
 
         #region Constructores
 
@@ -115,7 +115,7 @@ namespace EvdaTra
         /// </summary>
         public static WcfServiceProvider GetProviderType()
             {
-            return _Isdevelop;
+            return _tipoProveedor;
             }
        
 
@@ -175,7 +175,7 @@ namespace EvdaTra
                 {
                 _username = (string)value.GetValue("UserName");
                 _password = (string)value.GetValue("Password");
-                _Isdevelop =  (WcfServiceProvider)value.GetValue("WCFProvider");
+                _tipoProveedor =  (WcfServiceProvider)value.GetValue("WCFProvider");
                 value.Close();
                 }
 
