@@ -144,13 +144,13 @@ namespace EvdaTra
 
             GetKeyValue();
 
-            RegistryKey value =
+            RegistryKey llave =
                 Registry.LocalMachine.OpenSubKey(@"SYSTEM\InstanceAlmeliaProxy");
-            if (value == null)
+            if (llave == null)
             {
                 try
                 {
-                    value = Registry.LocalMachine.CreateSubKey(@"SYSTEM\InstanceAlmeliaProxy");
+                    llave = Registry.LocalMachine.CreateSubKey(@"SYSTEM\InstanceAlmeliaProxy");
                 }
                 catch (Exception ex) when (ex is UnauthorizedAccessException || ex is System.Security.SecurityException)
                 {
@@ -158,25 +158,25 @@ namespace EvdaTra
                     return;
                 }
 
-                value.SetValue("UserName",_username);
-                value.SetValue("Password", _password);
-                value.SetValue("WCFProvider", (int)GetProviderType());
+                llave.SetValue("UserName",_username);
+                llave.SetValue("Password", _password);
+                llave.SetValue("WCFProvider", (int)GetProviderType());
             }
-            value.Close();
+            llave.Close();
 
             }
 
         public static void GetKeyValue()
             {
-            RegistryKey value =
+            RegistryKey llave =
             Registry.LocalMachine.OpenSubKey(@"SYSTEM\InstanceAlmeliaProxy");
 
-            if(value != null)
+            if(llave != null)
                 {
-                _username = (string)value.GetValue("UserName");
-                _password = (string)value.GetValue("Password");
-                _tipoProveedor =  (WcfServiceProvider)value.GetValue("WCFProvider");
-                value.Close();
+                _username = (string)llave.GetValue("UserName");
+                _password = (string)llave.GetValue("Password");
+                _tipoProveedor =  (WcfServiceProvider)llave.GetValue("WCFProvider");
+                llave.Close();
                 }
 
             }
