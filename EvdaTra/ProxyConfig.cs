@@ -43,7 +43,7 @@ namespace EvdaTra
             {
             get {
                 #if DEBUG
-                return _urlprovider =(EvdaTra.AlmeliaProxy.IsDevelopmentEnviroment)?_urlprovider=ProxyConfig.UrlDesarrollo:ProxyConfig.UrlProduccion;
+                return _urlprovider =(EvdaTra.AlmeliaProxy.IsDevelopmentEnviroment)?ProxyConfig.UrlDesarrollo:ProxyConfig.UrlProduccion;
                 #else
                 return _urlprovider=UrlProduccion;
                 #endif
