@@ -555,9 +555,9 @@ namespace TelveRex
 
                 if (error)
                 {
-                    // One failed folio marks the whole batch as -25, even when other folios were
+                    // One failed folio marks the whole batch as CANCELANDO (-25), even when other folios were
                     // cancelled. Slot 2 still lists each folio's own status.
-                    respuesta[0] = (-25).ToString(); //Descripcion de UUID no es valido por el SAT
+                    respuesta[0] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.CANCELANDO).ToString(); //Descripcion de UUID no es valido por el SAT
                     respuesta[1] = string.Empty;
                     respuesta[2] = sbResCan.ToString();
                 }
