@@ -520,15 +520,15 @@ namespace TelveRex
                 // summary.
                 respuesta[4] = xmlRespuesta.ToString(); //Xml de Respuesta de Operacion
 
-                System.Xml.XmlDocument xmlAdenda = new System.Xml.XmlDocument();
+                System.Xml.XmlDocument xmlDocRespuesta = new System.Xml.XmlDocument();
                 // Malformed XML throws XmlException here, which CancelarCfdis handles in its
                 // general catch.
-                xmlAdenda.LoadXml(xmlRespuesta.ToString());
+                xmlDocRespuesta.LoadXml(xmlRespuesta.ToString());
 
                 bool error = false;
                 // GetElementsByTagName matches every Folios element at any depth. Each one becomes
                 // one line of the summary.
-                System.Xml.XmlNodeList nodes = xmlAdenda.GetElementsByTagName("Folios");
+                System.Xml.XmlNodeList nodes = xmlDocRespuesta.GetElementsByTagName("Folios");
                 // The summary always starts with "\r\n", even when no Folios element is found.
                 sbResCan = new System.Text.StringBuilder("\r\n");
 
