@@ -573,8 +573,8 @@ namespace TelveRex
                 // The error text is expected as "code|message", e.g. "12|Texto" gives "12" and
                 // "Texto". Without a '|' the [1] index throws, and the caller's catch reports it
                 // as an exception.
-                respuesta[0] = res[0].Split('|')[0].ToString();
-                respuesta[1] = res[0].Split('|')[1].ToString();
+                respuesta[0] = res[0].Split('|')[0];
+                respuesta[1] = res[0].Split('|')[1];
                 respuesta[2] = string.Empty;
             }
 
