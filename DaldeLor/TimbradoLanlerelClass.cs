@@ -52,22 +52,22 @@ namespace DaldeLor
 
         private void GenerarBinding()
         {
-            BasicHttpBinding b = new BasicHttpBinding("soapHttpEndpoint");
+            BasicHttpBinding binding = new BasicHttpBinding("soapHttpEndpoint");
 
-            b.MaxBufferSize = Int32.MaxValue;
-            b.MaxBufferPoolSize = Int64.MaxValue;
-            b.MaxReceivedMessageSize = 2147483647;
-            b.MessageEncoding = WSMessageEncoding.Text;
-            b.TextEncoding = Encoding.UTF8;
-            b.TransferMode = TransferMode.Buffered;
+            binding.MaxBufferSize = Int32.MaxValue;
+            binding.MaxBufferPoolSize = Int64.MaxValue;
+            binding.MaxReceivedMessageSize = 2147483647;
+            binding.MessageEncoding = WSMessageEncoding.Text;
+            binding.TextEncoding = Encoding.UTF8;
+            binding.TransferMode = TransferMode.Buffered;
 
-            b.ReaderQuotas.MaxDepth = Int32.MaxValue;
-            b.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
-            b.ReaderQuotas.MaxArrayLength = Int32.MaxValue;
-            b.ReaderQuotas.MaxBytesPerRead = Int32.MaxValue;
-            b.ReaderQuotas.MaxNameTableCharCount = Int32.MaxValue;
+            binding.ReaderQuotas.MaxDepth = Int32.MaxValue;
+            binding.ReaderQuotas.MaxStringContentLength = Int32.MaxValue;
+            binding.ReaderQuotas.MaxArrayLength = Int32.MaxValue;
+            binding.ReaderQuotas.MaxBytesPerRead = Int32.MaxValue;
+            binding.ReaderQuotas.MaxNameTableCharCount = Int32.MaxValue;
 
-            b.Security.Mode = BasicHttpSecurityMode.Transport;
+            binding.Security.Mode = BasicHttpSecurityMode.Transport;
 
             if (_timeOut > 0)
             {
@@ -75,16 +75,16 @@ namespace DaldeLor
                 DateTime fechaTimeOut = fechaActual.AddMinutes(_timeOut);
                 TimeSpan tiempoTimeOut = fechaTimeOut - fechaActual;
 
-                b.CloseTimeout = tiempoTimeOut;
-                b.SendTimeout = tiempoTimeOut;
-                b.ReceiveTimeout = tiempoTimeOut;
+                binding.CloseTimeout = tiempoTimeOut;
+                binding.SendTimeout = tiempoTimeOut;
+                binding.ReceiveTimeout = tiempoTimeOut;
             }
 
         /*LINK DE PRODUCCION*/
-        _timbradoService = new ServiceTimbrar.ServiceFacturacionClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel"] ?? "https://cfdi.lanlerel.com/ServiceFacturacion.svc"));
-            _timbradoServiceTest = new ServiceTimbrarTest.ServiceFacturacionClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerelPruebas"] ?? "https://testcfdi.lanlerel.com/ServiceFacturacion.svc"));
-            _timbradoService33Test = new ServiceTimbrar33Test.WSTimbradoSOAPClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33Pruebas"] ?? "https://timbradosoap33.testlanlerel.com/WSTimbradoSOAP.svc"));
-            _timbradoService33 = new ServiceTimbrar33.WSTimbradoSOAPClient(b, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33"] ?? "https://timbradosoap.solucioneslanlerel.com/WSTimbradoSOAP.svc"));
+        _timbradoService = new ServiceTimbrar.ServiceFacturacionClient(binding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel"] ?? "https://cfdi.lanlerel.com/ServiceFacturacion.svc"));
+            _timbradoServiceTest = new ServiceTimbrarTest.ServiceFacturacionClient(binding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerelPruebas"] ?? "https://testcfdi.lanlerel.com/ServiceFacturacion.svc"));
+            _timbradoService33Test = new ServiceTimbrar33Test.WSTimbradoSOAPClient(binding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33Pruebas"] ?? "https://timbradosoap33.testlanlerel.com/WSTimbradoSOAP.svc"));
+            _timbradoService33 = new ServiceTimbrar33.WSTimbradoSOAPClient(binding, new EndpointAddress(System.Configuration.ConfigurationManager.AppSettings["urlLanlerel33"] ?? "https://timbradosoap.solucioneslanlerel.com/WSTimbradoSOAP.svc"));
             
         }
 
