@@ -56,7 +56,7 @@ namespace DaldeLor
 
             binding.MaxBufferSize = Int32.MaxValue;
             binding.MaxBufferPoolSize = Int64.MaxValue;
-            binding.MaxReceivedMessageSize = 2147483647;
+            binding.MaxReceivedMessageSize = Int32.MaxValue;
             binding.MessageEncoding = WSMessageEncoding.Text;
             binding.TextEncoding = Encoding.UTF8;
             binding.TransferMode = TransferMode.Buffered;
