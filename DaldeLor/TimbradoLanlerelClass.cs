@@ -116,14 +116,14 @@ namespace DaldeLor
                 bool isV33 = pXmlData.ToString().Contains("cfdv33.xsd");
 
                 //Codificar el xml en string base64
-                StringBuilder stb = new StringBuilder(Convert.ToBase64String(Encoding.UTF8.GetBytes(pXmlData.ToString())));
+                StringBuilder sbXmlBase64 = new StringBuilder(Convert.ToBase64String(Encoding.UTF8.GetBytes(pXmlData.ToString())));
 
                 if (esPruebas)
                 {
                     if (isV33)
                     {
                         //Versión 3.3 pruebas
-                        _respuestaTimbrado33Test = _timbradoService33Test.TimbrarCFDI33(_usuario, _password, stb.ToString());
+                        _respuestaTimbrado33Test = _timbradoService33Test.TimbrarCFDI33(_usuario, _password, sbXmlBase64.ToString());
                         
                         resultado[0] = string.Empty;
                         if (!String.IsNullOrEmpty(_respuestaTimbrado33Test.xml))
@@ -144,7 +144,7 @@ namespace DaldeLor
                     }
                     else if (hasNomina12)
                     {
-                        _respuestaTimbradoCfdiTest2 = _timbradoServiceTest.TimbrarCFDI2(_usuario, _password, stb.ToString(), false);
+                        _respuestaTimbradoCfdiTest2 = _timbradoServiceTest.TimbrarCFDI2(_usuario, _password, sbXmlBase64.ToString(), false);
 
                         resultado[0] = string.Empty;
                         if (!String.IsNullOrEmpty(_respuestaTimbradoCfdiTest2.xml))
@@ -165,7 +165,7 @@ namespace DaldeLor
                     }
                     else
                     {
-                        _respuestaTimbradoCfdiTest = _timbradoServiceTest.TimbrarCFDI(_usuario, _password, stb.ToString(), false);
+                        _respuestaTimbradoCfdiTest = _timbradoServiceTest.TimbrarCFDI(_usuario, _password, sbXmlBase64.ToString(), false);
 
                         resultado[0] = string.Empty;
                         if (!String.IsNullOrEmpty(_respuestaTimbradoCfdiTest.xml))
@@ -187,7 +187,7 @@ namespace DaldeLor
                     if (isV33)
                     {
                         //Versión 3.3 producción
-                        _respuestaTimbrado33 = _timbradoService33.TimbrarCFDI33(_usuario, _password, stb.ToString());
+                        _respuestaTimbrado33 = _timbradoService33.TimbrarCFDI33(_usuario, _password, sbXmlBase64.ToString());
 
                         resultado[0] = string.Empty;
                         if (!String.IsNullOrEmpty(_respuestaTimbrado33.xml))
@@ -208,7 +208,7 @@ namespace DaldeLor
                     }
                     else
                     {
-                        _respuestaTimbradoCfdi = _timbradoService.TimbrarCFDI(_usuario, _password, stb.ToString(), false);
+                        _respuestaTimbradoCfdi = _timbradoService.TimbrarCFDI(_usuario, _password, sbXmlBase64.ToString(), false);
 
                         resultado[0] = string.Empty;
                         if (!String.IsNullOrEmpty(_respuestaTimbradoCfdi.xml))
@@ -267,11 +267,11 @@ namespace DaldeLor
                 bool exito = false;
 
                 //Codificar el xml en string base64
-                StringBuilder stb = new StringBuilder(Convert.ToBase64String(Encoding.UTF8.GetBytes(pXmlData.ToString())));
+                StringBuilder sbXmlBase64 = new StringBuilder(Convert.ToBase64String(Encoding.UTF8.GetBytes(pXmlData.ToString())));
 
                 if (esPruebas)
                 {
-                    _respuestaTimbradoRetencionTest = _timbradoServiceTest.TimbrarRetenciones(_usuario, _password, stb.ToString());
+                    _respuestaTimbradoRetencionTest = _timbradoServiceTest.TimbrarRetenciones(_usuario, _password, sbXmlBase64.ToString());
 
                     resultado[0] = string.Empty;
                     if (!String.IsNullOrEmpty(_respuestaTimbradoRetencionTest.xml))
@@ -289,7 +289,7 @@ namespace DaldeLor
                 }
                 else
                 {
-                    _respuestaTimbradoRetencion = _timbradoService.TimbrarRetenciones(_usuario, _password, stb.ToString());
+                    _respuestaTimbradoRetencion = _timbradoService.TimbrarRetenciones(_usuario, _password, sbXmlBase64.ToString());
 
                     resultado[0] = string.Empty;
                     if (!String.IsNullOrEmpty(_respuestaTimbradoRetencion.xml))
