@@ -299,13 +299,11 @@ namespace WelveZo
 						bool error = false;
 						//Validamos si la respuesta debuelve los parametros de respuesta general (error)'
 						XmlAttributeCollection attColeccion = nodoPadre.Attributes;
-						XmlAttribute attXml;
 
 						sbResCan = new StringBuilder();
 						foreach (XmlAttribute xAttr in attColeccion)
 						{
-							attXml = xAttr;
-							sbResCan.AppendFormat("{0}|", attXml.Name);
+							sbResCan.AppendFormat("{0}|", xAttr.Name);
 						}
 
 						// Attribute names are joined as "name|", so this test also matches any
@@ -367,13 +365,11 @@ namespace WelveZo
 						bool error = false;
 						//Validamos si la respuesta debuelve los parametros de respuesta general.
 						XmlAttributeCollection attColeccion = nodoPadre.Attributes;
-						XmlAttribute attXml;
 
 						sbResCan = new StringBuilder();
 						foreach (XmlAttribute xAttr in attColeccion)
 						{
-							attXml = xAttr;
-							sbResCan.AppendFormat("{0}|", attXml.Name);
+							sbResCan.AppendFormat("{0}|", xAttr.Name);
 						}
 
 						if (sbResCan.ToString().Contains("CodEstatus|"))
