@@ -195,11 +195,11 @@ namespace WelveZo
 
                 res[1] = txtResp.ToString().Substring(posF, txtLong);
 
-                int descripcion = txtResp.ToString().IndexOf("<Description>");
-                int descripcion2 = txtResp.ToString().IndexOf("</Description>");
+                int posDescripcion = txtResp.ToString().IndexOf("<Description>");
+                int posFinDescripcion = txtResp.ToString().IndexOf("</Description>");
                 lon = 13;
-                posF = descripcion + lon;
-                res[2] = txtResp.ToString().Substring(posF, (descripcion2 - posF)).Trim();
+                posF = posDescripcion + lon;
+                res[2] = txtResp.ToString().Substring(posF, (posFinDescripcion - posF)).Trim();
             }
             else if (txtResp.ToString().Contains("CancelacionMasivaResponse"))
             {
