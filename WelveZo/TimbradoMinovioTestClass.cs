@@ -241,7 +241,7 @@ namespace WelveZo
                     // 0 to 2 stay empty and the lines go to slot 3.
                     if (error)
                     {
-                        res[0] = "-25";
+                        res[0] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.CANCELANDO).ToString();
                         res[1] = string.Empty;
                         res[2] = sbResCan.ToString();
                     }
@@ -293,7 +293,7 @@ namespace WelveZo
 
                     if (error)
                     {
-                        res[0] = "-25";
+                        res[0] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.CANCELANDO).ToString();
                         res[1] = string.Empty;
                         res[2] = sbResCan.ToString();
                     }
