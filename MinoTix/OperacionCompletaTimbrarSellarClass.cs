@@ -248,9 +248,7 @@ namespace MinoTix
 
                     //Hacer el Cfd y sellarlo y obtener el Xml completo.
                     Console.WriteLine("Verificando datos con XSLT del SAT");
-                    bool flag = validarXml.HacerValidacionXml(pXmlData, _pathXml);                    
-
-                    if (flag)
+                    if (validarXml.HacerValidacionXml(pXmlData, _pathXml))
                     {
                         OperacionesCfdsClass cfds = new OperacionesCfdsClass(_pathSalida, _cer, _key, _passKey, _empresa);
                         if (cfds.HacerCFDs(pXmlData, _pathXml, _usarLocales))
@@ -398,7 +396,7 @@ namespace MinoTix
         /// <returns>devuelve el resultado en falso/verdadero</returns>
         private bool ObtenerDatosXmlTimbrado(UtilityClass utility, OperacionesCfdsClass cfds)
         {
-            bool flag = false;
+            bool completo = false;
             string[] resCfd = null;
             StringBuilder timbreStr = null;
 
@@ -425,12 +423,12 @@ namespace MinoTix
                 // four-character extension such as ".xml".
                 DatosCfdiTimbradoClass timbre = new DatosCfdiTimbradoClass(_pathSalida, _pathXml, _respuestaLocal[4]);
 
-                // flag becomes true only when this call and HacerCFDs both succeed. A step that
+                // completo becomes true only when this call and HacerCFDs both succeed. A step that
                 // fails has written its own error output, and _respuesta keeps its contents.
                 if (timbre.ObtenerDatosXmlTimbre())
                 {
                     //Obtener datos del XML timbrado.
-                    string[] res = timbre.RespuestaTimbre;
+                    string[] respuestaTimbre = timbre.RespuestaTimbre;
 
                     //Genear CFD
                     if (cfds.HacerCFDs(timbre.SbTimbre, _pathXml, _usarLocales))
@@ -450,15 +448,15 @@ namespace MinoTix
                         _respuesta[2] = string.Empty;//
                         _respuesta[3] = timbreStr.ToString();// Retorna XML completo siempre y cuando el proceso sea timbrar. Envian los datos timbrados.
                         _respuesta[4] = resCfd[2];//Retorna la cadena Orginal  
-                        _respuesta[5] = res[0];//Versión del timbre
-                        _respuesta[6] = res[1];//Retorna UUID a.k.a Timbre Fiscal
-                        _UUID = res[1];
-                        _respuesta[7] = res[2];// Fecha de timbrado
+                        _respuesta[5] = respuestaTimbre[0];//Versión del timbre
+                        _respuesta[6] = respuestaTimbre[1];//Retorna UUID a.k.a Timbre Fiscal
+                        _UUID = respuestaTimbre[1];
+                        _respuesta[7] = respuestaTimbre[2];// Fecha de timbrado
                         _respuesta[8] = _respuestaLocal[4]; // No. de serie del CSD
-                        _respuesta[9] = res[4]; // No. de serie del certificado del SAT
-                        _respuesta[10] = res[5];// Retorna el sello del SAT
+                        _respuesta[9] = respuestaTimbre[4]; // No. de serie del certificado del SAT
+                        _respuesta[10] = respuestaTimbre[5];// Retorna el sello del SAT
                         _respuesta[11] = string.Empty;// Retorna el sello del CFD dentro del Timbre fiscal
-                        flag = true;
+                        completo = true;
                     }
                 }
             }
@@ -469,7 +467,7 @@ namespace MinoTix
                 _respuesta[1] = ex.Message;
                 utility.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
             }
-            return flag;
+            return completo;
         }
 
         /// <summary>
@@ -498,15 +496,13 @@ namespace MinoTix
 
                     //Hacer el Cfd y sellarlo y obtener el Xml completo.
                     Console.WriteLine("Verificando datos con XSLT del SAT");
-                    bool flag = validarXml.HacerValidacionXml(pXmlData, _pathXml);
-
-                    if (flag)
+                    if (validarXml.HacerValidacionXml(pXmlData, _pathXml))
                     {
-                        OperacionesCfdsClass op = new OperacionesCfdsClass(_pathSalida, _cer, _key, _passKey, _empresa);
-                        if (op.HacerCFDs(pXmlData, _pathXml, _usarLocales))
+                        OperacionesCfdsClass cfds = new OperacionesCfdsClass(_pathSalida, _cer, _key, _passKey, _empresa);
+                        if (cfds.HacerCFDs(pXmlData, _pathXml, _usarLocales))
                         {
-                            pXmlData = op.DatosXmlNuevos;
-                            string[] resCfd = op.ResultadosCfd;
+                            pXmlData = cfds.DatosXmlNuevos;
+                            string[] resCfd = cfds.ResultadosCfd;
 
                             //Guardar Xml
                             if (GuardarXmlResultado(pXmlData.ToString(), false))
@@ -521,11 +517,11 @@ namespace MinoTix
                         {                           
                             // A negative Error from the sealing step is passed through as the
                             // code. Any other value is reported as MSG_ERROR_FORMAR_CFD.
-                            if (op.Error < 0)
+                            if (cfds.Error < 0)
                             {                                
-                                utility.GuardarLog("Error al hacer CFD", UtilityClass.ERRORES.MSG_ERROR_FORMAR_CFD.ToString(), op.Error, true,true);                                
+                                utility.GuardarLog("Error al hacer CFD", UtilityClass.ERRORES.MSG_ERROR_FORMAR_CFD.ToString(), cfds.Error, true,true);                                
                                 _respuesta[0] = "false";
-                                _respuesta[1] = op.Error.ToString();
+                                _respuesta[1] = cfds.Error.ToString();
                             }
                             else
                             {
@@ -576,7 +572,7 @@ namespace MinoTix
         /// <param name="isComprobante">True = Guardar en PathSalidaComprobante / False = Guardar en PathSalida.</param>
         private bool GuardarXmlResultado(string pDatosXml, bool isComprobante)
         {
-            bool flag = false;
+            bool guardado = false;
             UtilityClass utility = new UtilityClass(_pathSalida);
             try
             {
@@ -590,7 +586,7 @@ namespace MinoTix
                 else
                     xmlDocument.Save(_pathSalida);
 
-                flag = true;
+                guardado = true;
 
             }
             catch (XmlException xmlException)
@@ -620,7 +616,7 @@ namespace MinoTix
             {
                 utility = null;
             }
-            return flag;
+            return guardado;
         }
 
         /// <summary>
@@ -630,7 +626,7 @@ namespace MinoTix
         /// <returns></returns>
         private bool FormarReferencia(StringBuilder pXmlData)
         {
-            bool flag = false;
+            bool formado = false;
             UtilityClass utility = new UtilityClass(_pathSalida);
             try
             {
@@ -673,7 +669,7 @@ namespace MinoTix
                     throw new ArgumentException("El comprobante no tiene el atributo folio.");
                 int indiceFinalFolio = xmlCadena.IndexOf("\"", indiceFolio + 7);
                 _referencia.Append(xmlCadena.Substring(indiceFolio + 7, (indiceFinalFolio - (indiceFolio + 7))).ToUpper());
-                flag = true;
+                formado = true;
             }
             catch (Exception ex)
             {
@@ -688,7 +684,7 @@ namespace MinoTix
             {
                 utility = null;
             }
-            return flag;
+            return formado;
         }
         
         /// <summary>
