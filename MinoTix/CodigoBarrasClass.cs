@@ -444,8 +444,7 @@ namespace MinoTix
       // The stream stays open because an Image created by Image.FromStream needs its stream for
       // the image's lifetime.
       MemoryStream _ms = new MemoryStream(ImagenBytes);
-      Image _img = Image.FromStream(_ms);
-      return _img;
+      return Image.FromStream(_ms);
     }
     #endregion
 

@@ -748,8 +748,7 @@ namespace MinoTix
         private byte[] Base64ToBytes(string ImagenBase64)
         {
             // Throws FormatException on invalid Base64; Base64ToImage catches it and returns null.
-            byte[] imagenBytes = Convert.FromBase64String(ImagenBase64);
-            return imagenBytes;
+            return Convert.FromBase64String(ImagenBase64);
         }
 
         /// <summary>
@@ -762,8 +761,7 @@ namespace MinoTix
             MemoryStream ms = new MemoryStream(ImagenBytes);
             // The MemoryStream is not disposed because GDI+ needs the source stream for as long as
             // the Image is used.
-            Image imagen = Image.FromStream(ms);
-            return imagen;
+            return Image.FromStream(ms);
         }
 
         #endregion "Metodos auxiliares"

@@ -718,8 +718,7 @@ namespace MinoTix
         /// <returns></returns>
         private byte[] Base64ToBytes(string ImagenBase64)
         {
-            byte[] bytes = Convert.FromBase64String(ImagenBase64);
-            return bytes;
+            return Convert.FromBase64String(ImagenBase64);
         }
 
         /// <summary>
@@ -732,8 +731,7 @@ namespace MinoTix
             // Image.FromStream needs its stream for as long as the image lives, so the
             // MemoryStream is not disposed here.
             MemoryStream ms = new MemoryStream(ImagenBytes);
-            Image returnImage = Image.FromStream(ms);
-            return returnImage;
+            return Image.FromStream(ms);
         }
         
         /// <summary>

@@ -514,15 +514,13 @@ namespace MinoTix
 
         private byte[] Base64ToBytes(string ImagenBase64)
         {
-            byte[] ImagenBytes = System.Convert.FromBase64String(ImagenBase64);
-            return ImagenBytes;
+            return System.Convert.FromBase64String(ImagenBase64);
         }
 
         private System.Drawing.Image BytesToImage(byte[] ImagenBytes)
         {
             MemoryStream ImageMemoryStream = new MemoryStream(ImagenBytes);
-            System.Drawing.Image ImagenImage = System.Drawing.Image.FromStream(ImageMemoryStream);
-            return ImagenImage;
+            return System.Drawing.Image.FromStream(ImageMemoryStream);
         }
 
         private int VerificarComplementos()
