@@ -131,7 +131,7 @@ namespace MinoTix
             }
             catch (Exception ex)
             {
-                lUtilityClass.GuardarLog(ex.Message.ToString(), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00005.ToString(), -5, true, true);
+                lUtilityClass.GuardarLog(ex.Message.ToString(), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00005.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.LEYENDO, true, true);
                 _respuesta[1] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00005).ToString();
 
                 lUtilityClass.GuardarSalida(_respuesta, true, _respuestaLocal,_referencia);
@@ -267,7 +267,7 @@ namespace MinoTix
                                                 Console.WriteLine("Timbrado correcto finalizado.");
                                             }
                                             else
-                                                utilityInternal.GuardarLog("Ojo con el QR no se volvio a hacer", "xx", -16, true, true);
+                                                utilityInternal.GuardarLog("Ojo con el QR no se volvio a hacer", "xx", (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.FORMANDO_CBB, true, true);
                                         }
                                     }
                                 }
@@ -294,7 +294,7 @@ namespace MinoTix
                                 else
                                     utilityInternal.GuardarLog("El WS no responde un error concreto.",
                                         ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00003.ToString(),
-                                        -3, true, true);
+                                        (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.RESPUESTA_WS, true, true);
 
                                 //Hace registro en la base de datos de salida.
                                 utilityInternal.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
@@ -380,7 +380,7 @@ namespace MinoTix
                     else
                     {
                         //Hace registro en la base de datos de salida.
-                        lUtilityClass.GuardarLog("Error al validar la estructura del CFD", ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00015.ToString(), -15, true, true);
+                        lUtilityClass.GuardarLog("Error al validar la estructura del CFD", ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00015.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.CAMPOS_XML, true, true);
                         _respuesta[0] = "false";
                         _respuesta[1] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00015).ToString();
                         lUtilityClass.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
@@ -388,7 +388,7 @@ namespace MinoTix
                 }
                 else
                 {
-                    lUtilityClass.GuardarLog("No se asigno el valor 0/1 del parametro pruebas(11).", ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00002.ToString(), -2, true, true);
+                    lUtilityClass.GuardarLog("No se asigno el valor 0/1 del parametro pruebas(11).", ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00002.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.PARAMETROS, true, true);
                     _respuesta[0] = "false";
                     _respuesta[1] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00002).ToString();
                     lUtilityClass.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
@@ -431,7 +431,7 @@ namespace MinoTix
             catch (System.Xml.XmlException xme)
             {
                 lUtilityClass.GuardarLog(string.Format("{0}--{1}", xme.Message, xme.StackTrace),
-                    ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00007.ToString(), -7, true, true);
+                    ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00007.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.GENERANDO_ARCHIVO_XML, true, true);
                 _respuesta[0] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00007).ToString();
                 _respuesta[1] = xme.Message;
                 lUtilityClass.GuardarSalida(_respuesta, false, _respuestaLocal, _referencia);
@@ -440,7 +440,7 @@ namespace MinoTix
             {
                 //Hace registro en la base de datos de salida.
                 lUtilityClass.GuardarLog(string.Format("{0}--{1}", ex.Message, ex.StackTrace),
-                    ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00007.ToString(), -7, true, true);
+                    ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00007.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.GENERANDO_ARCHIVO_XML, true, true);
                 _respuesta[0] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00007).ToString();
                 _respuesta[1] = ex.Message;
                 lUtilityClass.GuardarSalida(_respuesta, false, _respuestaLocal, _referencia);
@@ -483,7 +483,7 @@ namespace MinoTix
             {
                 //Hace registro en la base de datos de salida.
                 lUtilityClass.GuardarLog(string.Format("{0}--{1}", ex.Message, ex.StackTrace),
-                    ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00017.ToString(), -17, true, true);
+                    ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00017.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.FORMANDO_REFERENCIA, true, true);
                 _respuesta[0] = ((int)ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00017).ToString();
                 _respuesta[1] = ex.Message;
                 lUtilityClass.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
@@ -559,7 +559,7 @@ namespace MinoTix
                             string MSG2 = string.Format("El proceso timbro pero es necesario verificar los archivos.\r\n" +
                                 "Index Inicial complemento={0},index fin complemento {1} en {2}\r\nXml original: {3}\r\nXml Modificado: {4}",
                                 lIndexIni.ToString(), lIndexFin.ToString(), _lstComplementos[lValidaXml], lOriginal.ToString(), _respuesta[4]);
-                            _utility.GuardarLog(string.Format("{0}--{1}", MSG1, MSG2), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00065.ToString(), -65, true, true);
+                            _utility.GuardarLog(string.Format("{0}--{1}", MSG1, MSG2), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00065.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.INDEX_COMPLEMENTO, true, true);
                             break;
                         }
                     }
@@ -575,7 +575,7 @@ namespace MinoTix
             {
                 string MSG2 = string.Format("\r\nEl proceso timbro pero es necesario verificar los archivos.\r\nXml original: {0}\r\nXml Modificado: {1}",
                                 lOriginal.ToString(), _respuesta[4]);
-                _utility.GuardarLog(string.Format("{0}--{1}{2}", ex.Message, ex.StackTrace, MSG2), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00064.ToString(), -64, true, true);
+                _utility.GuardarLog(string.Format("{0}--{1}{2}", ex.Message, ex.StackTrace, MSG2), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00064.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.INSERTANDO_COMPLEMENTOS, true, true);
             }
             return lResultado;
         }
@@ -609,7 +609,7 @@ namespace MinoTix
             {
                 string MSG2 = string.Format("\r\nEl proceso timbro pero es necesario verificar los archivos.\r\nXml original: {0}\r\nXml Modificado: {1}",
                                 lOriginal.ToString(), _respuesta[4]);
-                _utility.GuardarLog(string.Format("{0}--{1}.{2}", ex.Message, ex.StackTrace, MSG2), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00066.ToString(), -66, true, true);
+                _utility.GuardarLog(string.Format("{0}--{1}.{2}", ex.Message, ex.StackTrace, MSG2), ConsoleUtilityLibrary.UtilityClass.ERRORES.Err00066.ToString(), (int)ConsoleUtilityLibrary.UtilityClass.ERRORES.REEMPLAZANDO_CABECERA_XML, true, true);
             }
             return lResultado;
         }
