@@ -144,37 +144,37 @@ namespace MinoTix
         private bool ObtenerDatosXmlTimbrado(ConsoleUtilityLibrary.UtilityClass utility, OperacionesCfdsClass cfds)
         {
             bool lisCompleto = false;
-            string[] lResultadosTimbrado = null;
-            StringBuilder memoria = null;
+            string[] lResultadosCfd = null;
+            StringBuilder lXmlTimbrado = null;
             try
             {
                 if (_respuesta[2].ToUpper() == "TRUE" | !string.IsNullOrEmpty(_respuesta[2]))
-                    memoria = new StringBuilder(_respuesta[3]);
+                    lXmlTimbrado = new StringBuilder(_respuesta[3]);
                 else
-                    memoria = new StringBuilder();
+                    lXmlTimbrado = new StringBuilder();
                 _pathXml = _pathSalida.Insert(_pathSalida.Length - 4, "_TMP");
                 DatosCfdiTimbradoClass dCfdiTimbrado = new DatosCfdiTimbradoClass(_pathSalida, _pathXml, _respuestaLocal[4]);
                 if (dCfdiTimbrado.ObtenerDatosXmlTimbre())
                 {
-                    string[] lResultadosCfd = dCfdiTimbrado.RespuestaTimbre;
+                    string[] lResultadosTimbrado = dCfdiTimbrado.RespuestaTimbre;
                     if (cfds.HacerCFDs(dCfdiTimbrado.SbTimbre, _pathXml, _usarLocales))
                     {
-                        lResultadosTimbrado = cfds.ResultadosCfd;
+                        lResultadosCfd = cfds.ResultadosCfd;
                         dCfdiTimbrado.EliminarXmlTmpDatosTimbre();
                         Console.WriteLine("Generandó datos sin timbrar.");
                         // The caller already gave _respuesta its 15 slots; slot 12 keeps the complement check's result
                         _respuesta[0] = string.Empty;
                         _respuesta[1] = string.Empty;
                         _respuesta[2] = string.Empty;
-                        _respuesta[3] = memoria.ToString();
-                        _respuesta[4] = lResultadosTimbrado[2];
-                        _respuesta[5] = lResultadosCfd[0];
-                        _respuesta[6] = lResultadosCfd[1];
-                        _UUID = lResultadosCfd[1];
-                        _respuesta[7] = lResultadosCfd[2];
+                        _respuesta[3] = lXmlTimbrado.ToString();
+                        _respuesta[4] = lResultadosCfd[2];
+                        _respuesta[5] = lResultadosTimbrado[0];
+                        _respuesta[6] = lResultadosTimbrado[1];
+                        _UUID = lResultadosTimbrado[1];
+                        _respuesta[7] = lResultadosTimbrado[2];
                         _respuesta[8] = _respuestaLocal[4];
-                        _respuesta[9] = lResultadosCfd[4];
-                        _respuesta[10] = lResultadosCfd[5];
+                        _respuesta[9] = lResultadosTimbrado[4];
+                        _respuesta[10] = lResultadosTimbrado[5];
                         _respuesta[11] = string.Empty;
                         lisCompleto = true;
                     }
@@ -466,16 +466,16 @@ namespace MinoTix
                 _referencia.Append(_rfc.ToUpper());
                 _referencia.Append("_");
                 _referencia.Append(lPath[lPath.Length - 3].ToUpper() + "_");
-                int lCountI = lDatosXml.IndexOf("serie=\"");
-                int lCountF;
-                if (lCountI > 0)
+                int lIndexSerie = lDatosXml.IndexOf("serie=\"");
+                int lIndexFinSerie;
+                if (lIndexSerie > 0)
                 {
-                    lCountF = lDatosXml.IndexOf("\"", lCountI + 7);
-                    _referencia.Append(lDatosXml.Substring(lCountI + 7, lCountF - (lCountI + 7)).ToUpper());
+                    lIndexFinSerie = lDatosXml.IndexOf("\"", lIndexSerie + 7);
+                    _referencia.Append(lDatosXml.Substring(lIndexSerie + 7, lIndexFinSerie - (lIndexSerie + 7)).ToUpper());
                 }
-                int lCountIx = lDatosXml.IndexOf("folio=\"");
-                int lCountFf = lDatosXml.IndexOf("\"", lCountIx + 7);
-                _referencia.Append(lDatosXml.Substring(lCountIx + 7, lCountFf - (lCountIx + 7)).ToUpper());
+                int lIndexFolio = lDatosXml.IndexOf("folio=\"");
+                int lIndexFinFolio = lDatosXml.IndexOf("\"", lIndexFolio + 7);
+                _referencia.Append(lDatosXml.Substring(lIndexFolio + 7, lIndexFinFolio - (lIndexFolio + 7)).ToUpper());
 
                 isFormado = true;
             }
@@ -600,9 +600,9 @@ namespace MinoTix
                 lIndexInicialCampos = _respuesta[4].ToString().IndexOf("<cfdi:Comprobante");
                 //Encuentra el cierre del tag para que detecte bien la longitud a corta del original
                 lIndexFinalCampos = _respuesta[4].ToString().IndexOf('>', lIndexInicialCampos) + 1;
-                string lTemporal = _respuesta[4].Substring(lIndexInicialCampos, lIndexFinalCampos - lIndexInicialCampos);
-                string lTemlocal = _xmlData.ToString().Substring(lIndexIni, lIndexFin - lIndexIni);
-                _respuesta[4] = _respuesta[4].Replace(lTemporal, lTemlocal);
+                string lCabeceraPac = _respuesta[4].Substring(lIndexInicialCampos, lIndexFinalCampos - lIndexInicialCampos);
+                string lCabeceraLocal = _xmlData.ToString().Substring(lIndexIni, lIndexFin - lIndexIni);
+                _respuesta[4] = _respuesta[4].Replace(lCabeceraPac, lCabeceraLocal);
                 lResultado = true;
             }
             catch (Exception ex)
