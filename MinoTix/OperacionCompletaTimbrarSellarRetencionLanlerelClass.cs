@@ -73,29 +73,29 @@ namespace MinoTix
             this._proxy = proxy;
             // Any value other than exactly "0" turns test mode on, including an empty string or
             // "false".
-            this.esPruebas = this._datoPruebas == Convert.ToString(0) ? false : true;
-            this.usarLocales = this._usarLocales == Convert.ToString(0) ? false : true;
+            this.esPruebas = this._datoPruebas == "0" ? false : true;
+            this.usarLocales = this._usarLocales == "0" ? false : true;
             // The startup log is written only for exactly "1", so a value such as "2" enables test
             // mode without this log; passwords are masked and never written.
-            if (this._datoPruebas == Convert.ToString(1))
+            if (this._datoPruebas == "1")
             {
                 UtilityClass temp = new UtilityClass(this._pathSalida);
-                temp.GuardarLog(this._path, "Startup: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(this._pathXml, "Path origen: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(this._pathSalida, "Path Salida: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(this._pathSalidaCB, "Path CB: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(this._rfc, "RFC: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(this._cuentaPac, "Cta PAC: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog("********", "Pass PAC: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(this._cer, "CER: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(this._key, "KEY: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog("********", "Pass KEY: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(Convert.ToString(this._isProxy), "Es proxy: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(Convert.ToString(this._usuarioProxy), "Usuario del proxy: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog("********", "Password del usuario proxy: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(Convert.ToString(this._datoPruebas), "Pruebas: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(Convert.ToString(this._proxyAddress), "Dirección proxy: ", Convert.ToInt32(0), false, true);
-                temp.GuardarLog(Convert.ToString(this._usarLocales), "Usar datos locales: ", Convert.ToInt32(0), false, true);
+                temp.GuardarLog(this._path, "Startup: ", 0, false, true);
+                temp.GuardarLog(this._pathXml, "Path origen: ", 0, false, true);
+                temp.GuardarLog(this._pathSalida, "Path Salida: ", 0, false, true);
+                temp.GuardarLog(this._pathSalidaCB, "Path CB: ", 0, false, true);
+                temp.GuardarLog(this._rfc, "RFC: ", 0, false, true);
+                temp.GuardarLog(this._cuentaPac, "Cta PAC: ", 0, false, true);
+                temp.GuardarLog("********", "Pass PAC: ", 0, false, true);
+                temp.GuardarLog(this._cer, "CER: ", 0, false, true);
+                temp.GuardarLog(this._key, "KEY: ", 0, false, true);
+                temp.GuardarLog("********", "Pass KEY: ", 0, false, true);
+                temp.GuardarLog(this._isProxy, "Es proxy: ", 0, false, true);
+                temp.GuardarLog(this._usuarioProxy, "Usuario del proxy: ", 0, false, true);
+                temp.GuardarLog("********", "Password del usuario proxy: ", 0, false, true);
+                temp.GuardarLog(this._datoPruebas, "Pruebas: ", 0, false, true);
+                temp.GuardarLog(this._proxyAddress, "Dirección proxy: ", 0, false, true);
+                temp.GuardarLog(this._usarLocales, "Usar datos locales: ", 0, false, true);
             }
         }
 
