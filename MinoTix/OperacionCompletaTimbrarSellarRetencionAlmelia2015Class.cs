@@ -98,24 +98,24 @@ namespace MinoTix
             this.operacionCompleta = this._operacionCompleta == "0" ? false : true;
             if (this._datoPruebas == "1")
             {
-                UtilityClass temp = new UtilityClass(this._pathSalida);
-                temp.GuardarLog(this._path, "Startup: ", 0, false, true);
-                temp.GuardarLog(this._pathXml, "Path origen: ", 0, false, true);
-                temp.GuardarLog(this._pathSalida, "Path Salida: ", 0, false, true);
-                temp.GuardarLog(this._pathSalidaCB, "Path CB: ", 0, false, true);
-                temp.GuardarLog(this._rfc, "RFC: ", 0, false, true);
-                temp.GuardarLog(this._cuentaPac, "Cta PAC: ", 0, false, true);
-                temp.GuardarLog("********", "Pass PAC: ", 0, false, true);
-                temp.GuardarLog(this._cer, "CER: ", 0, false, true);
-                temp.GuardarLog(this._key, "KEY: ", 0, false, true);
-                temp.GuardarLog("********", "Pass KEY: ", 0, false, true);
-                temp.GuardarLog(this._isProxy, "Es proxy: ", 0, false, true);
-                temp.GuardarLog(this._usuarioProxy, "Usuario del proxy: ", 0, false, true);
-                temp.GuardarLog("********", "Password del usuario proxy: ", 0, false, true);
-                temp.GuardarLog(this._datoPruebas, "Pruebas: ", 0, false, true);
-                temp.GuardarLog(this._proxyAddress, "Dirección proxy: ", 0, false, true);
-                temp.GuardarLog(this._usarLocales, "Usar datos locales: ", 0, false, true);
-                temp.GuardarLog(this._operacionCompleta, "Operacion completa: ", 0, false, true);
+                UtilityClass objUtilityClass = new UtilityClass(this._pathSalida);
+                objUtilityClass.GuardarLog(this._path, "Startup: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._pathXml, "Path origen: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._pathSalida, "Path Salida: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._pathSalidaCB, "Path CB: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._rfc, "RFC: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._cuentaPac, "Cta PAC: ", 0, false, true);
+                objUtilityClass.GuardarLog("********", "Pass PAC: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._cer, "CER: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._key, "KEY: ", 0, false, true);
+                objUtilityClass.GuardarLog("********", "Pass KEY: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._isProxy, "Es proxy: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._usuarioProxy, "Usuario del proxy: ", 0, false, true);
+                objUtilityClass.GuardarLog("********", "Password del usuario proxy: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._datoPruebas, "Pruebas: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._proxyAddress, "Dirección proxy: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._usarLocales, "Usar datos locales: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._operacionCompleta, "Operacion completa: ", 0, false, true);
             }
         }
 
@@ -126,7 +126,7 @@ namespace MinoTix
         {
             // The default proxy is process-wide; it is saved here and restored after the
             // try/catch.
-            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            IWebProxy proxyAnterior = WebRequest.DefaultWebProxy;
             if (this._proxy != null)
                 WebRequest.DefaultWebProxy = this._proxy;
 
@@ -167,7 +167,7 @@ namespace MinoTix
                         this._respuestaLocal = objOperacionesDeripClass.ResultadosDerip;
 
                         //obteniendo la referencia del DERIP
-                        bool response = this._datoPruebas == "0" ? false : true;
+                        bool esPruebas = this._datoPruebas == "0" ? false : true;
                         // A failed reference ends the flow quietly, because FormarReferencia has
                         // already written its own log and output file.
                         if (this.FormarReferencia(sbData))
@@ -189,7 +189,7 @@ namespace MinoTix
 
                                 // A watermark is added only in test mode; otherwise _sbDatoPac is
                                 // empty and the insert below adds nothing.
-                                if (response)
+                                if (esPruebas)
                                 {
                                     //marca de agua
                                     this._sbDatoPac.AppendLine("\r\n<!--");
@@ -297,7 +297,7 @@ namespace MinoTix
                 objUtilityClass = null;
             }
             // Restores the proxy captured at entry.
-            WebRequest.DefaultWebProxy = proxy;
+            WebRequest.DefaultWebProxy = proxyAnterior;
         }
 
         /// <summary>
@@ -470,7 +470,7 @@ namespace MinoTix
                 // path, so that path must have at least three segments.
                 string[] splitPath = this._pathSalida.Split('\\');
                 //<rfcemisor>+”_”+<rifcliente>+”_”+<foliointo> <xml>
-                string globalData = pXmlData.ToString();
+                string datosXml = pXmlData.ToString();
 
                 // Reference format is RFC_CLIENT_FOLIO in upper case; for example, a path ending
                 // in \abc12\sal\out.xml gives "RFC_ABC12_" plus the folio.
@@ -482,15 +482,15 @@ namespace MinoTix
                 this._referencia.Append(splitPath[splitPath.Length - 3].ToUpper() + "_");
                 // The search ignores case because it is done on an upper-cased copy; indexes match
                 // the original only because upper-casing keeps the same length here.
-                int iIndexFolioInt = globalData.ToUpper().IndexOf("FOLIOINT=\"");
+                int iIndexFolioInt = datosXml.ToUpper().IndexOf("FOLIOINT=\"");
                 // A match at position 0 is treated as absent, and the reference then ends with the
                 // trailing underscore.
                 if (iIndexFolioInt > 0)
                 {
                     // The offset 10 is the length of FOLIOINT=" including the quote, so the search
                     // starts at the value.
-                    int iIndexFolioIntEnd = globalData.IndexOf("\"", iIndexFolioInt + 10);
-                    this._referencia.Append(globalData.Substring(iIndexFolioInt + 10, iIndexFolioIntEnd - (iIndexFolioInt + 10)).ToUpper());
+                    int iIndexFolioIntEnd = datosXml.IndexOf("\"", iIndexFolioInt + 10);
+                    this._referencia.Append(datosXml.Substring(iIndexFolioInt + 10, iIndexFolioIntEnd - (iIndexFolioInt + 10)).ToUpper());
                 }
                 isOperacionOk = true;
             }

@@ -79,23 +79,23 @@ namespace MinoTix
             // mode without this log; passwords are masked and never written.
             if (this._datoPruebas == "1")
             {
-                UtilityClass temp = new UtilityClass(this._pathSalida);
-                temp.GuardarLog(this._path, "Startup: ", 0, false, true);
-                temp.GuardarLog(this._pathXml, "Path origen: ", 0, false, true);
-                temp.GuardarLog(this._pathSalida, "Path Salida: ", 0, false, true);
-                temp.GuardarLog(this._pathSalidaCB, "Path CB: ", 0, false, true);
-                temp.GuardarLog(this._rfc, "RFC: ", 0, false, true);
-                temp.GuardarLog(this._cuentaPac, "Cta PAC: ", 0, false, true);
-                temp.GuardarLog("********", "Pass PAC: ", 0, false, true);
-                temp.GuardarLog(this._cer, "CER: ", 0, false, true);
-                temp.GuardarLog(this._key, "KEY: ", 0, false, true);
-                temp.GuardarLog("********", "Pass KEY: ", 0, false, true);
-                temp.GuardarLog(this._isProxy, "Es proxy: ", 0, false, true);
-                temp.GuardarLog(this._usuarioProxy, "Usuario del proxy: ", 0, false, true);
-                temp.GuardarLog("********", "Password del usuario proxy: ", 0, false, true);
-                temp.GuardarLog(this._datoPruebas, "Pruebas: ", 0, false, true);
-                temp.GuardarLog(this._proxyAddress, "Dirección proxy: ", 0, false, true);
-                temp.GuardarLog(this._usarLocales, "Usar datos locales: ", 0, false, true);
+                UtilityClass objUtilityClass = new UtilityClass(this._pathSalida);
+                objUtilityClass.GuardarLog(this._path, "Startup: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._pathXml, "Path origen: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._pathSalida, "Path Salida: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._pathSalidaCB, "Path CB: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._rfc, "RFC: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._cuentaPac, "Cta PAC: ", 0, false, true);
+                objUtilityClass.GuardarLog("********", "Pass PAC: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._cer, "CER: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._key, "KEY: ", 0, false, true);
+                objUtilityClass.GuardarLog("********", "Pass KEY: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._isProxy, "Es proxy: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._usuarioProxy, "Usuario del proxy: ", 0, false, true);
+                objUtilityClass.GuardarLog("********", "Password del usuario proxy: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._datoPruebas, "Pruebas: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._proxyAddress, "Dirección proxy: ", 0, false, true);
+                objUtilityClass.GuardarLog(this._usarLocales, "Usar datos locales: ", 0, false, true);
             }
         }
 
@@ -106,7 +106,7 @@ namespace MinoTix
         {
             // The process-wide default proxy is saved here and restored at the end of the method,
             // because replacing it affects every WebRequest in the process.
-            IWebProxy proxy = WebRequest.DefaultWebProxy;
+            IWebProxy proxyAnterior = WebRequest.DefaultWebProxy;
             if (this._proxy != null)
                 WebRequest.DefaultWebProxy = this._proxy;
 
@@ -255,7 +255,7 @@ namespace MinoTix
                 objUtilityClass = null;
             }
             // Restores the proxy captured at entry, even when this instance did not replace it.
-            WebRequest.DefaultWebProxy = proxy;
+            WebRequest.DefaultWebProxy = proxyAnterior;
         }
 
         /// <summary>
