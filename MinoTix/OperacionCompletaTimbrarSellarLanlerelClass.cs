@@ -134,14 +134,14 @@ namespace MinoTix
                     bool CFDIValido = _validacion.HacerValidacionXml(_sbXmlEntrada, _pathXml); //Verifica que el archivo sea comprobante y tenga todos los nodos completos obligatorios a información del Emisor y Receptor
                     if (CFDIValido == true)
                     {
-                        OperacionesCfdsClass _almeliaCfdi = new OperacionesCfdsClass(_pathSalida, _cer, _key, _passKey, _empresa, _path);
-                        if (_almeliaCfdi.HacerCFDs(_sbXmlEntrada, _pathXml, usarLocales))
+                        OperacionesCfdsClass _operacionesCfds = new OperacionesCfdsClass(_pathSalida, _cer, _key, _passKey, _empresa, _path);
+                        if (_operacionesCfds.HacerCFDs(_sbXmlEntrada, _pathXml, usarLocales))
                         {
                             _sbXmlEntrada = null;
                             // From here on the sealed XML replaces the input, and the barcode is
                             // built from this sealed version.
-                            _sbXmlEntrada = _almeliaCfdi.DatosXmlNuevos;
-                            _respuestaLocal = _almeliaCfdi.ResultadosCfd;
+                            _sbXmlEntrada = _operacionesCfds.DatosXmlNuevos;
+                            _respuestaLocal = _operacionesCfds.ResultadosCfd;
                             DaldeLor.TimbradoLanlerelClass _wsLanlerel = new TimbradoLanlerelClass(_cuentaPac, _passCuentaPac, _proxy, _timeOut);
                             _respuesta = null;
                             _respuesta = _wsLanlerel.TimbrarCFDI(_sbXmlEntrada, esPruebas);
@@ -272,63 +272,63 @@ namespace MinoTix
             if (inicioSelloSAT < 0)
                 inicioSelloSAT = sbFacTimbrada.ToString().IndexOf("SelloSAT=");
             int finSelloSAT = sbFacTimbrada.ToString().IndexOf("\"", inicioSelloSAT + 10);
-            int inicioninocertificadoSAT = sbFacTimbrada.ToString().IndexOf("noCertificadoSAT=");
-            if (inicioninocertificadoSAT < 0)
-                inicioninocertificadoSAT = sbFacTimbrada.ToString().IndexOf("NoCertificadoSAT=");
-            int finNoCertificadoSAT = sbFacTimbrada.ToString().IndexOf("\"", inicioninocertificadoSAT + 18);
+            int inicioNoCertificadoSAT = sbFacTimbrada.ToString().IndexOf("noCertificadoSAT=");
+            if (inicioNoCertificadoSAT < 0)
+                inicioNoCertificadoSAT = sbFacTimbrada.ToString().IndexOf("NoCertificadoSAT=");
+            int finNoCertificadoSAT = sbFacTimbrada.ToString().IndexOf("\"", inicioNoCertificadoSAT + 18);
             /*Tercero:
              * 1.Guardo el UUID
              * 2.Guardo la cadena original del TimbreFiscalDigital para luego enviarlo a sellar.*/
             string versionTd = sbFacTimbrada.ToString().Substring(inicioVersion + 9, finVersion - (inicioVersion + 9));
             string fecha = sbFacTimbrada.ToString().Substring(inicioFechaTimbrado + 15, finFechaTimbrado - (inicioFechaTimbrado + 15));
             string selloCfd = sbFacTimbrada.ToString().Substring(inicioSellocfd + 10, finSelloCFD - (inicioSellocfd + 10));
-            string noCertSAT = sbFacTimbrada.ToString().Substring(inicioninocertificadoSAT + 18, finNoCertificadoSAT - (inicioninocertificadoSAT + 18));
+            string noCertSAT = sbFacTimbrada.ToString().Substring(inicioNoCertificadoSAT + 18, finNoCertificadoSAT - (inicioNoCertificadoSAT + 18));
             string SelSat = sbFacTimbrada.ToString().Substring(inicioSelloSAT + 10, finSelloSAT - (inicioSelloSAT + 10));
             string uuid = sbFacTimbrada.ToString().Substring(inicioUUID + 6, finUUID - (inicioUUID + 6));
-            StringBuilder _sb = new StringBuilder();
+            StringBuilder _sbTimbre = new StringBuilder();
             // The rebuilt node must keep the casing and schema location of its own version. "1.1"
             // gets capitalised names and the v11 schema. Any other value gets the lower-case names
             // and the older schema.
             if (versionTd.Equals("1.1"))
             {
-                _sb.AppendLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
-                _sb.AppendLine("<tfd:TimbreFiscalDigital");
-                _sb.AppendLine("xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\"");
-                _sb.AppendLine("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"");
-                _sb.AppendLine("xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/cfd/timbrefiscaldigital/TimbreFiscalDigitalv11.xsd\"");
-                _sb.AppendLine("Version=\"" + versionTd + "\"");
-                _sb.AppendLine("UUID=\"" + uuid + "\"");
-                _sb.AppendLine("FechaTimbrado=\"" + fecha + "\"");
-                _sb.AppendLine("RfcProvCertif=\"" + sbFacTimbrada.ToString().Substring(inicioRfcProvCertif + 15, finRfcProvCertif - (inicioRfcProvCertif + 15)) + "\"");
-                _sb.AppendLine("SelloCFD=\"" + selloCfd + "\"");
-                _sb.AppendLine("NoCertificadoSAT=\"" + noCertSAT + "\"");
-                _sb.AppendLine("SelloSAT=\"" + SelSat + "\"");
-                _sb.AppendLine("/>");
+                _sbTimbre.AppendLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
+                _sbTimbre.AppendLine("<tfd:TimbreFiscalDigital");
+                _sbTimbre.AppendLine("xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\"");
+                _sbTimbre.AppendLine("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"");
+                _sbTimbre.AppendLine("xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/cfd/timbrefiscaldigital/TimbreFiscalDigitalv11.xsd\"");
+                _sbTimbre.AppendLine("Version=\"" + versionTd + "\"");
+                _sbTimbre.AppendLine("UUID=\"" + uuid + "\"");
+                _sbTimbre.AppendLine("FechaTimbrado=\"" + fecha + "\"");
+                _sbTimbre.AppendLine("RfcProvCertif=\"" + sbFacTimbrada.ToString().Substring(inicioRfcProvCertif + 15, finRfcProvCertif - (inicioRfcProvCertif + 15)) + "\"");
+                _sbTimbre.AppendLine("SelloCFD=\"" + selloCfd + "\"");
+                _sbTimbre.AppendLine("NoCertificadoSAT=\"" + noCertSAT + "\"");
+                _sbTimbre.AppendLine("SelloSAT=\"" + SelSat + "\"");
+                _sbTimbre.AppendLine("/>");
             }
             else
             {
-                _sb.AppendLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
-                _sb.AppendLine("<tfd:TimbreFiscalDigital");
-                _sb.AppendLine("xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\"");
-                _sb.AppendLine("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"");
-                _sb.AppendLine("xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/TimbreFiscalDigital/TimbreFiscalDigital.xsd\"");
-                _sb.AppendLine("version=\"" + versionTd + "\"");
-                _sb.AppendLine("UUID=\"" + uuid + "\"");
-                _sb.AppendLine("FechaTimbrado=\"" + fecha + "\"");
-                _sb.AppendLine("selloCFD=\"" + selloCfd + "\"");
-                _sb.AppendLine("noCertificadoSAT=\"" + noCertSAT + "\"");
-                _sb.AppendLine("selloSAT=\"" + SelSat + "\"");
-                _sb.AppendLine("/>");
+                _sbTimbre.AppendLine("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
+                _sbTimbre.AppendLine("<tfd:TimbreFiscalDigital");
+                _sbTimbre.AppendLine("xmlns:tfd=\"http://www.sat.gob.mx/TimbreFiscalDigital\"");
+                _sbTimbre.AppendLine("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"");
+                _sbTimbre.AppendLine("xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/TimbreFiscalDigital/TimbreFiscalDigital.xsd\"");
+                _sbTimbre.AppendLine("version=\"" + versionTd + "\"");
+                _sbTimbre.AppendLine("UUID=\"" + uuid + "\"");
+                _sbTimbre.AppendLine("FechaTimbrado=\"" + fecha + "\"");
+                _sbTimbre.AppendLine("selloCFD=\"" + selloCfd + "\"");
+                _sbTimbre.AppendLine("noCertificadoSAT=\"" + noCertSAT + "\"");
+                _sbTimbre.AppendLine("selloSAT=\"" + SelSat + "\"");
+                _sbTimbre.AppendLine("/>");
             }
             // The temporary name is formed by inserting before the last four characters. For
             // example "factura.xml" becomes "factura_TMP.xml". This assumes a four-character
             // extension such as ".xml".
             string _pathTimbre = _pathSalida.Insert(_pathSalida.Length - 4, "_TMP");
-            File.WriteAllText(_pathTimbre, _sb.ToString());
-            OperacionesDeripClass _otros = new OperacionesDeripClass(_path, _pathSalida, _cer, _key, _passKey, _empresa);
+            File.WriteAllText(_pathTimbre, _sbTimbre.ToString());
+            OperacionesDeripClass _operacionesDerip = new OperacionesDeripClass(_path, _pathSalida, _cer, _key, _passKey, _empresa);
             // The original chain of the stamp is computed from the rebuilt standalone node, not
             // from the full invoice.
-            string CadenaOriginalTimbre = _otros.CadenaOriginalTimbre(_pathTimbre, _sb);
+            string CadenaOriginalTimbre = _operacionesDerip.CadenaOriginalTimbre(_pathTimbre, _sbTimbre);
             // The temporary file is only needed to compute the chain. It is removed right after so
             // it does not stay beside the output.
             System.IO.File.Delete(_pathTimbre);
