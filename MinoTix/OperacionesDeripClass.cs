@@ -412,7 +412,7 @@ namespace MinoTix
         //---------------------------------------------------------------------+
         //Descripción: Método para hacer el proceso de derip
         //---------------------------------------------------------------------+
-        public bool HacerDerip(StringBuilder xmlData, string _pathXml, bool usarLocales)
+        public bool HacerDerip(StringBuilder xmlData, string pathXml, bool usarLocales)
         {
             bool retVal = false;
             string datosXML = xmlData.ToString();
@@ -458,18 +458,18 @@ namespace MinoTix
                     int indexCert = datosXML.IndexOf(" Cert=");
                     datosXML = datosXML.Insert(indexCert + 7, _certificado[1]);
 
-                    string fileName = Path.GetFileNameWithoutExtension(_pathXml);
+                    string fileName = Path.GetFileNameWithoutExtension(pathXml);
                     // Only the file name takes the suffix; the folders stay as they are. The
                     // temporary file is written next to the original.
-                    string _pathXmlTemp = Path.Combine(Path.GetDirectoryName(_pathXml), fileName + "_TEMP" + Path.GetExtension(_pathXml));
+                    string pathXmlTemp = Path.Combine(Path.GetDirectoryName(pathXml), fileName + "_TEMP" + Path.GetExtension(pathXml));
 
-                    File.WriteAllText(_pathXmlTemp, datosXML);
+                    File.WriteAllText(pathXmlTemp, datosXML);
 
                     #region Cadena y sello
                     // The original string is built from the temporary copy that already holds the
                     // certificate number and certificate, so both are covered by the seal. The
                     // seal itself is inserted afterwards and is not part of the signed string.
-                    _cadenaOriginal = CadenaOriginal(_pathXmlTemp);
+                    _cadenaOriginal = CadenaOriginal(pathXmlTemp);
                     #endregion
 
                     // An empty original string (the transform failed) is not signed.
@@ -501,7 +501,7 @@ namespace MinoTix
                     #region Eliminar
                     // The temporary file is deleted after sealing whether or not a seal was
                     // produced. It is deleted only when a certificate was obtained.
-                    File.Delete(_pathXmlTemp);
+                    File.Delete(pathXmlTemp);
                     #endregion
                 }
                 #endregion
@@ -732,8 +732,8 @@ namespace MinoTix
                             // retried with that shorter certificate name. The change persists in
                             // _nomCer for later calls. With no '_', Remove throws and the general
                             // catch yields an empty seal.
-                            int p = _nomCer.LastIndexOf('_');
-                            _nomCer = _nomCer.Remove(p, _nomCer.Length - p);
+                            int indGuionBajo = _nomCer.LastIndexOf('_');
+                            _nomCer = _nomCer.Remove(indGuionBajo, _nomCer.Length - indGuionBajo);
                             nuevoSello = SelloSha1(cadenaOriginal);
                             return nuevoSello;
                             #endregion
@@ -747,12 +747,12 @@ namespace MinoTix
                 // The cast requires the private key to come back as an RSACryptoServiceProvider.
                 // Any other key type throws InvalidCastException, the general catch handles it,
                 // and the seal is empty.
-                RSACryptoServiceProvider y = (RSACryptoServiceProvider)cert.PrivateKey;
-                SHA1CryptoServiceProvider sp = new SHA1CryptoServiceProvider();
+                RSACryptoServiceProvider rsa = (RSACryptoServiceProvider)cert.PrivateKey;
+                SHA1CryptoServiceProvider objSha1 = new SHA1CryptoServiceProvider();
                 // The signature covers the UTF-8 bytes of the original string hashed with SHA-1,
                 // and it is returned base64-encoded.
-                byte[] i = y.SignData(Encoding.UTF8.GetBytes(cadenaOriginal), sp);
-                nuevoSello = Convert.ToBase64String(i);
+                byte[] firma = rsa.SignData(Encoding.UTF8.GetBytes(cadenaOriginal), objSha1);
+                nuevoSello = Convert.ToBase64String(firma);
             }
             catch (DirectoryNotFoundException dnf)
             {
@@ -799,23 +799,23 @@ namespace MinoTix
             string _salidaError = string.Empty;
             try
             {
-                Process p = new Process();
-                p.StartInfo.RedirectStandardOutput = true;
-                p.StartInfo.FileName = string.Format("{0}{1}.bat", _pathApp, _nomCer);
-                p.StartInfo.UseShellExecute = false;
-                p.StartInfo.CreateNoWindow = true;
-                p.StartInfo.RedirectStandardError = true;
+                Process proc = new Process();
+                proc.StartInfo.RedirectStandardOutput = true;
+                proc.StartInfo.FileName = string.Format("{0}{1}.bat", _pathApp, _nomCer);
+                proc.StartInfo.UseShellExecute = false;
+                proc.StartInfo.CreateNoWindow = true;
+                proc.StartInfo.RedirectStandardError = true;
                 // The key password reaches OpenSSL only through this environment variable,
                 // matching the env:CLAVE_KEY arguments in the generated batch.
-                p.StartInfo.EnvironmentVariables["CLAVE_KEY"] = _passKey;
-                p.Start();
+                proc.StartInfo.EnvironmentVariables["CLAVE_KEY"] = _passKey;
+                proc.Start();
                 // Standard output is read to the end before standard error, and the process is
                 // waited on only after both reads finish.
-                _output = p.StandardOutput.ReadToEnd();
-                _salidaError = p.StandardError.ReadToEnd();
+                _output = proc.StandardOutput.ReadToEnd();
+                _salidaError = proc.StandardError.ReadToEnd();
                 _salidaError = _salidaError.Trim();
-                p.WaitForExit();
-                p.Close();
+                proc.WaitForExit();
+                proc.Close();
 
                 // An empty error stream, or exactly one of these two OpenSSL informational texts,
                 // counts as success. Any other text, including a different line ending, is treated
