@@ -63,19 +63,19 @@ namespace MinoTix
       try
       {
         _xmlCompleto.LoadXml(xmlData.ToString());
-        _eReceptor = _xmlCompleto.GetElementsByTagName("retenciones:Emisor");
-        _eForData = (XmlElement)_eReceptor[0];
+        _eEmisor = _xmlCompleto.GetElementsByTagName("retenciones:Emisor");
+        _eForData = (XmlElement)_eEmisor[0];
         _rfcEmisor = _eForData.GetAttribute("RFCEmisor");
 
-        _eEmisor = _xmlCompleto.GetElementsByTagName("retenciones:Nacional");
-        _eForData = (XmlElement)_eEmisor[0];
+        _eReceptor = _xmlCompleto.GetElementsByTagName("retenciones:Nacional");
+        _eForData = (XmlElement)_eReceptor[0];
         if (_eForData != null)
           _rfcRecep = _eForData.GetAttribute("RFCRecep");
 
         if (string.IsNullOrEmpty(_rfcRecep))
         {
-          _eEmisor = _xmlCompleto.GetElementsByTagName("retenciones:Extranjero");
-          _eForData = (XmlElement)_eEmisor[0];
+          _eReceptor = _xmlCompleto.GetElementsByTagName("retenciones:Extranjero");
+          _eForData = (XmlElement)_eReceptor[0];
           _rfcRecep = _eForData.GetAttribute("NumRegIdTrib");
         }
 
