@@ -98,16 +98,16 @@ namespace MinoTix {
                     // delimited by single quotes would not be found this way, and an index of -1
                     // from a missing attribute makes the later Substring length negative, which
                     // throws and is logged under the XML-creation error.
-                    int indexVersionComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexVersion + 9);
+                    int indexFinVersion = _sbFacTimbrada.ToString().IndexOf("\"", indexVersion + 9);
 
                     int indexUuid = _sbFacTimbrada.ToString().IndexOf("UUID=");
-                    int indexUuidComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexUuid + 6);
+                    int indexFinUuid = _sbFacTimbrada.ToString().IndexOf("\"", indexUuid + 6);
 
                     int indexFechaTimbrado = _sbFacTimbrada.ToString().IndexOf("FechaTimbrado=");
-                    int indexFechaTimbradoComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexFechaTimbrado + 15);
+                    int indexFinFechaTimbrado = _sbFacTimbrada.ToString().IndexOf("\"", indexFechaTimbrado + 15);
 
                     int indexRfcProvCertif = _sbFacTimbrada.ToString().IndexOf("RfcProvCertif=");
-                    int indexRfcProvCertifComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexRfcProvCertif + 15);
+                    int indexFinRfcProvCertif = _sbFacTimbrada.ToString().IndexOf("\"", indexRfcProvCertif + 15);
 
                     // Offsets past each attribute name are name length plus one for the opening
                     // quote: "UUID=" is 5 characters, so the value starts at +6; "selloCFD=" is 9,
@@ -118,23 +118,23 @@ namespace MinoTix {
                     if (indexSelloCfd < 0)
                         indexSelloCfd = _sbFacTimbrada.ToString().IndexOf("SelloCFD=");
 
-                    int indexSelloCfdComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexSelloCfd + 10);
+                    int indexFinSelloCfd = _sbFacTimbrada.ToString().IndexOf("\"", indexSelloCfd + 10);
 
                     int indexSelloSat = _sbFacTimbrada.ToString().IndexOf("selloSAT=");
 
                     if (indexSelloSat < 0)
                         indexSelloSat = _sbFacTimbrada.ToString().IndexOf("SelloSAT=");
 
-                    int indexSelloSatComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexSelloSat + 10);
+                    int indexFinSelloSat = _sbFacTimbrada.ToString().IndexOf("\"", indexSelloSat + 10);
 
                     int indexNoCertificado = _sbFacTimbrada.ToString().IndexOf("noCertificadoSAT=");
 
                     if (indexNoCertificado < 0)
                         indexNoCertificado = _sbFacTimbrada.ToString().IndexOf("NoCertificadoSAT=");
 
-                    int indexNoCertificadoComillasSimple = _sbFacTimbrada.ToString().IndexOf("\"", indexNoCertificado + 18);
+                    int indexFinNoCertificado = _sbFacTimbrada.ToString().IndexOf("\"", indexNoCertificado + 18);
 
-                    string valorVersion = _sbFacTimbrada.ToString().Substring(indexVersion + 9, indexVersionComillasSimple - (indexVersion + 9));
+                    string valorVersion = _sbFacTimbrada.ToString().Substring(indexVersion + 9, indexFinVersion - (indexVersion + 9));
 
                     // Any version other than exactly "1.1" is written with the 1.0 layout:
                     // lowercase attribute names and the older schema location.
@@ -146,12 +146,12 @@ namespace MinoTix {
                         _sbTimbre.AppendLine("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"");
                         _sbTimbre.AppendLine("xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/cfd/timbrefiscaldigital/TimbreFiscalDigitalv11.xsd\"");
                         _sbTimbre.AppendLine("Version=\"" + valorVersion + "\"");
-                        _sbTimbre.AppendLine("UUID=\"" + _sbFacTimbrada.ToString().Substring(indexUuid + 6, indexUuidComillasSimple - (indexUuid + 6)) + "\"");
-                        _sbTimbre.AppendLine("FechaTimbrado=\"" + _sbFacTimbrada.ToString().Substring(indexFechaTimbrado + 15, indexFechaTimbradoComillasSimple - (indexFechaTimbrado + 15)) + "\"");
-                        _sbTimbre.AppendLine("RfcProvCertif=\"" + _sbFacTimbrada.ToString().Substring(indexRfcProvCertif + 15, indexRfcProvCertifComillasSimple - (indexRfcProvCertif + 15)) + "\"");
-                        _sbTimbre.AppendLine("SelloCFD=\"" + _sbFacTimbrada.ToString().Substring(indexSelloCfd + 10, indexSelloCfdComillasSimple - (indexSelloCfd + 10)) + "\"");
-                        _sbTimbre.AppendLine("NoCertificadoSAT=\"" + _sbFacTimbrada.ToString().Substring(indexNoCertificado + 18, indexNoCertificadoComillasSimple - (indexNoCertificado + 18)) + "\"");
-                        _sbTimbre.AppendLine("SelloSAT=\"" + _sbFacTimbrada.ToString().Substring(indexSelloSat + 10, indexSelloSatComillasSimple - (indexSelloSat + 10)) + "\"");
+                        _sbTimbre.AppendLine("UUID=\"" + _sbFacTimbrada.ToString().Substring(indexUuid + 6, indexFinUuid - (indexUuid + 6)) + "\"");
+                        _sbTimbre.AppendLine("FechaTimbrado=\"" + _sbFacTimbrada.ToString().Substring(indexFechaTimbrado + 15, indexFinFechaTimbrado - (indexFechaTimbrado + 15)) + "\"");
+                        _sbTimbre.AppendLine("RfcProvCertif=\"" + _sbFacTimbrada.ToString().Substring(indexRfcProvCertif + 15, indexFinRfcProvCertif - (indexRfcProvCertif + 15)) + "\"");
+                        _sbTimbre.AppendLine("SelloCFD=\"" + _sbFacTimbrada.ToString().Substring(indexSelloCfd + 10, indexFinSelloCfd - (indexSelloCfd + 10)) + "\"");
+                        _sbTimbre.AppendLine("NoCertificadoSAT=\"" + _sbFacTimbrada.ToString().Substring(indexNoCertificado + 18, indexFinNoCertificado - (indexNoCertificado + 18)) + "\"");
+                        _sbTimbre.AppendLine("SelloSAT=\"" + _sbFacTimbrada.ToString().Substring(indexSelloSat + 10, indexFinSelloSat - (indexSelloSat + 10)) + "\"");
                         _sbTimbre.AppendLine("/>");
                         #endregion
                     }
@@ -163,23 +163,23 @@ namespace MinoTix {
                         _sbTimbre.AppendLine("xmlns:xsi=\"http://www.w3.org/2001/XMLSchema-instance\"");
                         _sbTimbre.AppendLine("xsi:schemaLocation=\"http://www.sat.gob.mx/TimbreFiscalDigital http://www.sat.gob.mx/sitio_internet/TimbreFiscalDigital/TimbreFiscalDigital.xsd\"");
                         _sbTimbre.AppendLine("version=\"" + valorVersion + "\"");
-                        _sbTimbre.AppendLine("UUID=\"" + _sbFacTimbrada.ToString().Substring(indexUuid + 6, indexUuidComillasSimple - (indexUuid + 6)) + "\"");
-                        _sbTimbre.AppendLine("FechaTimbrado=\"" + _sbFacTimbrada.ToString().Substring(indexFechaTimbrado + 15, indexFechaTimbradoComillasSimple - (indexFechaTimbrado + 15)) + "\"");
-                        _sbTimbre.AppendLine("selloCFD=\"" + _sbFacTimbrada.ToString().Substring(indexSelloCfd + 10, indexSelloCfdComillasSimple - (indexSelloCfd + 10)) + "\"");
-                        _sbTimbre.AppendLine("noCertificadoSAT=\"" + _sbFacTimbrada.ToString().Substring(indexNoCertificado + 18, indexNoCertificadoComillasSimple - (indexNoCertificado + 18)) + "\"");
-                        _sbTimbre.AppendLine("selloSAT=\"" + _sbFacTimbrada.ToString().Substring(indexSelloSat + 10, indexSelloSatComillasSimple - (indexSelloSat + 10)) + "\"");
+                        _sbTimbre.AppendLine("UUID=\"" + _sbFacTimbrada.ToString().Substring(indexUuid + 6, indexFinUuid - (indexUuid + 6)) + "\"");
+                        _sbTimbre.AppendLine("FechaTimbrado=\"" + _sbFacTimbrada.ToString().Substring(indexFechaTimbrado + 15, indexFinFechaTimbrado - (indexFechaTimbrado + 15)) + "\"");
+                        _sbTimbre.AppendLine("selloCFD=\"" + _sbFacTimbrada.ToString().Substring(indexSelloCfd + 10, indexFinSelloCfd - (indexSelloCfd + 10)) + "\"");
+                        _sbTimbre.AppendLine("noCertificadoSAT=\"" + _sbFacTimbrada.ToString().Substring(indexNoCertificado + 18, indexFinNoCertificado - (indexNoCertificado + 18)) + "\"");
+                        _sbTimbre.AppendLine("selloSAT=\"" + _sbFacTimbrada.ToString().Substring(indexSelloSat + 10, indexFinSelloSat - (indexSelloSat + 10)) + "\"");
                         _sbTimbre.AppendLine("/>");
                         #endregion
                     }
 
                     // Slots 0 to 5 hold version, UUID, stamp date, CFD seal, certificate number
                     // and SAT seal, in that order; slots 6 to 9 are left null.
-                    _respuestaTimbre[0] = _sbFacTimbrada.ToString().Substring(indexVersion + 9, indexVersionComillasSimple - (indexVersion + 9));
-                    _respuestaTimbre[1] = _sbFacTimbrada.ToString().Substring(indexUuid + 6, indexUuidComillasSimple - (indexUuid + 6));
-                    _respuestaTimbre[2] = _sbFacTimbrada.ToString().Substring(indexFechaTimbrado + 15, indexFechaTimbradoComillasSimple - (indexFechaTimbrado + 15));
-                    _respuestaTimbre[3] = _sbFacTimbrada.ToString().Substring(indexSelloCfd + 10, indexSelloCfdComillasSimple - (indexSelloCfd + 10));
-                    _respuestaTimbre[4] = _sbFacTimbrada.ToString().Substring(indexNoCertificado + 18, indexNoCertificadoComillasSimple - (indexNoCertificado + 18));
-                    _respuestaTimbre[5] = _sbFacTimbrada.ToString().Substring(indexSelloSat + 10, indexSelloSatComillasSimple - (indexSelloSat + 10));
+                    _respuestaTimbre[0] = _sbFacTimbrada.ToString().Substring(indexVersion + 9, indexFinVersion - (indexVersion + 9));
+                    _respuestaTimbre[1] = _sbFacTimbrada.ToString().Substring(indexUuid + 6, indexFinUuid - (indexUuid + 6));
+                    _respuestaTimbre[2] = _sbFacTimbrada.ToString().Substring(indexFechaTimbrado + 15, indexFinFechaTimbrado - (indexFechaTimbrado + 15));
+                    _respuestaTimbre[3] = _sbFacTimbrada.ToString().Substring(indexSelloCfd + 10, indexFinSelloCfd - (indexSelloCfd + 10));
+                    _respuestaTimbre[4] = _sbFacTimbrada.ToString().Substring(indexNoCertificado + 18, indexFinNoCertificado - (indexNoCertificado + 18));
+                    _respuestaTimbre[5] = _sbFacTimbrada.ToString().Substring(indexSelloSat + 10, indexFinSelloSat - (indexSelloSat + 10));
 
                     // Loading the built text through XmlDocument before saving means malformed
                     // output raises XmlException instead of being written to disk.
