@@ -384,7 +384,7 @@ namespace MinoTix
                                                 }
                                             }
                                             else
-                                                Utilidad.GuardarLog(string.Concat("El WS no responde un error concreto."), UtilityClass.ERRORES.Error_Timbrar_XML.ToString(), (int)UtilityClass.ERRORES.Error_Timbrar_XML, true, true);
+                                                Utilidad.GuardarLog("El WS no responde un error concreto.", UtilityClass.ERRORES.Error_Timbrar_XML.ToString(), (int)UtilityClass.ERRORES.Error_Timbrar_XML, true, true);
 
                                             Utilidad.GuardarSalida(_respuesta, true, _respuestaLocal, _referencia);
                                         }
