@@ -77,7 +77,7 @@ namespace MinoTix
             this._pathSalida = string.Format("{0}\\{1}", this._path, args[4]);
             this._pathSalidaCB = string.Format("{0}\\{1}", this._path, args[5]);
             // The comprobante path is used only when GuardarXmlResultado is called with true, and
-            // the shown code always passes false.
+            // this class always passes false.
             this._pathSalidaComprobante = string.Format("{0}\\{1}", this._path, args[6]);
             this._rfc = args[7];
             this._cer = args[8];

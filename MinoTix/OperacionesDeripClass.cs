@@ -39,7 +39,7 @@ namespace MinoTix
         private string[] _certificado = null;          // Certificado a usar
         private string _strXslt = string.Empty; // Adendum xslt usado
         /// <summary>
-        /// This holds the code of the last failure. It is never reset to 0 by the methods shown.
+        /// This holds the code of the last failure. It is never reset to 0 by this class.
         /// </summary>
         private int _error = 0;                 // Indica un error.
         private string _fechaExp = string.Empty;// Fecha de expedición de los documentos
