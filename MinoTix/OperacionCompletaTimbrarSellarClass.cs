@@ -60,8 +60,7 @@ namespace MinoTix
         private StringBuilder _referencia = null;
         private StringBuilder _sbDatoPac = new StringBuilder();
         /// <summary>
-        /// The ten slots are filled from ResultadosCfd after sealing. Index 4 is used as the CSD
-        /// serial number.
+        /// The ten slots are filled from ResultadosCfd after sealing. Index 4 holds the seal.
         /// </summary>
         private string[] _respuestaLocal = { "", "", "", "", "", "", "", "", "", "" };
         string[] separadorGral = { "\r\n" };
@@ -254,7 +253,7 @@ namespace MinoTix
                         if (cfds.HacerCFDs(pXmlData, _pathXml, _usarLocales))
                         {
                             // From here on, pXmlData is the sealed XML. _respuestaLocal takes the
-                            // sealing results, and index 4 is later used as the CSD serial number.
+                            // sealing results, and index 4 holds the seal.
                             pXmlData = cfds.DatosXmlNuevos;
                             _respuestaLocal = cfds.ResultadosCfd;
                             // The reference is read from the sealed XML. When it cannot be formed,
@@ -452,7 +451,7 @@ namespace MinoTix
                         _respuesta[6] = respuestaTimbre[1];//Retorna UUID a.k.a Timbre Fiscal
                         _UUID = respuestaTimbre[1];
                         _respuesta[7] = respuestaTimbre[2];// Fecha de timbrado
-                        _respuesta[8] = _respuestaLocal[4]; // No. de serie del CSD
+                        _respuesta[8] = _respuestaLocal[4]; // Sello del CFD
                         _respuesta[9] = respuestaTimbre[4]; // No. de serie del certificado del SAT
                         _respuesta[10] = respuestaTimbre[5];// Retorna el sello del SAT
                         _respuesta[11] = string.Empty;// Retorna el sello del CFD dentro del Timbre fiscal
