@@ -98,20 +98,19 @@ namespace MinoTix
     #region Cancelar reacoger respuesta
     public void Cancelar()
     {
-      // These locals hide the fields of the same names: from here on _cer and _key hold the Base64
-      // file contents, not the file names.
-      string _cer = string.Empty;
-      string _key = string.Empty;
+      // _cerBase64 and _keyBase64 hold the Base64 contents of the files named by _cer and _key.
+      string _cerBase64 = string.Empty;
+      string _keyBase64 = string.Empty;
       string[] _respuesta = null;
 
       // A missing .cer or .key file gives the three-part reply "false", the ErrorEnLlaveKey code
       // and the ErrorEnLlaveKey name, and the provider is not called.
       if(System.IO.File.Exists(_pathCer))
       {
-        _cer = Convert.ToBase64String(System.IO.File.ReadAllBytes(_pathCer));
+        _cerBase64 = Convert.ToBase64String(System.IO.File.ReadAllBytes(_pathCer));
 
         if(System.IO.File.Exists(_pathKey))
-          _key = Convert.ToBase64String(System.IO.File.ReadAllBytes(_pathKey));
+          _keyBase64 = Convert.ToBase64String(System.IO.File.ReadAllBytes(_pathKey));
         else
         {
           _utility.GuardarLog(string.Format("No existe el archivo {0}", _pathKey), UtilityClass.ERRORES.ErrorEnLlaveKey.ToString(), (int)UtilityClass.ERRORES.ErrorEnLlaveKey, true, true);
@@ -130,15 +129,15 @@ namespace MinoTix
         _respuesta[2] = UtilityClass.ERRORES.ErrorEnLlaveKey.ToString();
       }
 
-      if (!string.IsNullOrEmpty(_cer) & !string.IsNullOrEmpty(_key))
+      if (!string.IsNullOrEmpty(_cerBase64) & !string.IsNullOrEmpty(_keyBase64))
       {
-        TimbradoLanlerelClass _d = new TimbradoLanlerelClass(_cuentaPac, _passCuentaPac, _proxy);
+        TimbradoLanlerelClass _timbrado = new TimbradoLanlerelClass(_cuentaPac, _passCuentaPac, _proxy);
         // Retention receipts go through CancelarDRIP; invoices go through CancelarCFDI, which also
         // takes the version argument.
         if (_esRetencion)
-          _respuesta = _d.CancelarDRIP(_rfc, _uuid, _cer, _key, _passKey, _esPruebas);
+          _respuesta = _timbrado.CancelarDRIP(_rfc, _uuid, _cerBase64, _keyBase64, _passKey, _esPruebas);
         else
-          _respuesta = _d.CancelarCFDI(_rfc, _uuid, _cer, _key, _passKey, _esPruebas, _version);
+          _respuesta = _timbrado.CancelarCFDI(_rfc, _uuid, _cerBase64, _keyBase64, _passKey, _esPruebas, _version);
 
         // Reply layout: element 0 is "false" on failure, with the code in element 1 and the text
         // in element 2. Otherwise element 0 itself is converted to the log code, so it must be
