@@ -98,14 +98,14 @@ namespace MinoTix
         string _p12 = string.Empty;
         _respuesta = null;
 
-        OperacionesDeripClass _op = new OperacionesDeripClass(string.Format(@"{0}\", _appStart), _pathUuids, _cer, _key, _passKey, _empresa);
+        OperacionesDeripClass _operacionesDerip = new OperacionesDeripClass(string.Format(@"{0}\", _appStart), _pathUuids, _cer, _key, _passKey, _empresa);
         // An empty PFX string skips the provider call and writes no result file.
-        _p12 = _op.ObtenerCadenaPfx();
+        _p12 = _operacionesDerip.ObtenerCadenaPfx();
 
         if (!string.IsNullOrEmpty(_p12))
         {
-          TimbradoDERIP2015Class _t = new TimbradoDERIP2015Class(_pathUuids, _cuentaPac, _passCuentaPac);
-          _respuesta = _t.CancelarRetenciones(_rfc, _uuidsCancelar, _p12, _passKey);
+          TimbradoDERIP2015Class _timbrado = new TimbradoDERIP2015Class(_pathUuids, _cuentaPac, _passCuentaPac);
+          _respuesta = _timbrado.CancelarRetenciones(_rfc, _uuidsCancelar, _p12, _passKey);
 
           if (_respuesta!= null)
           {
