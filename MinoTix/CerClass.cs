@@ -46,7 +46,6 @@ namespace MinoTix
       bool _regresaInfo = false;
       X509Certificate _cert;
       string[] _info;
-      string _datoInfo = string.Empty;
 
       try
       {
@@ -54,9 +53,8 @@ namespace MinoTix
         _salida.AppendLine(string.Format("validoDesde={0}", _cert.GetEffectiveDateString()));
         _salida.AppendLine(string.Format("validoHasta={0}", _cert.GetExpirationDateString()));
         _info = _cert.Subject.Split(',');
-        foreach (string _d in _info)
+        foreach (string _datoInfo in _info)
         {
-          _datoInfo = _d;
           _salida.AppendLine(_datoInfo.Trim());
         }
 
