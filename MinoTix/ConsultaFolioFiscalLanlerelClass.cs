@@ -212,7 +212,7 @@ namespace MinoTix
             //***********************
             // Consulta de una factura
             //***********************
-            IWebProxy backShape = WebRequest.DefaultWebProxy;
+            IWebProxy proxyOriginal = WebRequest.DefaultWebProxy;
             // The process-wide default proxy is replaced for the whole DRIP call and restored at
             // the end of the method.
             if (_proxy != null)
@@ -222,7 +222,7 @@ namespace MinoTix
             {
                 StringBuilder sbXmlOriginal = new StringBuilder(File.ReadAllText(_pathXml, Encoding.UTF8));
                 // One backslash is already on _path, so this path ends in two backslashes.
-                OperacionesDeripClass _class = new OperacionesDeripClass(_path + "\\", _pathSalida, _cer, _key, _passKey, _empresa);
+                OperacionesDeripClass deripClassSello = new OperacionesDeripClass(_path + "\\", _pathSalida, _cer, _key, _passKey, _empresa);
                 ValidarXmlClass validacion = new ValidarXmlClass(_pathSalida, _path);
                 if (validacion.BuscarDatosIncorrectos(_pathXml))
                 {
@@ -231,12 +231,12 @@ namespace MinoTix
                 }
                 // Seal and stamp retrieval only run when the schema check passes; if it fails, no
                 // output is written here.
-                if (_class.ValidarSchema(_pathXml, sbXmlOriginal, usarLocales))
+                if (deripClassSello.ValidarSchema(_pathXml, sbXmlOriginal, usarLocales))
                 {
-                    if (_class.HacerDerip(sbXmlOriginal, _pathXml, usarLocales))
+                    if (deripClassSello.HacerDerip(sbXmlOriginal, _pathXml, usarLocales))
                     {
-                        sbXmlOriginal = _class.DatosXmlNuevos;
-                        _respuestaLocal = _class.ResultadosDerip;
+                        sbXmlOriginal = deripClassSello.DatosXmlNuevos;
+                        _respuestaLocal = deripClassSello.ResultadosDerip;
                         TimbradoLanlerelClass timbrado = new TimbradoLanlerelClass(_cuentaPac, _passCuentaPac, _proxy);
                         _respuesta = null;
                         _respuesta = timbrado.RecuperarXML(_UUID, _tipoDoc);
@@ -299,7 +299,7 @@ namespace MinoTix
             #region fin conceptos
             // This is reached after both success and a caught error, so the global proxy is always
             // restored unless the catch block itself throws.
-            WebRequest.DefaultWebProxy = backShape;
+            WebRequest.DefaultWebProxy = proxyOriginal;
             #endregion
         }
         /// <summary>
@@ -387,8 +387,8 @@ namespace MinoTix
             // produced from a file path.
             File.WriteAllText(pathTMP, sbnode.ToString());
             //Obtener la cadena original del timbre
-            OperacionesDeripClass class2 = new OperacionesDeripClass(_path, _pathSalida, _cer, _key, _passKey, _empresa);
-            string cadena = class2.CadenaOriginalTimbre(pathTMP, sbnode);
+            OperacionesDeripClass deripClassCadena = new OperacionesDeripClass(_path, _pathSalida, _cer, _key, _passKey, _empresa);
+            string cadena = deripClassCadena.CadenaOriginalTimbre(pathTMP, sbnode);
             File.Delete(pathTMP);
             // Slots 0 to 10 get the result layout that GuardarSalida expects: cleared errors, the
             // XML, the original chain, and the stamp attributes.
