@@ -331,22 +331,20 @@ namespace MinoTix
             if (iIniSelCFD < 0)
                 iIniSelCFD = sbXmlTimbrado.ToString().IndexOf("SelloCFD=");
             int iUltSelCFD = sbXmlTimbrado.ToString().IndexOf("\"", iIniSelCFD + 10);
-            // The variable names for the two seals are swapped relative to the attributes they
-            // hold, but each Substring uses its own matching offsets.
-            int iIniCerSat = sbXmlTimbrado.ToString().IndexOf("selloSAT=");
-            if (iIniCerSat < 0)
-                iIniCerSat = sbXmlTimbrado.ToString().IndexOf("SelloSAT=");
-            int iUltCerSat = sbXmlTimbrado.ToString().IndexOf("\"", iIniCerSat + 10);
-            int iIniSelSat = sbXmlTimbrado.ToString().IndexOf("noCertificadoSAT=");
+            int iIniSelSat = sbXmlTimbrado.ToString().IndexOf("selloSAT=");
             if (iIniSelSat < 0)
-                iIniSelSat = sbXmlTimbrado.ToString().IndexOf("NoCertificadoSAT=");
-            int iUltSelSat = sbXmlTimbrado.ToString().IndexOf("\"", iIniSelSat + 18);
+                iIniSelSat = sbXmlTimbrado.ToString().IndexOf("SelloSAT=");
+            int iUltSelSat = sbXmlTimbrado.ToString().IndexOf("\"", iIniSelSat + 10);
+            int iIniCerSat = sbXmlTimbrado.ToString().IndexOf("noCertificadoSAT=");
+            if (iIniCerSat < 0)
+                iIniCerSat = sbXmlTimbrado.ToString().IndexOf("NoCertificadoSAT=");
+            int iUltCerSat = sbXmlTimbrado.ToString().IndexOf("\"", iIniCerSat + 18);
 
             string version = sbXmlTimbrado.ToString().Substring(iIniVersion + 9, iUltVersion - (iIniVersion + 9));
             string fechatimbrado = sbXmlTimbrado.ToString().Substring(iIniFecTim + 15, iUltFecTim - (iIniFecTim + 15));
             string sellocfd = sbXmlTimbrado.ToString().Substring(iIniSelCFD + 10, iUltSelCFD - (iIniSelCFD + 10));
-            string nocertificadosat = sbXmlTimbrado.ToString().Substring(iIniSelSat + 18, iUltSelSat - (iIniSelSat + 18));
-            string sellosat = sbXmlTimbrado.ToString().Substring(iIniCerSat + 10, iUltCerSat - (iIniCerSat + 10));
+            string nocertificadosat = sbXmlTimbrado.ToString().Substring(iIniCerSat + 18, iUltCerSat - (iIniCerSat + 18));
+            string sellosat = sbXmlTimbrado.ToString().Substring(iIniSelSat + 10, iUltSelSat - (iIniSelSat + 10));
             string uuid = sbXmlTimbrado.ToString().Substring(iIniUUID + 6, iUltUUID - (iIniUUID + 6));
             //Guarddar temporalmente el timbre fiscal
             string pathTMP = _pathSalida.Insert(_pathSalida.Length - 4, "_TMP");
