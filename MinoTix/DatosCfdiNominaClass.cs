@@ -12,7 +12,7 @@ namespace MinoTix
     public class DatosCfdiNominaClass
     {
         #region Campos
-        private string _pathSalidaLog = string.Empty;
+        private string _pathCfdi = string.Empty;
         private string _pathXml = string.Empty;
         private StringBuilder _sbFacNomina = null;
         private StringBuilder _sbNomina = null;
@@ -20,9 +20,9 @@ namespace MinoTix
         private string[] _respuestaNomina = null;        
         #endregion
 
-        public DatosCfdiNominaClass(string pathSalida, string pathXml)
+        public DatosCfdiNominaClass(string pathCfdi, string pathXml)
         {
-            _pathSalidaLog = pathSalida;
+            _pathCfdi = pathCfdi;
             _pathXml = pathXml;
         }
 
@@ -45,7 +45,7 @@ namespace MinoTix
             try
             {
                 _sbFacNomina = new StringBuilder();
-                using (StreamReader sR = new StreamReader(_pathSalidaLog))
+                using (StreamReader sR = new StreamReader(_pathCfdi))
                 {
                     _sbFacNomina.Append(sR.ReadToEnd());
                     sR.Close();
