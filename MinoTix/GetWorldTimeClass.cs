@@ -12,7 +12,7 @@ namespace MinoTix
         #region Variables globales
         private string _idTimeZone;
 
-        private TimeZoneInfo _est;
+        private TimeZoneInfo _timeZone;
         
         private DateTime _targetTime;
 
@@ -83,7 +83,7 @@ namespace MinoTix
 
             try
             {
-                _est = TimeZoneInfo.FindSystemTimeZoneById(_idTimeZone);
+                _timeZone = TimeZoneInfo.FindSystemTimeZoneById(_idTimeZone);
                 res = true;
             }
             catch (TimeZoneNotFoundException ex)
@@ -171,11 +171,11 @@ namespace MinoTix
             bool res = false;
             
             try {
-                _targetTime = TimeZoneInfo.ConvertTime(timeToConvert, _est); //Nos trae la hora transformada a la del país especificado
+                _targetTime = TimeZoneInfo.ConvertTime(timeToConvert, _timeZone); //Nos trae la hora transformada a la del país especificado
                 res = true;
             }
             catch (Exception) {
-                _utility.GuardarLog(string.Format("Problema al convertir la hora a {0}.", _est.Id), UtilityClass.ERRORES.ERR_GETTIME_ERRORCONV.ToString(), (int)UtilityClass.ERRORES.ERR_GETTIME_ERRORCONV, true, true);
+                _utility.GuardarLog(string.Format("Problema al convertir la hora a {0}.", _timeZone.Id), UtilityClass.ERRORES.ERR_GETTIME_ERRORCONV.ToString(), (int)UtilityClass.ERRORES.ERR_GETTIME_ERRORCONV, true, true);
                 _respuesta[0] = "false";
                 _respuesta[1] = ((int)UtilityClass.ERRORES.ERR_GETTIME_ERRORCONV).ToString();
                 _utility.GuardarSalida(_respuesta, new StringBuilder(), _nomFileSalida, true);
