@@ -63,25 +63,25 @@ namespace MinoTix
         public void ObtenerAcuseEnvio()
         {
             StringBuilder sbSal = new StringBuilder();
-            UtilityClass U = null;
+            UtilityClass utility = null;
             try
             {
                 if (_guardarArchivo)
-                    U = new UtilityClass(_pathSalida);
+                    utility = new UtilityClass(_pathSalida);
                 else
-                    U = new UtilityClass();
+                    utility = new UtilityClass();
 
                 // Both clients are expected to return the same layout: [0] status, [1] code, [2]
                 // message, [3] receipt XML.
                 if (_isAlmelia2015)
                 {
-                    EvdaTra.Timbrado2015Class T = new EvdaTra.Timbrado2015Class(_pathApp, _usuario, _password, _proxy, false);
-                    _respuesta = T.ObtenerAcuseEnvio(_uuid, _rfcEmisor);
+                    EvdaTra.Timbrado2015Class timbrado = new EvdaTra.Timbrado2015Class(_pathApp, _usuario, _password, _proxy, false);
+                    _respuesta = timbrado.ObtenerAcuseEnvio(_uuid, _rfcEmisor);
                 }
                 else
                 {
-                    TimbradoClass T = new TimbradoClass(_pathApp, _usuario, _password, _proxy);
-                    _respuesta = T.ObtenerAcuseEnvio(_uuid, _rfcEmisor);
+                    TimbradoClass timbrado = new TimbradoClass(_pathApp, _usuario, _password, _proxy);
+                    _respuesta = timbrado.ObtenerAcuseEnvio(_uuid, _rfcEmisor);
                 }
                 
                 if (_respuesta != null)
@@ -100,12 +100,12 @@ namespace MinoTix
                             if (GuardarXmlResultado(_respuesta[3]))
                             {
                                 Console.WriteLine("Acuse guardado.");
-                                U.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
+                                utility.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
                             }
                         }
                         else
                         {
-                            U.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
+                            utility.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
                         }
                     }
                     else
@@ -113,42 +113,42 @@ namespace MinoTix
                         // An empty status with a code or message is logged with the service's
                         // text, like "FALSE".
                         if (!string.IsNullOrEmpty(_respuesta[0]) && char.IsNumber(_respuesta[0], 0))
-                            U.GuardarLog(_respuesta[1] + "--" + _respuesta[2], UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(_respuesta[0]), true, _guardarArchivo);
+                            utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(_respuesta[0]), true, _guardarArchivo);
                         else if (_respuesta[0] == string.Empty || _respuesta[0].ToUpper() == "FALSE")
-                            U.GuardarLog(_respuesta[1] + "--" + _respuesta[2], UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_ObtenerAcuse), true, _guardarArchivo);
+                            utility.GuardarLog(_respuesta[1] + "--" + _respuesta[2], UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_ObtenerAcuse), true, _guardarArchivo);
                         else
-                            U.GuardarLog("El WS no responde un error concreto.", UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_ObtenerAcuse), true, _guardarArchivo);
+                            utility.GuardarLog("El WS no responde un error concreto.", UtilityClass.ERRORES.Error_ObtenerAcuse.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_ObtenerAcuse), true, _guardarArchivo);
 
-                        U.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
+                        utility.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
                     }
                 }
                 else
                 {
-                    U.GuardarLog("El WS no respondio a la petición.", UtilityClass.ERRORES.Error_InesperadoWS.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_InesperadoWS), true, _guardarArchivo);
+                    utility.GuardarLog("El WS no respondio a la petición.", UtilityClass.ERRORES.Error_InesperadoWS.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_InesperadoWS), true, _guardarArchivo);
                     // A four-slot array matches the success layout, so GuardarSalida sees the same
                     // shape on every path.
                     _respuesta = new string[4];
                     _respuesta[0] = "false";
                     _respuesta[1] = Convert.ToInt32(UtilityClass.ERRORES.Error_InesperadoWS).ToString();
-                    U.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
+                    utility.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
                 }
             }
             catch (Exception ex)
             {
-                // If the constructor of UtilityClass itself threw, U is still null here and this
+                // If the constructor of UtilityClass itself threw, utility is still null here and this
                 // line throws out of the method.
-                U.GuardarLog(ex.Message, UtilityClass.ERRORES.Error_InesperadoWS.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_InesperadoWS), true, _guardarArchivo);
+                utility.GuardarLog(ex.Message, UtilityClass.ERRORES.Error_InesperadoWS.ToString(), Convert.ToInt32(UtilityClass.ERRORES.Error_InesperadoWS), true, _guardarArchivo);
                 // An existing response is kept and only its first two slots are overwritten, so
                 // any receipt XML in [3] stays in the output.
                 if (_respuesta == null)
                     _respuesta = new string[4];
                 _respuesta[0] = "false";
                 _respuesta[1] = Convert.ToInt32(UtilityClass.ERRORES.Error_InesperadoWS).ToString();
-                U.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
+                utility.GuardarSalida(_respuesta, sbSal, _nomArchivo, _guardarArchivo);
             }
             finally
             {
-                U = null;
+                utility = null;
             }
         }
         /// <summary>
