@@ -405,15 +405,15 @@ namespace MinoTix
                     switch (lstDatos[3].ToUpper())
                     {
                         case "EVENPARITY":
-                        case "PAR": myTmpDBC.Parity = 2; break;
+                        case "PAR": myTmpDBC.Parity = EVENPARITY; break;
                         case "ODDPARITY":
-                        case "IMPAR": myTmpDBC.Parity = 1; break;
+                        case "IMPAR": myTmpDBC.Parity = ODDPARITY; break;
                         case "NOPARITY":
-                        case "SIN": myTmpDBC.Parity = 0; break;
+                        case "SIN": myTmpDBC.Parity = NOPARITY; break;
                         case "SPACEPARITY":
-                        case "ESPACIO": myTmpDBC.Parity = 4; break;
+                        case "ESPACIO": myTmpDBC.Parity = SPACEPARITY; break;
                         case "MARKPARITY":
-                        case "MARCA": myTmpDBC.Parity = 3; break;
+                        case "MARCA": myTmpDBC.Parity = MARKPARITY; break;
                         default: utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.NON_EXISTING_PARITY)), _data, string.Empty, false);
                             utl.GuardarLog(string.Format("Valor de paridad inexistente :{0}.", lstDatos[3]), UtilityClass.ERRORES.NON_EXISTING_PARITY.ToString(), (int)UtilityClass.ERRORES.NON_EXISTING_PARITY, true, true);
                             return _valor;
@@ -425,13 +425,13 @@ namespace MinoTix
                     {
                         case "ONESTOPBIT":
                         case "ONE":
-                        case "1": myTmpDBC.StopBits = 0; break;
+                        case "1": myTmpDBC.StopBits = ONESTOPBIT; break;
                         case "ONEPOINTFIVESTOPBIT":
                         case "ONEPOINTFIVE":
-                        case "1.5": myTmpDBC.StopBits = 1; break;
+                        case "1.5": myTmpDBC.StopBits = ONEPOINTFIVESTOPBIT; break;
                         case "TWOSTOPBIT":
                         case "TWO":
-                        case "2": myTmpDBC.StopBits = 2; break;
+                        case "2": myTmpDBC.StopBits = TWOSTOPBIT; break;
                         default: utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.WRONG_STOPBIT_FORMAT)), _data, string.Empty, false);
                             utl.GuardarLog(string.Format("Valor de bits de parada inexistente :{0}.", lstDatos[4]), UtilityClass.ERRORES.WRONG_STOPBIT_FORMAT.ToString(), (int)UtilityClass.ERRORES.WRONG_STOPBIT_FORMAT, true, true);
                             return _valor;
