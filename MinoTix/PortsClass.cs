@@ -203,7 +203,7 @@ namespace MinoTix
             /// </summary>
             public bool OpenPort()
             {
-                bool valor = false;
+                bool abierto = false;
                 utility = new UtilityClass(_path);
                 List<string> lstDatos = null;
                 // A null list skips every step. No code is appended and false is returned.
@@ -225,13 +225,13 @@ namespace MinoTix
                                 {
                                     _newData.AppendLine("0");
                                     utility.GuardarSalida(_newData, _data,string.Empty, false);
-                                    valor = true;
+                                    abierto = true;
                                 }
                             }
                         }
                     }
                 }
-                return valor;
+                return abierto;
             }
 
             /// <summary>
@@ -240,7 +240,7 @@ namespace MinoTix
             /// </summary>
             private bool SetCommState(ref DCB myDCB)
             {
-                bool pValor = false;
+                bool asignado = false;
                 UtilityClass utl;
                 try
                 {
@@ -254,8 +254,8 @@ namespace MinoTix
                         myDCB.Parity = myTmpDBC.Parity;
                         myDCB.StopBits = myTmpDBC.StopBits;
                         // GetCommState has already filled DCBlength, so it is not set again here.
-                        pValor = PortsClass.SetCommState(_hSerialPort,out myDCB);
-                        if (!pValor)
+                        asignado = PortsClass.SetCommState(_hSerialPort,out myDCB);
+                        if (!asignado)
                         {
                             _idError = PortsClass.GetLastError();
                             utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.SET_COMM_STATE_ERR)), _data, string.Empty, false);
@@ -270,7 +270,7 @@ namespace MinoTix
                         // Logs through the field set in OpenPort. This is valid only because
                         // OpenPort assigns it before calling here.
                         utility.GuardarLog("No se escribieron parametros al puerto al ser los mismos.", "SetCommState: ", 0, false, true);
-                        pValor = true;
+                        asignado = true;
                     }
                 }
                 catch (Exception ex)
@@ -280,7 +280,7 @@ namespace MinoTix
                     utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.SET_COMM_STATE_ERR)), _data, string.Empty, false);
                     utl.GuardarLog(string.Format("Error: {0},{1} -- {2}.",this._idError, ex.Message, ex.StackTrace), UtilityClass.ERRORES.SET_COMM_STATE_ERR.ToString(), (int)UtilityClass.ERRORES.SET_COMM_STATE_ERR, true, true);
                 }
-                return pValor;
+                return asignado;
             }
 
             /// <summary>
@@ -288,12 +288,12 @@ namespace MinoTix
             /// </summary>
             private bool GetCommState(ref DCB myDCB)
             {
-                bool pValor = false;
+                bool leido = false;
                 UtilityClass utl;
                 try
                 {
-                    pValor = PortsClass.GetCommState(_hSerialPort, out myDCB);
-                    if (!pValor)
+                    leido = PortsClass.GetCommState(_hSerialPort, out myDCB);
+                    if (!leido)
                     {
                         _idError = PortsClass.GetLastError();
                         utl = new UtilityClass(_path);
@@ -303,7 +303,7 @@ namespace MinoTix
                     else
                     {
                         utility.GuardarLog("Se leyeron parametros del puerto.", "GetCommState: ", 0, false, true);
-                        pValor = true;
+                        leido = true;
                     }
                 }
                 catch (Exception ex)
@@ -313,7 +313,7 @@ namespace MinoTix
                     utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.GET_COMM_STATE_ERR)), _data, string.Empty, false);
                     utl.GuardarLog(string.Format("Error: {0},{1} -- {2}.",this._idError, ex.Message, ex.StackTrace), UtilityClass.ERRORES.GET_COMM_STATE_ERR.ToString(), (int)UtilityClass.ERRORES.GET_COMM_STATE_ERR, true, true);
                 }
-                return pValor;
+                return leido;
             }
 
             /// <summary>
@@ -322,7 +322,7 @@ namespace MinoTix
             /// </summary>
             private bool CreateFile()
             {
-                bool pValor = false;
+                bool creado = false;
                 UtilityClass utl;
                 try
                 {
@@ -338,7 +338,7 @@ namespace MinoTix
                     else
                     {
                         utility.GuardarLog("Se creo el archivo del puerto.", "CreateFile: ", 0, false, true);
-                        pValor = true;
+                        creado = true;
                     }
                 }
                 catch (Exception ex)
@@ -347,7 +347,7 @@ namespace MinoTix
                     utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.NO_FILE_HANDLER)), _data, string.Empty, false);
                     utl.GuardarLog(string.Format("Error: {0} -- {1}.", ex.Message, ex.StackTrace), UtilityClass.ERRORES.NO_FILE_HANDLER.ToString(), (int)UtilityClass.ERRORES.NO_FILE_HANDLER, true, true);
                 }
-                return pValor;
+                return creado;
             }
 
             /// <summary>
@@ -356,7 +356,7 @@ namespace MinoTix
             /// </summary>
             private bool FillDataFromFile(List<string> lstDatos)
             {
-                bool _valor = false;
+                bool llenado = false;
                 UtilityClass utl;
                 try
                 {
@@ -376,7 +376,7 @@ namespace MinoTix
                     {
                         utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.WRONG_PORT_FORMAT)), _data, string.Empty, false);
                         utl.GuardarLog(string.Format("Puerto invalido: {0}.",lstDatos[0]), UtilityClass.ERRORES.WRONG_PORT_FORMAT.ToString(), (int)UtilityClass.ERRORES.WRONG_PORT_FORMAT, true, true);
-                        return _valor;
+                        return llenado;
                     }
                     
                     // Non-numeric text throws FormatException and lands in the catch with
@@ -386,7 +386,7 @@ namespace MinoTix
                     {
                         utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.WRONG_BAUDS_VALUE)), _data, string.Empty, false);
                         utl.GuardarLog(string.Format("Valor de baudios invalido: {0}.",lstDatos[1]), UtilityClass.ERRORES.WRONG_BAUDS_VALUE.ToString(), (int)UtilityClass.ERRORES.WRONG_BAUDS_VALUE, true, true);
-                        return _valor;
+                        return llenado;
                     }
 
                     // Accepts 5 to 8 inclusive. For example, 8 passes and 4 or 9 gives
@@ -397,7 +397,7 @@ namespace MinoTix
                     {
                         utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.BYTE_OUT_RANGE)), _data, string.Empty, false);
                         utl.GuardarLog(string.Format("Bits de datos fuera del rango 5-8: {0}.", lstDatos[2]), UtilityClass.ERRORES.BYTE_OUT_RANGE.ToString(), (int)UtilityClass.ERRORES.BYTE_OUT_RANGE, true, true);
-                        return _valor;
+                        return llenado;
                     }
 
                     // Takes either the English constant name or the Spanish word, in any case.
@@ -416,7 +416,7 @@ namespace MinoTix
                         case "MARCA": myTmpDBC.Parity = MARKPARITY; break;
                         default: utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.NON_EXISTING_PARITY)), _data, string.Empty, false);
                             utl.GuardarLog(string.Format("Valor de paridad inexistente :{0}.", lstDatos[3]), UtilityClass.ERRORES.NON_EXISTING_PARITY.ToString(), (int)UtilityClass.ERRORES.NON_EXISTING_PARITY, true, true);
-                            return _valor;
+                            return llenado;
                     }
 
                     // Win32 numbers stop bits 0, 1 and 2 for 1, 1.5 and 2. So "1" in the file
@@ -434,10 +434,10 @@ namespace MinoTix
                         case "2": myTmpDBC.StopBits = TWOSTOPBIT; break;
                         default: utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.WRONG_STOPBIT_FORMAT)), _data, string.Empty, false);
                             utl.GuardarLog(string.Format("Valor de bits de parada inexistente :{0}.", lstDatos[4]), UtilityClass.ERRORES.WRONG_STOPBIT_FORMAT.ToString(), (int)UtilityClass.ERRORES.WRONG_STOPBIT_FORMAT, true, true);
-                            return _valor;
+                            return llenado;
                     }
 
-                    _valor = true;
+                    llenado = true;
                 }
                 catch (Exception ex)
                 {
@@ -445,7 +445,7 @@ namespace MinoTix
                     utl.GuardarSalida(_newData.AppendLine(string.Format("{0}", (int)UtilityClass.ERRORES.VARIABLE_FILLING_ERR)), _data, string.Empty, false);
                     utl.GuardarLog(string.Format("Error al llenar variables: {0}--{1}.", ex.Message, ex.StackTrace), UtilityClass.ERRORES.VARIABLE_FILLING_ERR.ToString(), (int)UtilityClass.ERRORES.VARIABLE_FILLING_ERR, true, true);
                 }
-                return _valor;
+                return llenado;
             }
 
             #endregion Constructores
