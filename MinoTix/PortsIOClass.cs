@@ -75,8 +75,8 @@ namespace MinoTix
         /// </summary>
         public void InitPort()
         {
-            Process A = Process.GetCurrentProcess();
-            Process[] pArr = Process.GetProcessesByName(A.ProcessName);
+            Process procesoActual = Process.GetCurrentProcess();
+            Process[] procesos = Process.GetProcessesByName(procesoActual.ProcessName);
             List<string> lstDatos = null;
 
             lstDatos = utility.ReadDataFileToList(_path, false);
@@ -84,7 +84,7 @@ namespace MinoTix
             if (lstDatos != null)
             {
                 //Si existe la aplicación corriendo, no hacer nada.
-                if (pArr.Length > 1)
+                if (procesos.Length > 1)
                 {
                     _newData = utility.MakeLinesEmpty(lstDatos.Count);
                     _newData.AppendLine("0");
@@ -130,8 +130,8 @@ namespace MinoTix
                                             while (_success)
                                             {
                                                 Encoding encoding = Encoding.GetEncoding(1252);
-                                                byte[] auxiliar1 = encoding.GetBytes(utility.HexString2Ascii(_dataToWrite));
-                                                _portObj.Write(auxiliar1, 0, auxiliar1.Length);
+                                                byte[] bytesComando = encoding.GetBytes(utility.HexString2Ascii(_dataToWrite));
+                                                _portObj.Write(bytesComando, 0, bytesComando.Length);
                                                 Thread.Sleep(100);
                                             }
                                         }
@@ -158,10 +158,10 @@ namespace MinoTix
             bool correcto = false;
             UtilityClass u = new UtilityClass(_path);
             Encoding encoding = Encoding.GetEncoding(1252);
-            byte[] auxiliar1 = encoding.GetBytes(u.HexString2Ascii(_dataToWrite));
+            byte[] bytesComando = encoding.GetBytes(u.HexString2Ascii(_dataToWrite));
             try
             {
-                _portObj.Write(auxiliar1, 0, auxiliar1.Length);
+                _portObj.Write(bytesComando, 0, bytesComando.Length);
                 u.GuardarLog(string.Format("Escritura en puerto,{0}", _dataToWrite), "WritePort: ", 0, false, true);
                 correcto = true;
             }
