@@ -407,12 +407,12 @@ namespace MinoTix
                         string ch = _dataRecived.Substring(i, 1);
                         try
                         {
-                            if (ch.ToString().Equals("."))
+                            if (ch.Equals("."))
                                 _isEntero = false;
                             else
                             {
                                 int result = 0;
-                                if (int.TryParse(ch.ToString(), out result))
+                                if (int.TryParse(ch, out result))
                                 {
                                     if (_isEntero)
                                         Entero += result;
