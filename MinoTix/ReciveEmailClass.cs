@@ -193,7 +193,7 @@ namespace MinoTix
             bool res = false;
             try
             {
-                client.Connect(_host, (int)_port, _ssl);
+                client.Connect(_host, _port, _ssl);
                 client.Authenticate(_username, _password);
                 res = client.Connected;
                 res = true;
