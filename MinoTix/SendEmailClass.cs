@@ -56,7 +56,7 @@ namespace MinoTix
 		/// </summary>
 		public bool SendEmail()
 		{
-			bool flag = false;
+			bool enviado = false;
 			try
 			{
 				List<string> lstDatos = null;
@@ -73,7 +73,7 @@ namespace MinoTix
 					if (Send())
 					{
 						utility.GuardarSalida(new StringBuilder("\r\n \r\n \r\n0"),utility.ReadDataFile(_path),string.Empty, true);
-						flag=true;
+						enviado=true;
 					}
 				}
 				#endregion
@@ -87,7 +87,7 @@ namespace MinoTix
 										UtilityClass.ERRORES.error_al_enviar_email.ToString(),	(int)UtilityClass.ERRORES.error_al_enviar_email,true, true);
 			}
 
-			return flag;
+			return enviado;
 		}
 
 		/// <summary>
@@ -105,11 +105,11 @@ namespace MinoTix
 				_msg.CC.Add(emailsCC.ToString());
 			if (emailsCCO.Length > 0)
 				_msg.Bcc.Add(emailsCCO.ToString());
-			Attachment data;
+			Attachment adjunto;
 			foreach (string atc in atachs)
 			{
-				data = new Attachment(atc);
-				_msg.Attachments.Add(data);
+				adjunto = new Attachment(atc);
+				_msg.Attachments.Add(adjunto);
 			}
 
 			_msg.Subject = asunto.ToString();
@@ -124,7 +124,7 @@ namespace MinoTix
 		#region METODOS PRIVADOS
 		private bool Send()
 		{
-			bool flag = false;
+			bool enviado = false;
 			// A new client is created per send and is not disposed.
 			SmtpClient smtpClient = new SmtpClient();
 
@@ -149,7 +149,7 @@ namespace MinoTix
 
 				smtpClient.Send(_msg);
 
-				flag = true;
+				enviado = true;
 			}
 			catch (ArgumentNullException ex)
 			{
@@ -199,7 +199,7 @@ namespace MinoTix
 				_msg.Dispose();
 			}
 
-			return flag;
+			return enviado;
 		}
 
 		/// <summary>
@@ -208,7 +208,7 @@ namespace MinoTix
 		/// </summary>
 		private bool DoEmailMessage(List<string> lstDatos)
 		{
-			bool flag = false;
+			bool llenado = false;
 
 			try
 			{
@@ -267,11 +267,11 @@ namespace MinoTix
 					if (!string.IsNullOrEmpty(lstDatos[8]))
 					{
 						List<string> path = lstDatos[8].Split(';').ToList();
-						Attachment data;
+						Attachment adjunto;
 						foreach (string pathX in path)
 						{
-							data = new Attachment(pathX);
-							_msg.Attachments.Add(data);
+							adjunto = new Attachment(pathX);
+							_msg.Attachments.Add(adjunto);
 						}
 
 						path = null;
@@ -289,7 +289,7 @@ namespace MinoTix
 							this._ssl = true;
 					}
 
-					flag = true;
+					llenado = true;
 				}
 				else
 				{
@@ -322,7 +322,7 @@ namespace MinoTix
 										UtilityClass.ERRORES.error_al_llenar_parametros_mensaje.ToString(),	(int)UtilityClass.ERRORES.error_al_llenar_parametros_mensaje,true, true);
 			}
 
-			return flag;
+			return llenado;
 		}
 
 		/// <summary>
