@@ -85,7 +85,7 @@ namespace MinoTix
                     ((int)UtilityClass.ERRORES.error_al_encontrar_version).ToString(),
                     "Problema al encontrar la versión"
                 };
-                utility.GuardarSalida(salida, (string[])null, (StringBuilder)null);
+                utility.GuardarSalida(salida, null, null);
 
                 return flagVersion;
             }
@@ -203,7 +203,7 @@ namespace MinoTix
                     UtilityClass.ERRORES.error_al_validar_con_xsd.ToString(),
                     _sbResultMessage.ToString()
                 };
-                utility.GuardarSalida(salida, (string[])null, (StringBuilder)null);
+                utility.GuardarSalida(salida, null, null);
             }
 
             return _IsValid;
@@ -293,7 +293,7 @@ namespace MinoTix
                     ((int)UtilityClass.ERRORES.no_se_pudo_realizar_la_transformasion_del_xml).ToString(),
                     message
                 };
-                utility.GuardarSalida(salida, (string[])null, (StringBuilder)null);
+                utility.GuardarSalida(salida, null, null);
             }
 
             return flag;
