@@ -56,21 +56,21 @@ namespace MinoTix
         public bool HacerValidacionXml(StringBuilder xmlData, string XMLPath)
         {
             //VARIABLES
-            bool flagVersion = false;
+            bool esValido = false;
 
-            string data = xmlData.ToString();
+            string infoXml = xmlData.ToString();
             //encontrar shema del xml
-            if (data.Contains("cfdv2.xsd"))
+            if (infoXml.Contains("cfdv2.xsd"))
                 _strXsd = "cfdv2.xsd";
-            else if (data.Contains("cfdv3.xsd"))
+            else if (infoXml.Contains("cfdv3.xsd"))
                 _strXsd = "cfdv3.xsd";
-            else if (data.Contains("cfdv22.xsd"))
+            else if (infoXml.Contains("cfdv22.xsd"))
                 _strXsd = "cfdv22.xsd";
-            else if (data.Contains("cfdv32.xsd"))      // Versión nueva
+            else if (infoXml.Contains("cfdv32.xsd"))      // Versión nueva
                 _strXsd = "cfdv32.xsd";
-            else if (data.Contains("cfdv33.xsd"))      // Versión nueva
+            else if (infoXml.Contains("cfdv33.xsd"))      // Versión nueva
                 _strXsd = "cfdv33.xsd";
-            else if (data.Contains("retencionpagov1.xsd"))      // Versión nueva
+            else if (infoXml.Contains("retencionpagov1.xsd"))      // Versión nueva
                 _strXsd = "retencionpagov1.xsd";            
             else
             {
@@ -87,14 +87,14 @@ namespace MinoTix
                 };
                 utility.GuardarSalida(salida, null, null);
 
-                return flagVersion;
+                return esValido;
             }
 
             // Only the schema version is taken from xmlData; the file at XMLPath is what gets
             // validated.
-            flagVersion = ValidarShema(XMLPath);
+            esValido = ValidarShema(XMLPath);
 
-            return flagVersion;
+            return esValido;
         }
 
         /// <summary>
@@ -223,8 +223,8 @@ namespace MinoTix
         /// </summary>
         public bool BuscarDatosIncorrectos(string path)
         {
-            bool flag = false;
-            string buffer1 = string.Empty;
+            bool reemplazado = false;
+            string infoXml = string.Empty;
 
             string minorX = "&ene;", majorX = "&ENE;";
             string minorC1 = "Ñ", minorC2 = "ñ";
@@ -241,12 +241,12 @@ namespace MinoTix
 
             try
             {
-                buffer1 = dataBuilder.ToString();
+                infoXml = dataBuilder.ToString();
 
                 // Non-short-circuit |, so every Contains runs even after a match.
-                if (buffer1.Contains(minorX) | buffer1.Contains(majorX) | buffer1.Contains(minorC1) | buffer1.Contains(minorC2) | buffer1.Contains(minusAcent)
-                    | buffer1.Contains(minusAcent2) | buffer1.Contains(minusE) | buffer1.Contains(minusE2) | buffer1.Contains(minusI) | buffer1.Contains(minusI2) | buffer1.Contains(minusO)
-                    | buffer1.Contains(minusO2) | buffer1.Contains(minusU) | buffer1.Contains(minusU2) | buffer1.Contains(minusUDierisis) | buffer1.Contains(minusUDierisis2))
+                if (infoXml.Contains(minorX) | infoXml.Contains(majorX) | infoXml.Contains(minorC1) | infoXml.Contains(minorC2) | infoXml.Contains(minusAcent)
+                    | infoXml.Contains(minusAcent2) | infoXml.Contains(minusE) | infoXml.Contains(minusE2) | infoXml.Contains(minusI) | infoXml.Contains(minusI2) | infoXml.Contains(minusO)
+                    | infoXml.Contains(minusO2) | infoXml.Contains(minusU) | infoXml.Contains(minusU2) | infoXml.Contains(minusUDierisis) | infoXml.Contains(minusUDierisis2))
                 {
                     dataBuilder.Replace(minorX, "ñ");
                     dataBuilder.Replace(majorX, "Ñ");
@@ -275,7 +275,7 @@ namespace MinoTix
 
                     File.WriteAllText(path, dataBuilder.ToString(), Encoding.UTF8);
 
-                    flag = true;
+                    reemplazado = true;
                 }
             }
             catch (Exception ex)
@@ -296,7 +296,7 @@ namespace MinoTix
                 utility.GuardarSalida(salida, null, null);
             }
 
-            return flag;
+            return reemplazado;
         }
         #endregion
     }
