@@ -193,7 +193,7 @@ namespace AlrizoPlugIns
 
             TimeSpan ts = new TimeSpan(1, 0, 0, 0);
             // Fixed sentinel meaning "no record found".
-            DateTime DateTimeVariable1 = new DateTime(1999, 1, 1, 0, 0, 0);
+            DateTime sinRegistro = new DateTime(1999, 1, 1, 0, 0, 0);
             DateTime dia = DateTime.Now.Subtract(ts);
             // Yesterday's file is read too, so a check-in just after midnight is still compared
             // with one made just before it.
@@ -203,26 +203,26 @@ namespace AlrizoPlugIns
                                                 dia,
                                                 dia);
 
-            DateTime empleadoVariable2 = new DateTime(1999, 1, 1, 0, 0, 0);
-            DateTime empleadoVariable3 = new DateTime(1999, 1, 1, 0, 0, 0);
+            DateTime ultimoRegistroAyer = new DateTime(1999, 1, 1, 0, 0, 0);
+            DateTime ultimoRegistroHoy = new DateTime(1999, 1, 1, 0, 0, 0);
 
 
             if (File.Exists(_pathFechaVerify))
             {
-                empleadoVariable2 = ObtenerTiempoArchivo(empleado, _pathFechaVerify);
+                ultimoRegistroAyer = ObtenerTiempoArchivo(empleado, _pathFechaVerify);
             }
 
             if (File.Exists(_pathFecha))
             {
-                empleadoVariable3 = ObtenerTiempoArchivo(empleado, _pathFecha);
+                ultimoRegistroHoy = ObtenerTiempoArchivo(empleado, _pathFecha);
             }
 
             // With no record today, the wait is measured from yesterday's last record. If there is
             // none there either, the sentinel makes the gap far larger than any interval, and the
             // check passes.
-            if (empleadoVariable3.CompareTo(DateTimeVariable1) == 0)
+            if (ultimoRegistroHoy.CompareTo(sinRegistro) == 0)
             {
-                var tiempoTranscurrido = DateTime.Now.Subtract(empleadoVariable2);
+                var tiempoTranscurrido = DateTime.Now.Subtract(ultimoRegistroAyer);
 
                 // _maxTimeRegistro is in seconds. At 300, a second check-in 4 minutes after the
                 // first is refused.
@@ -237,7 +237,7 @@ namespace AlrizoPlugIns
             }
             else
             {
-                var tiempoTranscurrido = DateTime.Now.Subtract(empleadoVariable3);
+                var tiempoTranscurrido = DateTime.Now.Subtract(ultimoRegistroHoy);
 
                 if (tiempoTranscurrido.TotalSeconds < _maxTimeRegistro)
                 {
@@ -258,7 +258,7 @@ namespace AlrizoPlugIns
             // head. After Count passes, every line is plain text and the original order is kept.
             // Lines with neither a comma nor a colon are treated as encoded.
             List<String> dataFile = File.ReadAllLines(pathArchivoFecha).ToList();
-            DateTime DateTimeVariable1 = new DateTime(1999, 1, 1, 0, 0, 0);
+            DateTime ultimoRegistro = new DateTime(1999, 1, 1, 0, 0, 0);
 
             StringBuilder sb = new StringBuilder();
             //Desencriptar los chequeos
@@ -312,12 +312,12 @@ namespace AlrizoPlugIns
                     //obtengo la fecha en caracteres
                     String strFecha = dataFile[dataFile.Count - 1].Split(',')[1];
                     //Con los caracteres de fecha transofremos en una Variable de tipo Fecha.
-                    DateTimeVariable1 = DateTime.ParseExact(String.Format("{0} {1}", strFecha, strHora), "dd/MM/yyyy HH':'mm':'ss", null);
+                    ultimoRegistro = DateTime.ParseExact(String.Format("{0} {1}", strFecha, strHora), "dd/MM/yyyy HH':'mm':'ss", null);
                 }
 
             }
 
-            return DateTimeVariable1;
+            return ultimoRegistro;
         }
 
         private bool GuardarRegistroValidado(int index, String empleado)
