@@ -79,10 +79,10 @@ namespace AlrizoPlugIns
             // file of the matching template. The first match wins.
             for (int i = 0; i < _templates.Count(); i++)
             {
-                DPFP.Template tmp = _templates[i];
-                if (tmp != null)
+                DPFP.Template template = _templates[i];
+                if (template != null)
                 {
-                    verificator.Verify(FeatureSet, tmp, ref result);
+                    verificator.Verify(FeatureSet, template, ref result);
                     if (result.Verified)
                     {
                         EventHandlerStatus = DPFP.Gui.EventHandlerStatus.Success;
