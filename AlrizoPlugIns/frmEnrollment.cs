@@ -126,26 +126,26 @@ namespace AlrizoPlugIns
                     // Drops the mask entry so only finger numbers remain. This changes _lstData,
                     // so it must run only once per read.
                     _lstData.RemoveAt(0);
-                    foreach (int file in _lstData)
+                    foreach (int finger in _lstData)
                     {
                         strBuilder = new StringBuilder();
                         strBuilder.AppendFormat("{0}\\{1}_{2}.fpt",
                                                     _pathBiometricoHuellas,
                                                     _cveEmpleado,
-                                                   file.ToString());
+                                                   finger.ToString());
                         if (File.Exists(strBuilder.ToString()))
                         {
                             using (FileStream stream = File.OpenRead(strBuilder.ToString()))
                             {
                                 DPFP.Template template = new DPFP.Template(stream);
-                                _templates[file - 1] = template;
+                                _templates[finger - 1] = template;
                             }
                         }
                         else
                         {
                             // Convert.ToInt16 of a missing key (a finger outside 1–10) gives 0,
                             // leaving the mask unchanged.
-                            enrollmentControl.EnrolledFingerMask -= Convert.ToInt16(_nvColFingers.Get(file.ToString()));
+                            enrollmentControl.EnrolledFingerMask -= Convert.ToInt16(_nvColFingers.Get(finger.ToString()));
                         }
                         strBuilder = null;
                     }
