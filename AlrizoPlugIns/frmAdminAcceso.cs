@@ -125,13 +125,13 @@ namespace AlrizoPlugIns
                 {
                     using (StreamReader stream = new StreamReader(strPath))
                     {
-                        StringBuilder str = new StringBuilder();
+                        StringBuilder strBuilderLinea = new StringBuilder();
                         // At end of file Append(null) leaves the builder empty. Reading therefore
                         // stops at end of file or at the first empty line.
-                        while (!String.IsNullOrEmpty(str.Append(stream.ReadLine()).ToString()))
+                        while (!String.IsNullOrEmpty(strBuilderLinea.Append(stream.ReadLine()).ToString()))
                         {
-                            lstAsistencia.Add(str.ToString());
-                            str.Remove(0, str.Length);
+                            lstAsistencia.Add(strBuilderLinea.ToString());
+                            strBuilderLinea.Remove(0, strBuilderLinea.Length);
                         }
                     }
 
