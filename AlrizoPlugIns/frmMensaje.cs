@@ -26,10 +26,10 @@ namespace AlrizoPlugIns
             lblMensaje.Text = mensaje;
             switch (icon)
             {
-                case 1:            //Error
+                case MensajeIcono.Error:            //Error
                     pbImagen.Image = global::AlrizoPlugIns.Properties.Resources.Error;
                    break;
-                case 2:            //Warning
+                case MensajeIcono.Exclamación:            //Warning
                     pbImagen.Image = global::AlrizoPlugIns.Properties.Resources.Warning;
                     break;
                 case 3:           //Information
