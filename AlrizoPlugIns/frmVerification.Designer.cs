@@ -21,12 +21,12 @@ namespace AlrizoPlugIns
             this.verificationControl = new DPFP.Gui.Verification.VerificationControl();
             this.lblReloj = new System.Windows.Forms.Label();
             this.timerReloj = new System.Windows.Forms.Timer(this.components);
-            this.panel1 = new System.Windows.Forms.Panel();
+            this.pnlCodigoAcceso = new System.Windows.Forms.Panel();
             this.txtCodigoAcceso = new System.Windows.Forms.TextBox();
             this.btnRegistrar = new System.Windows.Forms.Button();
-            this.label1 = new System.Windows.Forms.Label();
+            this.lblCodigoAcceso = new System.Windows.Forms.Label();
             lblPrompt = new System.Windows.Forms.Label();
-            this.panel1.SuspendLayout();
+            this.pnlCodigoAcceso.SuspendLayout();
             this.SuspendLayout();
             // 
             // lblPrompt
@@ -54,13 +54,13 @@ namespace AlrizoPlugIns
             this.timerReloj.Interval = 1000;
             this.timerReloj.Tick += new System.EventHandler(this.timerReloj_Tick);
             // 
-            // panel1
+            // pnlCodigoAcceso
             // 
-            this.panel1.Controls.Add(this.txtCodigoAcceso);
-            this.panel1.Controls.Add(this.btnRegistrar);
-            this.panel1.Controls.Add(this.label1);
-            resources.ApplyResources(this.panel1, "panel1");
-            this.panel1.Name = "panel1";
+            this.pnlCodigoAcceso.Controls.Add(this.txtCodigoAcceso);
+            this.pnlCodigoAcceso.Controls.Add(this.btnRegistrar);
+            this.pnlCodigoAcceso.Controls.Add(this.lblCodigoAcceso);
+            resources.ApplyResources(this.pnlCodigoAcceso, "pnlCodigoAcceso");
+            this.pnlCodigoAcceso.Name = "pnlCodigoAcceso";
             // 
             // txtCodigoAcceso
             // 
@@ -75,16 +75,16 @@ namespace AlrizoPlugIns
             this.btnRegistrar.UseVisualStyleBackColor = true;
             this.btnRegistrar.Click += new System.EventHandler(this.btnRegistrar_Click);
             // 
-            // label1
+            // lblCodigoAcceso
             // 
-            resources.ApplyResources(this.label1, "label1");
-            this.label1.Name = "label1";
+            resources.ApplyResources(this.lblCodigoAcceso, "lblCodigoAcceso");
+            this.lblCodigoAcceso.Name = "lblCodigoAcceso";
             // 
             // frmVerification
             // 
             resources.ApplyResources(this, "$this");
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.Controls.Add(this.panel1);
+            this.Controls.Add(this.pnlCodigoAcceso);
             this.Controls.Add(this.lblReloj);
             this.Controls.Add(lblPrompt);
             this.Controls.Add(this.verificationControl);
@@ -94,17 +94,17 @@ namespace AlrizoPlugIns
             this.MaximizeBox = false;
             this.Name = "frmVerification";
             this.Load += new System.EventHandler(this.frmVerification_Load);
-            this.panel1.ResumeLayout(false);
-            this.panel1.PerformLayout();
+            this.pnlCodigoAcceso.ResumeLayout(false);
+            this.pnlCodigoAcceso.PerformLayout();
             this.ResumeLayout(false);
         }
 
         private DPFP.Gui.Verification.VerificationControl verificationControl;
         private System.Windows.Forms.Label lblReloj;
         private System.Windows.Forms.Timer timerReloj;
-        private System.Windows.Forms.Panel panel1;
+        private System.Windows.Forms.Panel pnlCodigoAcceso;
         private System.Windows.Forms.TextBox txtCodigoAcceso;
         private System.Windows.Forms.Button btnRegistrar;
-        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.Label lblCodigoAcceso;
     }
 }
