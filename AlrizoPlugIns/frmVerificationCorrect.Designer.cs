@@ -17,8 +17,8 @@ namespace AlrizoPlugIns
         {
             this.components = new System.ComponentModel.Container();
             System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(frmVerificationCorrect));
-            this.label1 = new System.Windows.Forms.Label();
-            this.label2 = new System.Windows.Forms.Label();
+            this.lblHuellaVerificada = new System.Windows.Forms.Label();
+            this.lblTituloEmpleado = new System.Windows.Forms.Label();
             this.lblCveEmpleado = new System.Windows.Forms.Label();
             this.pbFoto = new System.Windows.Forms.PictureBox();
             this.timerForm = new System.Windows.Forms.Timer(this.components);
@@ -26,25 +26,25 @@ namespace AlrizoPlugIns
             ((System.ComponentModel.ISupportInitialize)(this.pbFoto)).BeginInit();
             this.SuspendLayout();
             // 
-            // label1
+            // lblHuellaVerificada
             // 
-            this.label1.Font = new System.Drawing.Font("Calibri", 12F);
-            this.label1.Location = new System.Drawing.Point(32, 12);
-            this.label1.Name = "label1";
-            this.label1.Size = new System.Drawing.Size(215, 15);
-            this.label1.TabIndex = 0;
-            this.label1.Text = "Huella verificada.";
-            this.label1.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
+            this.lblHuellaVerificada.Font = new System.Drawing.Font("Calibri", 12F);
+            this.lblHuellaVerificada.Location = new System.Drawing.Point(32, 12);
+            this.lblHuellaVerificada.Name = "lblHuellaVerificada";
+            this.lblHuellaVerificada.Size = new System.Drawing.Size(215, 15);
+            this.lblHuellaVerificada.TabIndex = 0;
+            this.lblHuellaVerificada.Text = "Huella verificada.";
+            this.lblHuellaVerificada.TextAlign = System.Drawing.ContentAlignment.MiddleCenter;
             // 
-            // label2
+            // lblTituloEmpleado
             // 
-            this.label2.AutoSize = true;
-            this.label2.Font = new System.Drawing.Font("Calibri", 10F);
-            this.label2.Location = new System.Drawing.Point(58, 43);
-            this.label2.Name = "label2";
-            this.label2.Size = new System.Drawing.Size(68, 17);
-            this.label2.TabIndex = 1;
-            this.label2.Text = "Empleado:";
+            this.lblTituloEmpleado.AutoSize = true;
+            this.lblTituloEmpleado.Font = new System.Drawing.Font("Calibri", 10F);
+            this.lblTituloEmpleado.Location = new System.Drawing.Point(58, 43);
+            this.lblTituloEmpleado.Name = "lblTituloEmpleado";
+            this.lblTituloEmpleado.Size = new System.Drawing.Size(68, 17);
+            this.lblTituloEmpleado.TabIndex = 1;
+            this.lblTituloEmpleado.Text = "Empleado:";
             // 
             // lblCveEmpleado
             // 
@@ -93,8 +93,8 @@ namespace AlrizoPlugIns
             this.Controls.Add(this.lblEmpleado);
             this.Controls.Add(this.pbFoto);
             this.Controls.Add(this.lblCveEmpleado);
-            this.Controls.Add(this.label2);
-            this.Controls.Add(this.label1);
+            this.Controls.Add(this.lblTituloEmpleado);
+            this.Controls.Add(this.lblHuellaVerificada);
             this.Font = new System.Drawing.Font("Calibri", 10F);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedToolWindow;
             this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
@@ -111,8 +111,8 @@ namespace AlrizoPlugIns
             this.PerformLayout();
         }
 
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Label label2;
+        private System.Windows.Forms.Label lblHuellaVerificada;
+        private System.Windows.Forms.Label lblTituloEmpleado;
         private System.Windows.Forms.Label lblCveEmpleado;
         private System.Windows.Forms.PictureBox pbFoto;
         private System.Windows.Forms.Timer timerForm;
