@@ -18,31 +18,31 @@ namespace AlrizoPlugIns
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
-            this.groupBox2 = new System.Windows.Forms.GroupBox();
+            this.grpBoxFechaHora = new System.Windows.Forms.GroupBox();
             this.dtPickFecha = new System.Windows.Forms.DateTimePicker();
             this.dtPickTime = new System.Windows.Forms.DateTimePicker();
             this.lstBoxRegistrosExistentes = new System.Windows.Forms.ListBox();
-            this.groupBox1 = new System.Windows.Forms.GroupBox();
+            this.grpBoxRegistrosExistentes = new System.Windows.Forms.GroupBox();
             this.btnGuardar = new System.Windows.Forms.Button();
             this.timer = new System.Windows.Forms.Timer(this.components);
             this.statusStrip1 = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
-            this.groupBox2.SuspendLayout();
-            this.groupBox1.SuspendLayout();
+            this.grpBoxFechaHora.SuspendLayout();
+            this.grpBoxRegistrosExistentes.SuspendLayout();
             this.statusStrip1.SuspendLayout();
             this.SuspendLayout();
             // 
-            // groupBox2
+            // grpBoxFechaHora
             // 
-            this.groupBox2.Controls.Add(this.dtPickFecha);
-            this.groupBox2.Controls.Add(this.dtPickTime);
-            this.groupBox2.Location = new System.Drawing.Point(195, 16);
-            this.groupBox2.Name = "groupBox2";
-            this.groupBox2.Size = new System.Drawing.Size(285, 129);
-            this.groupBox2.TabIndex = 11;
-            this.groupBox2.TabStop = false;
-            this.groupBox2.Text = "Fecha y Hora:";
-            this.groupBox2.MouseHover += new System.EventHandler(this.frmAdminAcceso_MouseHover);
+            this.grpBoxFechaHora.Controls.Add(this.dtPickFecha);
+            this.grpBoxFechaHora.Controls.Add(this.dtPickTime);
+            this.grpBoxFechaHora.Location = new System.Drawing.Point(195, 16);
+            this.grpBoxFechaHora.Name = "grpBoxFechaHora";
+            this.grpBoxFechaHora.Size = new System.Drawing.Size(285, 129);
+            this.grpBoxFechaHora.TabIndex = 11;
+            this.grpBoxFechaHora.TabStop = false;
+            this.grpBoxFechaHora.Text = "Fecha y Hora:";
+            this.grpBoxFechaHora.MouseHover += new System.EventHandler(this.frmAdminAcceso_MouseHover);
             // 
             // dtPickFecha
             // 
@@ -73,16 +73,16 @@ namespace AlrizoPlugIns
             this.lstBoxRegistrosExistentes.TabIndex = 0;
             this.lstBoxRegistrosExistentes.MouseMove += new System.Windows.Forms.MouseEventHandler(this.frmAdminAcceso_MouseMove);
             // 
-            // groupBox1
+            // grpBoxRegistrosExistentes
             // 
-            this.groupBox1.Controls.Add(this.lstBoxRegistrosExistentes);
-            this.groupBox1.Location = new System.Drawing.Point(12, 7);
-            this.groupBox1.Name = "groupBox1";
-            this.groupBox1.Size = new System.Drawing.Size(163, 253);
-            this.groupBox1.TabIndex = 10;
-            this.groupBox1.TabStop = false;
-            this.groupBox1.Text = "Registros Existentes:";
-            this.groupBox1.MouseHover += new System.EventHandler(this.frmAdminAcceso_MouseHover);
+            this.grpBoxRegistrosExistentes.Controls.Add(this.lstBoxRegistrosExistentes);
+            this.grpBoxRegistrosExistentes.Location = new System.Drawing.Point(12, 7);
+            this.grpBoxRegistrosExistentes.Name = "grpBoxRegistrosExistentes";
+            this.grpBoxRegistrosExistentes.Size = new System.Drawing.Size(163, 253);
+            this.grpBoxRegistrosExistentes.TabIndex = 10;
+            this.grpBoxRegistrosExistentes.TabStop = false;
+            this.grpBoxRegistrosExistentes.Text = "Registros Existentes:";
+            this.grpBoxRegistrosExistentes.MouseHover += new System.EventHandler(this.frmAdminAcceso_MouseHover);
             // 
             // btnGuardar
             // 
@@ -123,8 +123,8 @@ namespace AlrizoPlugIns
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(498, 291);
             this.Controls.Add(this.statusStrip1);
-            this.Controls.Add(this.groupBox2);
-            this.Controls.Add(this.groupBox1);
+            this.Controls.Add(this.grpBoxFechaHora);
+            this.Controls.Add(this.grpBoxRegistrosExistentes);
             this.Controls.Add(this.btnGuardar);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
             this.MaximizeBox = false;
@@ -135,8 +135,8 @@ namespace AlrizoPlugIns
             this.Load += new System.EventHandler(this.frmAdmin_Load);
             this.MouseMove += new System.Windows.Forms.MouseEventHandler(this.frmAdminAcceso_MouseMove);
             this.MouseHover += new System.EventHandler(this.frmAdminAcceso_MouseHover);
-            this.groupBox2.ResumeLayout(false);
-            this.groupBox1.ResumeLayout(false);
+            this.grpBoxFechaHora.ResumeLayout(false);
+            this.grpBoxRegistrosExistentes.ResumeLayout(false);
             this.statusStrip1.ResumeLayout(false);
             this.statusStrip1.PerformLayout();
             this.ResumeLayout(false);
@@ -146,11 +146,11 @@ namespace AlrizoPlugIns
 
         #endregion
 
-        private System.Windows.Forms.GroupBox groupBox2;
+        private System.Windows.Forms.GroupBox grpBoxFechaHora;
         private System.Windows.Forms.DateTimePicker dtPickFecha;
         private System.Windows.Forms.DateTimePicker dtPickTime;
         private System.Windows.Forms.ListBox lstBoxRegistrosExistentes;
-        private System.Windows.Forms.GroupBox groupBox1;
+        private System.Windows.Forms.GroupBox grpBoxRegistrosExistentes;
         private System.Windows.Forms.Button btnGuardar;
         private System.Windows.Forms.Timer timer;
         private System.Windows.Forms.StatusStrip statusStrip1;
