@@ -25,11 +25,11 @@ namespace AlrizoPlugIns
             this.grpBoxRegistrosExistentes = new System.Windows.Forms.GroupBox();
             this.btnGuardar = new System.Windows.Forms.Button();
             this.timer = new System.Windows.Forms.Timer(this.components);
-            this.statusStrip1 = new System.Windows.Forms.StatusStrip();
+            this.statusStrip = new System.Windows.Forms.StatusStrip();
             this.toolStripStatusLabel = new System.Windows.Forms.ToolStripStatusLabel();
             this.grpBoxFechaHora.SuspendLayout();
             this.grpBoxRegistrosExistentes.SuspendLayout();
-            this.statusStrip1.SuspendLayout();
+            this.statusStrip.SuspendLayout();
             this.SuspendLayout();
             // 
             // grpBoxFechaHora
@@ -101,16 +101,16 @@ namespace AlrizoPlugIns
             this.timer.Interval = 1000;
             this.timer.Tick += new System.EventHandler(this.timer_Tick);
             // 
-            // statusStrip1
+            // statusStrip
             // 
-            this.statusStrip1.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.statusStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.toolStripStatusLabel});
-            this.statusStrip1.Location = new System.Drawing.Point(0, 269);
-            this.statusStrip1.Name = "statusStrip1";
-            this.statusStrip1.Size = new System.Drawing.Size(498, 22);
-            this.statusStrip1.TabIndex = 12;
-            this.statusStrip1.Text = "statusStrip1";
-            this.statusStrip1.MouseMove += new System.Windows.Forms.MouseEventHandler(this.frmAdminAcceso_MouseMove);
+            this.statusStrip.Location = new System.Drawing.Point(0, 269);
+            this.statusStrip.Name = "statusStrip";
+            this.statusStrip.Size = new System.Drawing.Size(498, 22);
+            this.statusStrip.TabIndex = 12;
+            this.statusStrip.Text = "statusStrip";
+            this.statusStrip.MouseMove += new System.Windows.Forms.MouseEventHandler(this.frmAdminAcceso_MouseMove);
             // 
             // toolStripStatusLabel
             // 
@@ -122,7 +122,7 @@ namespace AlrizoPlugIns
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(498, 291);
-            this.Controls.Add(this.statusStrip1);
+            this.Controls.Add(this.statusStrip);
             this.Controls.Add(this.grpBoxFechaHora);
             this.Controls.Add(this.grpBoxRegistrosExistentes);
             this.Controls.Add(this.btnGuardar);
@@ -137,8 +137,8 @@ namespace AlrizoPlugIns
             this.MouseHover += new System.EventHandler(this.frmAdminAcceso_MouseHover);
             this.grpBoxFechaHora.ResumeLayout(false);
             this.grpBoxRegistrosExistentes.ResumeLayout(false);
-            this.statusStrip1.ResumeLayout(false);
-            this.statusStrip1.PerformLayout();
+            this.statusStrip.ResumeLayout(false);
+            this.statusStrip.PerformLayout();
             this.ResumeLayout(false);
             this.PerformLayout();
 
@@ -153,7 +153,7 @@ namespace AlrizoPlugIns
         private System.Windows.Forms.GroupBox grpBoxRegistrosExistentes;
         private System.Windows.Forms.Button btnGuardar;
         private System.Windows.Forms.Timer timer;
-        private System.Windows.Forms.StatusStrip statusStrip1;
+        private System.Windows.Forms.StatusStrip statusStrip;
         private System.Windows.Forms.ToolStripStatusLabel toolStripStatusLabel;
     }
 }
